@@ -60,6 +60,7 @@ public partial class Game : MonoBehaviour
 	public GameObject ToolUpgradeOreNotification;
 	public Toggle CrewMottoPrivacy;
 	public Button ToolHarden;
+	public Button ToolResetButton;
 	public GameObject BottomButtonTools;
 	/// <summary>
 	/// Unity does not serialize private fields. The initial values here and in the other private
@@ -583,10 +584,10 @@ public partial class Game : MonoBehaviour
 	private int DynamiteBlastRows;
 	private float OilProgress;
 	private bool RaidActive;
-	private int RaidDuration;
+	private int RaidDuration = 120;
 	private int OilStolen;
 	private bool AllowOilBumpButtonPress;
-	private int BoostResetCost;
+	private int BoostResetCost = 100;
 
 	private int ToolVisible;
 	private int ToolTypeVisible;

@@ -177,52 +177,6 @@ public partial class Game : MonoBehaviour
 		this.MyCrewMessage2.text = this.MyCrewMessage.text;
 	}
 
-	public virtual IEnumerator CheckChat()
-	{
-		WWWForm CheckForm = new WWWForm();
-		CheckForm.AddField("DeviceID", Settings.DeviceID);
-		CheckForm.AddField("CrewID", Saver.GetInt("CrewID").ToString());
-		CheckForm.AddField("LastMessage", this.LastCrewChatUpdate.ToString());
-		WWW Check = new WWW("http://evbebex.com/System/CivMiner/CheckChat3D.php", CheckForm);
-		yield return Check;
-		print(Check.text);
-		this.CheckTimeStamp = Check.text;
-		print(Check.error);
-		if (Check.text != "0")
-		{
-			WWWForm ShowForm = new WWWForm();
-			ShowForm.AddField("DeviceID", Settings.DeviceID);
-			ShowForm.AddField("CrewID", Saver.GetInt("CrewID").ToString());
-			WWW Show = new WWW("http://evbebex.com/System/CivMiner/ShowChat3D.php", ShowForm);
-			yield return Show;
-			print(Show.text);
-			if (Show.text != string.Empty)
-			{
-				print("1");
-				this.CrewShowMessages(Show.text);
-			}
-		}
-		else
-		{
-			print("2");
-			this.StartCoroutine("ChatRefresh");
-		}
-		yield break;
-	}
-
-	public virtual IEnumerator ChatRefresh()
-	{
-		yield return null;
-		while (this.CrewChatMenu.activeInHierarchy)
-		{
-			yield return new WaitForSeconds(20f);
-			this.LastCrewChatUpdate = 9999;
-			base.StartCoroutine(this.CheckChat());
-			yield break;
-		}
-		yield break;
-	}
-
 	public virtual void CrewSendMessagePressed()
 	{
 		if (this.CrewChatInput.text == string.Empty || this.CrewChatInput.text == " ")
@@ -230,25 +184,6 @@ public partial class Game : MonoBehaviour
 			return;
 		}
 		base.StartCoroutine(this.CrewSendMessage());
-	}
-
-	public virtual IEnumerator CrewSendMessage()
-	{
-		WWWForm form = new WWWForm();
-		int Rank = 0;
-		if (YourCrew.IsAdmin)
-		{
-			Rank = 1;
-		}
-		form.AddField("DeviceID", Settings.DeviceID);
-		form.AddField("CrewID", Saver.GetInt("CrewID").ToString());
-		form.AddField("Rank", Rank.ToString());
-		form.AddField("Message", Menus.NEscapeURL(this.CrewChatInput.text));
-		WWW Call = new WWW("http://evbebex.com/System/CivMiner/SendChat.php", form);
-		yield return Call;
-		this.CrewChatInput.text = string.Empty;
-		yield return base.StartCoroutine(this.CheckChat());
-		yield break;
 	}
 
 	public virtual void CrewShowMessages(string Mess)
@@ -287,73 +222,6 @@ public partial class Game : MonoBehaviour
 			}
 		}
 		base.StartCoroutine("ChatRefresh");
-	}
-
-	public virtual IEnumerator CrewBoards(int List)
-	{
-		WWWForm CheckForm = new WWWForm();
-		CheckForm.AddField("DeviceID", Settings.DeviceID);
-		CheckForm.AddField("List", List.ToString());
-		this.BoardToShow = List;
-		WWW Check = new WWW("http://evbebex.com/System/CivMiner/CheckBoards3D.php", CheckForm);
-		yield return Check;
-		print(Check.text);
-		if (Check.text == "-1")
-		{
-			yield break;
-		}
-		WWWForm form = new WWWForm();
-		form.AddField("DeviceID", Settings.DeviceID);
-		form.AddField("List", List.ToString());
-		WWW www = new WWW("http://evbebex.com/System/CivMiner/ShowBoards3D.php", form);
-		yield return www;
-		if (www.text != string.Empty)
-		{
-			this.LastBoardUpdate = Check.text;
-			List<Crew> ShowCrews = new List<Crew>();
-			int YourCrewRank = 0;
-			string[] MembersMessages = Regex.Split(www.text, ";");
-			int i = 0;
-			while (i < MembersMessages.Length)
-			{
-				string[] Member = Regex.Split(MembersMessages[i], ",");
-				if (Member.Length >= 4)
-				{
-					int Trophies = int.Parse(Member[4]);
-					Crew ScreenCrew = new Crew();
-					ScreenCrew.Name = Menus.NUnEscapeURL(Member[1]);
-					ScreenCrew.Tag = Menus.NUnEscapeURL(Member[2]);
-					ScreenCrew.Trophies = Trophies;
-					ScreenCrew.Skulls = int.Parse(Member[3]);
-					ScreenCrew.Icon = int.Parse(Member[5]);
-					if (int.Parse(Member[1]) == Saver.GetInt("CrewID"))
-					{
-						ScreenCrew.IsYou = true;
-						YourCrewRank = int.Parse(Member[0]);
-						if (Saver.GetInt("GotNewCrewTrophyBalanceStatus") != Trophies)
-						{
-							this.TrophyGainCrew = Trophies - Saver.GetInt("GotNewCrewTrophyBalanceStatus");
-							if (this.TrophyGainCrew != 0)
-							{
-								Saver.SetInt("GotNewCrewTrophyBalanceStatus", Trophies);
-							}
-						}
-					}
-					else
-					{
-						ScreenCrew.IsYou = false;
-					}
-					ShowCrews.Add(ScreenCrew);
-				}
-				i++;
-			}
-			this.ShowBoards(ShowCrews, YourCrewRank);
-		}
-		else
-		{
-			this.LastBoardUpdate = "-1";
-		}
-		yield break;
 	}
 
 	public virtual void ShowBoards(List<Crew> Crews, int YourCrewRank)

@@ -48,26 +48,26 @@ using System;
 			CrewKickButtonTexts[i]=button.transform.GetChild(0).gameObject.GetComponent<Text>();
 			// Each branch passes a literal index, so every lambda gets its own constant; only
 			// indexes 0 to 19 get a listener, and any button past 19 has none.
-			if(i==0){CrewKickButtons[i].onClick.AddListener(()=>KickCrewMember(0));}
-			else if(i==1){CrewKickButtons[i].onClick.AddListener(()=>KickCrewMember(1));}
-			else if(i==2){CrewKickButtons[i].onClick.AddListener(()=>KickCrewMember(2));}
-			else if(i==3){CrewKickButtons[i].onClick.AddListener(()=>KickCrewMember(3));}
-			else if(i==4){CrewKickButtons[i].onClick.AddListener(()=>KickCrewMember(4));}
-			else if(i==5){CrewKickButtons[i].onClick.AddListener(()=>KickCrewMember(5));}
-			else if(i==6){CrewKickButtons[i].onClick.AddListener(()=>KickCrewMember(6));}
-			else if(i==7){CrewKickButtons[i].onClick.AddListener(()=>KickCrewMember(7));}
-			else if(i==8){CrewKickButtons[i].onClick.AddListener(()=>KickCrewMember(8));}
-			else if(i==9){CrewKickButtons[i].onClick.AddListener(()=>KickCrewMember(9));}
-			else if(i==10){CrewKickButtons[i].onClick.AddListener(()=>KickCrewMember(10));}
-			else if(i==11){CrewKickButtons[i].onClick.AddListener(()=>KickCrewMember(11));}
-			else if(i==12){CrewKickButtons[i].onClick.AddListener(()=>KickCrewMember(12));}
-			else if(i==13){CrewKickButtons[i].onClick.AddListener(()=>KickCrewMember(13));}
-			else if(i==14){CrewKickButtons[i].onClick.AddListener(()=>KickCrewMember(14));}
-			else if(i==15){CrewKickButtons[i].onClick.AddListener(()=>KickCrewMember(15));}
-			else if(i==16){CrewKickButtons[i].onClick.AddListener(()=>KickCrewMember(16));}
-			else if(i==17){CrewKickButtons[i].onClick.AddListener(()=>KickCrewMember(17));}
-			else if(i==18){CrewKickButtons[i].onClick.AddListener(()=>KickCrewMember(18));}
-			else if(i==19){CrewKickButtons[i].onClick.AddListener(()=>KickCrewMember(19));}
+			if(i==0){CrewKickButtons[i].onClick.AddListener(()=>CrewKickButtonEvent(0));}
+			else if(i==1){CrewKickButtons[i].onClick.AddListener(()=>CrewKickButtonEvent(1));}
+			else if(i==2){CrewKickButtons[i].onClick.AddListener(()=>CrewKickButtonEvent(2));}
+			else if(i==3){CrewKickButtons[i].onClick.AddListener(()=>CrewKickButtonEvent(3));}
+			else if(i==4){CrewKickButtons[i].onClick.AddListener(()=>CrewKickButtonEvent(4));}
+			else if(i==5){CrewKickButtons[i].onClick.AddListener(()=>CrewKickButtonEvent(5));}
+			else if(i==6){CrewKickButtons[i].onClick.AddListener(()=>CrewKickButtonEvent(6));}
+			else if(i==7){CrewKickButtons[i].onClick.AddListener(()=>CrewKickButtonEvent(7));}
+			else if(i==8){CrewKickButtons[i].onClick.AddListener(()=>CrewKickButtonEvent(8));}
+			else if(i==9){CrewKickButtons[i].onClick.AddListener(()=>CrewKickButtonEvent(9));}
+			else if(i==10){CrewKickButtons[i].onClick.AddListener(()=>CrewKickButtonEvent(10));}
+			else if(i==11){CrewKickButtons[i].onClick.AddListener(()=>CrewKickButtonEvent(11));}
+			else if(i==12){CrewKickButtons[i].onClick.AddListener(()=>CrewKickButtonEvent(12));}
+			else if(i==13){CrewKickButtons[i].onClick.AddListener(()=>CrewKickButtonEvent(13));}
+			else if(i==14){CrewKickButtons[i].onClick.AddListener(()=>CrewKickButtonEvent(14));}
+			else if(i==15){CrewKickButtons[i].onClick.AddListener(()=>CrewKickButtonEvent(15));}
+			else if(i==16){CrewKickButtons[i].onClick.AddListener(()=>CrewKickButtonEvent(16));}
+			else if(i==17){CrewKickButtons[i].onClick.AddListener(()=>CrewKickButtonEvent(17));}
+			else if(i==18){CrewKickButtons[i].onClick.AddListener(()=>CrewKickButtonEvent(18));}
+			else if(i==19){CrewKickButtons[i].onClick.AddListener(()=>CrewKickButtonEvent(19));}
 		}
 	}
 

@@ -12,8 +12,61 @@ public partial class Game : MonoBehaviour
 {
 	internal sealed partial class ac : Boo.Lang.GenericGenerator<WaitForSeconds>
 	{
+		internal Game self;
+
+		public ac(Game self_)
+		{
+			self = self_;
+		}
+
+		public override IEnumerator<WaitForSeconds> GetEnumerator()
+		{
+			return new ad(self);
+		}
+
 		internal sealed partial class ad : Boo.Lang.GenericGeneratorEnumerator<WaitForSeconds>, System.Collections.IEnumerator
 		{
+			internal int na;
+
+			internal int nb;
+
+			internal int nc;
+
+			internal int nd;
+
+			internal int ne;
+
+			internal int nf;
+
+			internal string ng;
+
+			internal string nh;
+
+			internal IEnumerator ni;
+
+			internal float nj;
+
+			internal Color nk;
+
+			internal float nl;
+
+			internal Color nm;
+
+			internal float nn;
+
+			internal Color no;
+
+			internal float np;
+
+			internal Color nq;
+
+			internal Game nr;
+
+			public ad(Game self_)
+			{
+				nr = self_;
+			}
+
 			public override bool MoveNext()
 			{
 				if (_state == 1)
@@ -166,6 +219,8 @@ public partial class Game : MonoBehaviour
 		}
 	}
 
+	public IEnumerator OnApplicationPause(bool pause) { return new ae(pause, this).GetEnumerator(); }
+
 	[Serializable]
 	internal sealed class ae : Boo.Lang.GenericGenerator<WWW>
 	{
@@ -299,6 +354,8 @@ public partial class Game : MonoBehaviour
 		}
 	}
 
+	public IEnumerator EnteringName() { return new ag(this).GetEnumerator(); }
+
 	[Serializable]
 	internal sealed class ag : Boo.Lang.GenericGenerator<object>
 	{
@@ -366,6 +423,8 @@ public partial class Game : MonoBehaviour
 		}
 	}
 
+	public IEnumerator EnteringCivName() { return new ai(this).GetEnumerator(); }
+
 	[Serializable]
 	internal sealed class ai : Boo.Lang.GenericGenerator<object>
 	{
@@ -432,6 +491,8 @@ public partial class Game : MonoBehaviour
 			}
 		}
 	}
+
+	public IEnumerator CivLinkSubmitExecute() { return new ak(this).GetEnumerator(); }
 
 	[Serializable]
 	internal sealed class ak : Boo.Lang.GenericGenerator<WWW>
@@ -549,6 +610,8 @@ public partial class Game : MonoBehaviour
 			}
 		}
 	}
+
+	public IEnumerator AddStuff(int StoneAmount, int GoldAmount) { return new am(StoneAmount, GoldAmount, this).GetEnumerator(); }
 
 	[Serializable]
 	internal sealed class am : Boo.Lang.GenericGenerator<WWW>
@@ -812,6 +875,8 @@ public partial class Game : MonoBehaviour
 			}
 		}
 	}
+
+	public IEnumerator RotateVideoChest() { return new at(this).GetEnumerator(); }
 
 	[Serializable]
 	internal sealed partial class at : Boo.Lang.GenericGenerator<object>

@@ -92,6 +92,8 @@ public partial class Game : MonoBehaviour
 		}
 	}
 
+	public IEnumerator StartRaid() { return new av(this).GetEnumerator(); }
+
 	[System.Serializable]
 	internal sealed class av : Boo.Lang.GenericGenerator<UnityEngine.WWW>
 	{
@@ -537,6 +539,8 @@ public partial class Game : MonoBehaviour
 		}
 	}
 
+	public virtual IEnumerator RotateTools() { return new bn(this).GetEnumerator(); }
+
 	[System.Serializable]
 	internal sealed class bn : Boo.Lang.GenericGenerator<object>
 	{
@@ -675,6 +679,8 @@ public partial class Game : MonoBehaviour
 			}
 		}
 	}
+
+	public virtual IEnumerator PickupCreate(Vector3 OriginalPosition, GameObject PickupObject, int TypeIndex) { return new bv(OriginalPosition, PickupObject, TypeIndex, this).GetEnumerator(); }
 
 	[System.Serializable]
 	internal sealed partial class bv : Boo.Lang.GenericGenerator<object>

@@ -12,8 +12,60 @@ public partial class Game : MonoBehaviour
 {
 	internal sealed partial class de : GenericGenerator<WaitForSeconds>
 	{
+		internal Game self_;
+
+		public de(Game self_)
+		{
+			this.self_ = self_;
+		}
+
+		public override IEnumerator<WaitForSeconds> GetEnumerator()
+		{
+			return new df(self_);
+		}
+
 		internal sealed partial class df : GenericGeneratorEnumerator<WaitForSeconds>, IEnumerator
 		{
+			internal int yn;
+			internal bool yo;
+			internal int yp;
+			internal int yq;
+			internal Vector3 yr;
+			internal string yt;
+			internal Vector3 yu;
+			internal float yv;
+			internal float yw;
+			internal float yx;
+			internal Vector2 yy;
+			internal float yz;
+			internal Vector3 za;
+			internal Vector3 zb;
+			internal Quaternion zc;
+			internal Quaternion zd;
+			internal float ze;
+			internal bool zf;
+			internal float zg;
+			internal Vector3 zh;
+			internal int zi;
+			internal Vector3[] zj;
+			internal int zk;
+			internal float zl;
+			internal Vector3 zm;
+			internal float zn;
+			internal Vector3 zo;
+			internal float zp;
+			internal Vector3 zq;
+			internal float zr;
+			internal Vector3 zs;
+			internal float zt;
+			internal Vector3 zu;
+			internal Game zv;
+
+			public df(Game self_)
+			{
+				zv = self_;
+			}
+
 			public override bool MoveNext()
 			{
 				bool fighting = false;
@@ -507,6 +559,7 @@ public partial class Game : MonoBehaviour
 			}
 		}
 	}
+	public IEnumerator CheckCrew() { return new CrewCheckGenerator(this).GetEnumerator(); }
 	[Serializable]
 	internal sealed class CrewCheckGenerator : GenericGenerator<WWW>
 	{
@@ -621,6 +674,7 @@ public partial class Game : MonoBehaviour
 			}
 		}
 	}
+	public IEnumerator CrewAdvance(int SkullsEarned, int TrophiesEarned) { return new CrewAdvanceGenerator(SkullsEarned, TrophiesEarned, this).GetEnumerator(); }
 	[Serializable]
 	internal sealed class CrewAdvanceGenerator : GenericGenerator<WWW>
 	{

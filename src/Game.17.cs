@@ -287,40 +287,6 @@ public partial class Game : MonoBehaviour
 
 
 
-	public IEnumerator CrewLeave()
-	{
-		Debug.Log("CrewLeave()");
-		CrewLoadingWheel.SetActive(true);
-		CrewInMenu.SetActive(false);
-		WWWForm LeaveForm = new WWWForm();
-		LeaveForm.AddField("DeviceID", Settings.DeviceID);
-		string Scra = Menus.Hash(Settings.DeviceID + "LEAVE_SALT_PLACEHOLDER");
-		LeaveForm.AddField("scra", Scra);
-		WWW LeaveWWW = new WWW("http://crewserver.example/System/CivMiner/CrewLeave.php", LeaveForm);
-		yield return LeaveWWW;
-		if (string.IsNullOrEmpty(LeaveWWW.error))
-		{
-			CrewChatPlayers = null;
-			CrewChatMessages = null;
-			CrewChatLastMessageID = 0;
-			Saver.Set("Skulls", 0);
-			Saver.Set("CrewID", 0);
-			TapOilValue.text = "0";
-			Saver.Set("CrewMembers", 0);
-			CrewMembers = 0;
-			TimeSinceLastCrewButton = 60;
-			Saver.Save();
-			StartCoroutine(CheckCrew());
-		}
-		else
-		{
-			CrewConnectionError();
-		}
-	}
-
-
-
-
 	public IEnumerator KickCrew(int Index)
 	{
 		Debug.Log("KickCrew: " + Index);
@@ -439,41 +405,6 @@ public partial class Game : MonoBehaviour
 			yield return new WaitForSeconds (20);
 			LastCrewChatUpdate = 9999;
 			StartCoroutine(CheckChat ());
-		}
-	}
-
-
-
-
-	[Serializable]
-	internal sealed partial class CrewRequestGenerator : Boo.Lang.GenericGenerator<WWW>
-	{
-		internal Game Self;
-
-		public CrewRequestGenerator(Game self_)
-		{
-			Self = self_;
-		}
-
-		public override IEnumerator<WWW> GetEnumerator()
-		{
-			return new CrewRequestEnumerator(Self);
-		}
-
-		[Serializable]
-		internal sealed partial class CrewRequestEnumerator : Boo.Lang.GenericGeneratorEnumerator<WWW>, IEnumerator
-		{
-			internal WWWForm Form;
-			internal string Token;
-			internal WWW Request;
-			internal string[] Parsed;
-			internal int ParsedInt;
-			internal Game Self;
-
-			public CrewRequestEnumerator(Game self_)
-			{
-				Self = self_;
-			}
 		}
 	}
 }

@@ -8,10 +8,37 @@ using UnityScript.Lang;
 
 public partial class Game : MonoBehaviour
 {
+    public IEnumerator CrewSendMessage() { return new fb(this).GetEnumerator(); }
+    public IEnumerator CrewBoards(int List) { return new fd(List, this).GetEnumerator(); }
+
     internal sealed partial class fb : Boo.Lang.GenericGenerator<WWW>
     {
+        internal Game self;
+
+        public fb(Game self_)
+        {
+            self = self_;
+        }
+
+        public override IEnumerator<WWW> GetEnumerator()
+        {
+            return new fc(self);
+        }
+
         internal sealed partial class fc : Boo.Lang.GenericGeneratorEnumerator<WWW>, IEnumerator
         {
+            internal WWWForm agc;
+            internal string agd;
+            internal WWW age;
+            internal string[] agf;
+            internal int agg;
+            internal Game agh;
+
+            public fc(Game self_)
+            {
+                agh = self_;
+            }
+
             /// <summary>
             /// Coroutine state: 1 means finished, 2 resumes after the send request returns, and
             /// anything else starts the send.

@@ -524,9 +524,9 @@ public partial class Game : MonoBehaviour {
 			Menus.SetPlayerName(RulerNames.Names[UnityEngine.Random.Range(0, RulerNames.Names.Length-1)]);
 			
 			if(Settings.Language == "English")
-				Menu.Popup("Welcome, traveler! Pleased to meet you. Would you kindly tell me your name?", "No", "Sure!", () => { NamePopup();}, 1.5f);
+				Menu.Popup("Welcome, traveler! Pleased to meet you. Would you kindly tell me your name?", "No", "Sure!", NamePopup, 1.5f);
 			else
-				Menu.Popup(Loc.L("Tut1"), () => { NamePopup(); }, 1.5f);
+				Menu.Popup(Loc.L("Tut1"), NamePopup, 1.5f);
 			
 			// The launch flag is saved right after the welcome popup is queued, so the welcome
 			// shows only once even if naming is never finished.

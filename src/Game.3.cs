@@ -50,7 +50,7 @@ public partial class Game : MonoBehaviour
         this.StopCoroutine("RotateArtifacts");
         this.StartCoroutine("RotateArtifacts", (object)this.ArtifactUIObjects);
         this.SetupArtifacts();
-        this.Saver.Set("SeenArtifactsTapText", true);
+        Saver.Set("SeenArtifactsTapText", true);
         this.ArtifactsTapText.SetActive(false);
         this.IsArtifact = true;
         this.ArtifactSoloIndex = Index;
@@ -65,7 +65,7 @@ public partial class Game : MonoBehaviour
         this.Artifact3DPanel.transform.parent.gameObject.SetActive(false);
         this.ArtifactSoloBackdrop.SetActive(true);
         this.ArtifactSoloBackdropName.text = this.ArtifactNames[Index].ToUpper();
-        this.ArtifactSoloBackdropOwners.text = this.Loc.L("Owned by") + ": ";
+        this.ArtifactSoloBackdropOwners.text = Loc.L("Owned by") + ": ";
         List<string> List = this.ArtifactMembersOwned(Index);
         int i = default(int);
         for (i = 0; i < List.Count; i++)
@@ -93,7 +93,7 @@ public partial class Game : MonoBehaviour
     /// </summary>
     public virtual void ShowStoneSolo(int Index, float Delay)
     {
-        this.Saver.Set("SeenStoneTapText", true);
+        Saver.Set("SeenStoneTapText", true);
         this.StoneTapText.SetActive(false);
         this.IsArtifact = false;
         this.ArtifactSoloIndex = Index;
@@ -353,14 +353,14 @@ public partial class Game : MonoBehaviour
             this.CrewUpdateConquestSecondsRemaining();
             // A nonzero tuned conquest week that differs from the saved week resets Skulls once
             // and stores the new week. A tuned value of 0 turns this off.
-            if (this.Menus.Tune("TuneConquestWeek") != 0)
-                if (this.Menus.Tune("TuneConquestWeek") != this.Saver.GetInt("ConquestWeek"))
+            if (Menus.Tune("TuneConquestWeek") != 0)
+                if (Menus.Tune("TuneConquestWeek") != Saver.GetInt("ConquestWeek"))
                 {
-                    this.Saver.Set("Skulls", 0);
-                    this.Saver.SetInt("ConquestWeek", this.Menus.Tune("TuneConquestWeek"));
+                    Saver.Set("Skulls", 0);
+                    Saver.SetInt("ConquestWeek", Menus.Tune("TuneConquestWeek"));
                 }
 
-            this.ArtifactExcavateCost.text = "-" + Mathf.Round(this.Menus.Tune("TuneExcavateCost")).ToString();
+            this.ArtifactExcavateCost.text = "-" + Mathf.Round(Menus.Tune("TuneExcavateCost")).ToString();
             // About every 20 ticks, a rewarded video is cached if none is loaded. The first time
             // it also seeds TimeSinceVideo at a random point between a quarter and a half of the
             // tuned gap.
@@ -374,7 +374,7 @@ public partial class Game : MonoBehaviour
                 this.RewardedVideoCounter = 0;
                 if (this.TimeSinceVideo == -1)
                 {
-                    this.TimeSinceVideo = (int)UnityEngine.Random.Range(this.Menus.Tune("TuneTimeBetweenVideos") / 4, this.Menus.Tune("TuneTimeBetweenVideos") / 2);
+                    this.TimeSinceVideo = (int)UnityEngine.Random.Range(Menus.Tune("TuneTimeBetweenVideos") / 4, Menus.Tune("TuneTimeBetweenVideos") / 2);
                 }
             }
 
@@ -387,12 +387,12 @@ public partial class Game : MonoBehaviour
             // here.
             if (this.MasterCounter == 60)
             {
-                this.Menu.CacheEndAds();
+                Menu.CacheEndAds();
             }
 
             if (!this.MenuMusic.isPlaying)
             {
-                if (!this.Saver.GetBoolean("MuteIt"))
+                if (!Saver.GetBoolean("MuteIt"))
                 {
                     this.PlayNewSong(false);
                 }
@@ -403,30 +403,30 @@ public partial class Game : MonoBehaviour
             // The game autosaves, including camera height, every third tick.
             if (this.SaveCounter >= 3)
             {
-                this.Saver.Set("CameraHeight", ((Component)this).transform.position.y);
-                this.Saver.Save();
+                Saver.Set("CameraHeight", ((Component)this).transform.position.y);
+                Saver.Save();
                 this.SaveCounter = 0;
             }
 
-            if (!this.Saver.GetBoolean("SculptorPaused"))
+            if (!Saver.GetBoolean("SculptorPaused"))
             {
-                int StatueProgress = (int)this.Saver.GetInt("StatueProgress");
+                int StatueProgress = (int)Saver.GetInt("StatueProgress");
                 // Sculptors consume Sculptors² stone per tick, capped at what the current statue
                 // still needs, so progress never overshoots StoneRequiredForStatue(). Example: 3
                 // sculptors with 4 stone left to go move 4, not 9.
-                int StoneChange = (int)Mathf.Clamp(Mathf.Pow(this.Saver.GetInt("Sculptors"), 2), 0, this.StoneRequiredForStatue() - StatueProgress);
+                int StoneChange = (int)Mathf.Clamp(Mathf.Pow(Saver.GetInt("Sculptors"), 2), 0, this.StoneRequiredForStatue() - StatueProgress);
                 // A second clamp to the stone on hand means an empty stockpile moves nothing, and
                 // progress never drives Stone negative.
-                StoneChange = (int)Mathf.Clamp(StoneChange, 0, this.Saver.GetInt("Stone"));
+                StoneChange = (int)Mathf.Clamp(StoneChange, 0, Saver.GetInt("Stone"));
                 StatueProgress += StoneChange;
-                this.Saver.Set("StatueProgress", StatueProgress);
+                Saver.Set("StatueProgress", StatueProgress);
                 this.AddStone(-StoneChange);
             }
 
             this.UpdateStatues();
             this.tickTraders();
-            this.Saver.Set("TimeSinceStoneReport", (int)this.Saver.GetInt("TimeSinceStoneReport") + 1);
-            if (this.Saver.GetBoolean("UnlockedTrade") && this.Menus.UnibillIsReady)
+            Saver.Set("TimeSinceStoneReport", (int)Saver.GetInt("TimeSinceStoneReport") + 1);
+            if (Saver.GetBoolean("UnlockedTrade") && Menus.UnibillIsReady)
             {
                 ((Component)this.TradePanel).gameObject.SetActive(true);
                 this.TradeAdsRemoved.SetActive(true);
@@ -437,7 +437,7 @@ public partial class Game : MonoBehaviour
                 this.TradeAdsRemoved.SetActive(false);
             }
 
-            if (this.CrewNameApproved && this.CrewTagApproved && (int)this.Saver.GetInt("Stone") >= this.CrewPietyRequirement)
+            if (this.CrewNameApproved && this.CrewTagApproved && (int)Saver.GetInt("Stone") >= this.CrewPietyRequirement)
             {
                 ((Selectable)this.CrewCreateButton).interactable = true;
                 Color CreateColor = this.CrewCreateButtonText.color;
@@ -452,7 +452,7 @@ public partial class Game : MonoBehaviour
                 this.CrewCreateButtonText.color = CreateColor;
             }
 
-            if ((int)this.Saver.GetInt("Stone") >= this.CrewPietyRequirement)
+            if ((int)Saver.GetInt("Stone") >= this.CrewPietyRequirement)
             {
                 ((Graphic)this.CrewCreateRequirement).color = this.ResourceValueColor;
             }
@@ -461,8 +461,8 @@ public partial class Game : MonoBehaviour
                 ((Graphic)this.CrewCreateRequirement).color = this.LightRed;
             }
 
-            int Duration = (int)this.Menus.Tune("TuneTimeBetweenRaids");
-            int Seconds = (int)DateTime.Now.Subtract(this.Saver.GetDate("LastRaidTime")).TotalSeconds;
+            int Duration = (int)Menus.Tune("TuneTimeBetweenRaids");
+            int Seconds = (int)DateTime.Now.Subtract(Saver.GetDate("LastRaidTime")).TotalSeconds;
             // The division is integer division before the float cast, so Floor has nothing to
             // round off. Example: Duration 600 and Seconds 75 give 525 left, which shows as 8
             // minutes.
@@ -495,7 +495,7 @@ public partial class Game : MonoBehaviour
                     RaidColor.a = 1f;
                     this.OilRaidButtonText.color = RaidColor;
                 }
-                ((Text)this.OilRaidButtonText).text = this.Loc.L("Raid").ToUpper();
+                ((Text)this.OilRaidButtonText).text = Loc.L("Raid").ToUpper();
             }
 
             this.UpdateArtifactExcavateButton();
@@ -522,7 +522,7 @@ public partial class Game : MonoBehaviour
             if (TheRow.ReqImages[i].gameObject.activeSelf)
                 if (TheRow.ReqImages[i].sprite == this.StoneSprite)
                 {
-                    if ((int)this.Saver.GetInt("Stone") < Mathf.Abs(int.Parse(TheRow.ReqAmounts[i].text)))
+                    if ((int)Saver.GetInt("Stone") < Mathf.Abs(int.Parse(TheRow.ReqAmounts[i].text)))
                     {
                         Fail = true;
                         break;
@@ -531,7 +531,7 @@ public partial class Game : MonoBehaviour
                 else
                 {
                     if (TheRow.ReqImages[i].sprite == this.RubySprite)
-                        if ((int)this.Saver.GetInt("Currency") < Mathf.Abs(int.Parse(TheRow.ReqAmounts[i].text)))
+                        if ((int)Saver.GetInt("Currency") < Mathf.Abs(int.Parse(TheRow.ReqAmounts[i].text)))
                         {
                             Fail = true;
                             break;
@@ -559,7 +559,7 @@ public partial class Game : MonoBehaviour
         if (RuntimeServices.EqualityOperator(TheRow.ID, "OilRow"))
         {
             // A player with no crew can never buy the oil row, whatever the resources say.
-            if ((int)this.Saver.GetInt("CrewID") == 0)
+            if ((int)Saver.GetInt("CrewID") == 0)
             {
                 ((Graphic)TheRow.Top).color = this.DarkRed;
                 if (((Selectable)TheRow.PurchaseButtonP).interactable)
@@ -592,14 +592,14 @@ public partial class Game : MonoBehaviour
 
     public virtual void GainedStatueUpgrade()
     {
-        this.Saver.Set("UnlockedStatues", true);
+        Saver.Set("UnlockedStatues", true);
         this.AddStone(-StatueReq);
         this.ShowStatues();
     }
 
     public virtual void ShowStatues()
     {
-        if (!this.Saver.GetBoolean("UnlockedStatues"))
+        if (!Saver.GetBoolean("UnlockedStatues"))
         {
             this.StatueRow.SetActive(true);
             ((GameObject)this.StoneStatuePanel).SetActive(false);
@@ -616,16 +616,16 @@ public partial class Game : MonoBehaviour
     {
         // SculptorCost is recomputed on every refresh, so AddSculptor charges the price from the
         // last UpdateStatues call.
-        this.SculptorCost = (int)(1 + this.Saver.GetInt("Sculptors") * this.Menus.Tune("TuneSculptorCostScalar"));
-        ((Text)this.StoneStatueCompletedValue).text = this.Saver.GetInt("CompletedStatues").ToString() + "/" + this.StoneStatueCompletedImages.Length;
-        ((Text)this.StoneStatueFormula).text = (this.StatuesBoost * 100).ToString() + "% x " + this.Saver.GetInt("CompletedStatues").ToString() + " " + this.Loc.L("Statues").ToLower();
+        this.SculptorCost = (int)(1 + Saver.GetInt("Sculptors") * Menus.Tune("TuneSculptorCostScalar"));
+        ((Text)this.StoneStatueCompletedValue).text = Saver.GetInt("CompletedStatues").ToString() + "/" + this.StoneStatueCompletedImages.Length;
+        ((Text)this.StoneStatueFormula).text = (this.StatuesBoost * 100).ToString() + "% x " + Saver.GetInt("CompletedStatues").ToString() + " " + Loc.L("Statues").ToLower();
         ((Text)this.StoneStatuePower).text = "+" + this.ToolStatuesPercentageBoost() * (float)100 + "%";
         RowData Row = (RowData)Rows["SculptorRow"];
-        ((Text)Row.Value).text = ((int)this.Saver.GetInt("Sculptors")).ToString();
-        ((Text)Row.Top).text = Mathf.Pow(this.Saver.GetInt("Sculptors"), 2).ToString() + " " + this.Loc.L("STONE") + " /s";
+        ((Text)Row.Value).text = ((int)Saver.GetInt("Sculptors")).ToString();
+        ((Text)Row.Top).text = Mathf.Pow(Saver.GetInt("Sculptors"), 2).ToString() + " " + Loc.L("STONE") + " /s";
         Row.ReqAmounts[0].text = "-" + (this.SculptorCost).ToString();
 
-        if ((int)this.Saver.GetInt("Currency") >= this.SculptorCost)
+        if ((int)Saver.GetInt("Currency") >= this.SculptorCost)
         {
             ((Selectable)Row.PurchaseButtonP).interactable = true;
         }
@@ -638,7 +638,7 @@ public partial class Game : MonoBehaviour
         int i = default(int);
         int result;
         for (i = 0; i < this.StoneStatueCompletedImages.Length; i++)
-            if (i < (int)this.Saver.GetInt("CompletedStatues"))
+            if (i < (int)Saver.GetInt("CompletedStatues"))
             {
                 this.StoneStatueCompletedImages[i].material = null;
                 Color DoneColor = this.StoneStatueCompletedImages[i].color;
@@ -655,11 +655,11 @@ public partial class Game : MonoBehaviour
 
         // The clamp keeps the sprite index inside the array once CompletedStatues reaches or
         // passes the sprite count.
-        this.StoneStatue.sprite = this.StoneStatueSprites[Mathf.Clamp(this.Saver.GetInt("CompletedStatues"), 0, this.StoneStatueSprites.Length - 1)];
+        this.StoneStatue.sprite = this.StoneStatueSprites[Mathf.Clamp(Saver.GetInt("CompletedStatues"), 0, this.StoneStatueSprites.Length - 1)];
         this.StoneStatueDark.sprite = this.StoneStatue.sprite;
         // Once every statue sprite is used up, both the progress menu and the complete button are
         // hidden, so no further statue can be finished.
-        if (this.Saver.GetInt("CompletedStatues") >= this.StoneStatueSprites.Length)
+        if (Saver.GetInt("CompletedStatues") >= this.StoneStatueSprites.Length)
         {
             ((GameObject)this.StoneStatueInProgressMenu).SetActive(false);
             this.StoneStatueCompleteButton.transform.parent.gameObject.SetActive(false);
@@ -667,7 +667,7 @@ public partial class Game : MonoBehaviour
         else
         {
             ((Text)this.StoneSculptorRequirement).text = (-this.SculptorCost).ToString();
-            result = (int)this.Saver.GetInt("StatueProgress");
+            result = (int)Saver.GetInt("StatueProgress");
             // This is the fraction of the current statue done, from 0 to 1. Example: 250 progress
             // out of 1000 required gives a mask at 25% of the statue height.
             float Progress = (float)result / 1f / (float)this.StoneRequiredForStatue();
@@ -677,7 +677,7 @@ public partial class Game : MonoBehaviour
             this.StoneStatueMask.sizeDelta = MaskSize;
             ((Text)this.StoneStatueRequired).text = this.ConvertToK1((float)(this.StoneRequiredForStatue() - result), 10000).ToString();
             ((Text)this.StoneStatueProgress).text = (Progress * 100).ToString("F2") + "%";
-            if (this.Saver.GetInt("Stone") <= 0)
+            if (Saver.GetInt("Stone") <= 0)
             {
                 ((Graphic)this.StoneStatueRequired).color = this.LightRed;
             }
@@ -710,7 +710,7 @@ public partial class Game : MonoBehaviour
                 this.StoneStatueCompleteButton.transform.parent.gameObject.SetActive(false);
             }
 
-            if ((int)this.Saver.GetInt("Sculptors") > 0)
+            if ((int)Saver.GetInt("Sculptors") > 0)
             {
                 ((Selectable)this.StoneSculptorPauseButton).interactable = true;
             }
@@ -719,26 +719,26 @@ public partial class Game : MonoBehaviour
                 ((Selectable)this.StoneSculptorPauseButton).interactable = false;
             }
 
-            if (this.Saver.GetBoolean("SculptorPaused"))
+            if (Saver.GetBoolean("SculptorPaused"))
             {
                 this.StoneSculptorPauseImage.sprite = this.StoneSculptorResumeSprite;
-                ((Text)this.StoneSculptorPauseText).text = this.Loc.L("Resume").ToUpper();
+                ((Text)this.StoneSculptorPauseText).text = Loc.L("Resume").ToUpper();
             }
             else
             {
                 this.StoneSculptorPauseImage.sprite = this.StoneSculptorPauseSprite;
-                ((Text)this.StoneSculptorPauseText).text = this.Loc.L("Pause").ToUpper();
+                ((Text)this.StoneSculptorPauseText).text = Loc.L("Pause").ToUpper();
             }
         }
     }
 
     public virtual void StatueCompleteWasPressed()
     {
-        this.Menu.Achievement("awardStatue", 100);
-        this.Saver.Set("StatueProgress", 0);
-        this.Saver.Set("CompletedStatues", (int)this.Saver.GetInt("CompletedStatues") + 1);
+        Menu.Achievement("awardStatue", 100);
+        Saver.Set("StatueProgress", 0);
+        Saver.Set("CompletedStatues", (int)Saver.GetInt("CompletedStatues") + 1);
         this.ShowedStatueNotification = false;
-        this.Saver.Save();
+        Saver.Save();
         this.UpdateStatues();
     }
 
@@ -746,13 +746,13 @@ public partial class Game : MonoBehaviour
     {
         // The cost grows as (completed + 1) raised to a tuned power, times a tuned scalar.
         // Example: power 2, scalar 100 and 2 statues done give 900.
-        return (int)(Mathf.Pow((int)this.Saver.GetInt("CompletedStatues") + 1, this.Menus.Tune("TuneStoneStatuePowerFixed")) * this.Menus.Tune("TuneStoneStatueScalar"));
+        return (int)(Mathf.Pow((int)Saver.GetInt("CompletedStatues") + 1, Menus.Tune("TuneStoneStatuePowerFixed")) * Menus.Tune("TuneStoneStatueScalar"));
     }
 
     public virtual void SculptorTogglePause()
     {
-        this.Saver.Set("SculptorPaused", !this.Saver.GetBoolean("SculptorPaused"));
-        this.Saver.Save();
+        Saver.Set("SculptorPaused", !Saver.GetBoolean("SculptorPaused"));
+        Saver.Save();
         this.UpdateStatues();
     }
 
@@ -761,8 +761,8 @@ public partial class Game : MonoBehaviour
         // Currency is deducted without a check here. The purchase button's interactable state in
         // UpdateStatues is what stands in front of it.
         this.AddCurrency(-SculptorCost);
-        this.Saver.Set("Sculptors", (int)this.Saver.GetInt("Sculptors") + 1);
-        this.Saver.Save();
+        Saver.Set("Sculptors", (int)Saver.GetInt("Sculptors") + 1);
+        Saver.Save();
         this.ShowStatues();
     }
 

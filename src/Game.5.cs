@@ -128,16 +128,6 @@ using System.Collections.Generic;
             StartCoroutine(StartRaid());
         }
 
-        public IEnumerator StartRaid(){
-            int CivSizeIndex = GetCivSize();
-            string OpponentRulerName = GetNationalLeaderName();
-            string OpponentCivName = GetCivName();
-            int OpponentCrewIcon = UnityEngine.Random.Range(0, CrewIcons.Length);
-            var OpponentTag = GetCrewName();
-            invade(CivSizeIndex, OpponentRulerName, OpponentCivName, OpponentTag, OpponentCrewIcon);
-            yield return null;
-        }
-
         public void invade(int CivSizeIndex, string OpponentRulerName, string OpponentCivName, string OpponentTag, int OpponentCrewIcon){
             RaidActive = true;
             Saver.Set("RaidInProgress", true);

@@ -277,13 +277,14 @@ public partial class Game : MonoBehaviour
 		}
 	}
 
-	public virtual void FlashToolButton(UnityEngine.UI.Button Butt)
+	public virtual IEnumerator FlashToolButton(UnityEngine.UI.Button Butt)
 	{
 		// The ore badge is moved under the given button and centred on it.
 		ToolUpgradeOreNotification.transform.parent = ((Component)Butt).transform;
 		RectTransform rectTransform = (RectTransform)ToolUpgradeOreNotification.GetComponent(typeof(RectTransform));
 		rectTransform.anchoredPosition = Vector2.zero;
 		ToolUpgradeOreNotification.SetActive(true);
+		yield break;
 	}
 
 	public virtual int CalculateToolUpgradeCost(int Tool, int Upgrade, int Condition)
@@ -451,16 +452,6 @@ public partial class Game : MonoBehaviour
 	public virtual int ToolHighestCondition(int ToolType, int Upgrade)
 	{
 		return Saver.GetInt(new StringBuilder().Append("ToolCondition").Append(ToolType).Append(Upgrade).ToString());
-	}
-
-	public virtual IEnumerator RotateTools()
-	{
-		while (true)
-		{
-			ToolsPivot.Rotate(0f, 0.08f * Time.deltaTime * UnityEngine.Random.Range(1f, 20f), 0f);
-			ToolRotated.Rotate(0.1f * Time.deltaTime * UnityEngine.Random.Range(0.2f, 1f), 0f, 0.1f * Time.deltaTime * UnityEngine.Random.Range(0.2f, 1f));
-			yield return null;
-		}
 	}
 
 	public virtual IEnumerator Hide3D()

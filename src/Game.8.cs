@@ -1,6 +1,5 @@
 using UnityEngine;
 
-[System.Serializable]
 public partial class Game : UnityEngine.MonoBehaviour {
  /// <summary>
  /// Order matters here: the play count is bumped and LastLevel is set to -1 before saving, so the
@@ -108,7 +107,7 @@ public partial class Game : UnityEngine.MonoBehaviour {
       return (((Saver.GetInt("Currency") < CalculateToolUpgradeCost(NextTool, NextUpgrade, NextCondition)) ? 0 : 1) != 0);
 }
  public virtual   System.Collections.IEnumerator BossNameSequence() {
-   return new Game.BossNameSequenceRoutine(this).GetEnumerator();
+   return BossAppear();
 }
  public virtual   System.Collections.IEnumerator BossNameSequenceGrow() {
    BossTitlePanel.localScale = UnityEngine.Vector3.one;
@@ -120,7 +119,7 @@ public partial class Game : UnityEngine.MonoBehaviour {
    }
 }
  public virtual   System.Collections.IEnumerator BossSequence() {
-   return new Game.BossSequenceRoutine(this).GetEnumerator();
+   return new Game.de(this).GetEnumerator();
 }
  /// <summary>
  /// This places the player 0.1 below the end depth of the current level, which counts as finishing
@@ -506,7 +505,7 @@ public partial class Game : UnityEngine.MonoBehaviour {
    }
 }
  public virtual   System.Collections.IEnumerator SetColors(UnityEngine.GameObject Block) {
-   return new Game.SetColorsRoutine(Block).GetEnumerator();
+   return new Game.HighlightBlockGenerator(Block).GetEnumerator();
 }
  public static   void  SimplexNoiseGenerator() {
       A = new int[3];
@@ -580,7 +579,7 @@ public partial class Game : UnityEngine.MonoBehaviour {
       return (((int)(n <= 0 ? Mathf.Round(n) - 1 : Mathf.Round(n))));
 }
  public virtual   System.Collections.IEnumerator FlashNotifications() {
-   return new Game.FlashNotificationsRoutine(this).GetEnumerator();
+   return new Game.PulseNotificationsGenerator(this).GetEnumerator();
 }
  public virtual   void  PopupSpeechBubblePressed() {
    if( EnteringPopupName ) {
@@ -613,7 +612,7 @@ public partial class Game : UnityEngine.MonoBehaviour {
       ShowTrade();
 }
  public virtual   System.Collections.IEnumerator CheckAsyncRaid(bool OpeningCheck) {
-   return new Game.CheckAsyncRaidRoutine(this).GetEnumerator();
+   return new Game.CheckAsyncRaidGenerator(this).GetEnumerator();
 }
  public virtual   void  ResetAsyncRaid() {
       ScheduleAsyncSessionRaid();

@@ -393,61 +393,6 @@ public partial class Game : MonoBehaviour
 		StartCoroutine(CheckCrew());
 	}
 	
-	// Ask the server what my crew is
-	public IEnumerator CheckCrew()
-	{
-		yield return null;
-		
-		WWWForm Form = new WWWForm();
-		Form.AddField("DeviceID", Settings.DeviceID);
-		string scra = Menus.Hash(Menus.Hash(Settings.DeviceID + "CHECK_SALT_1") + Settings.DeviceID + Menus.Hash(Settings.DeviceID + "CHECK_SALT_2") + "CHECK_SALT_3");
-		
-		Form.AddField("scra", scra);
-		
-		WWW Call = new WWW("http://evbebex.com/System/CivMiner/CrewCheck.php", Form);
-		yield return Call;
-		if (string.IsNullOrEmpty(Call.error))
-		{
-			if (Call.text.StartsWith("(") == false)
-			{
-				// Finish Parsing
-				if (ParseYourCrew(Call.text)) InCrew();
-			}
-			else CrewFormatError(Call.text);
-		}
-		else CrewConnectionError();
-	}
-
-	// Advance Crew Challenges
-	public IEnumerator CrewAdvance(int SkullsEarned, int TrophiesEarned)
-	{
-		yield return null;
-
-		WWWForm Form = new WWWForm();
-		Form.AddField("DeviceID", Settings.DeviceID);
-
-		Form.AddField("SkullsEarned", SkullsEarned);
-		Form.AddField("TrophiesEarned", TrophiesEarned);
-
-		string scra = Menus.Hash(Settings.DeviceID + "ADVANCE_SALT");
-		Form.AddField("scra", scra);
-		
-		WWW Call = new WWW("http://evbebex.com/System/CivMiner/CrewAdvance.php", Form);
-		yield return Call;
-
-		if (string.IsNullOrEmpty(Call.error))
-		{
-			if (Call.text.StartsWith("(0)"))
-			{
-				// Update time remaining in conquest
-				ConquestSecondsRemaining = int.Parse( Regex.Split(Call.text.Substring(3), ";")[0]);
-			}
-			else if (Call.text.StartsWith("...")) NotAdminError();
-			else CrewFormatError(Call.text);
-		}
-		else CrewConnectionError();
-	}
-
 	// Click refresh button in crew menu, get general list of clans to randomly sort through
 	public IEnumerator CrewUnfilled()
 	{
@@ -687,7 +632,7 @@ public partial class Game : MonoBehaviour
 		Form.AddField("Motto", Menus.NEscapeURL(YourCrew.Motto));
 
 		Form.AddField("Icon", YourCrew.Icon);
-		Form.AddField("FeePrivate", YourCrew.FeePrivate);
+		Form.AddField("FeePrivate", YourCrew.IsPrivate ? 1 : 0);
 		Form.AddField("InviteCode", YourCrew.InviteCode);
 
 		Form.AddField("PlayerName", Menus.NEscapeURL(Menus.PlayerName));
@@ -696,7 +641,7 @@ public partial class Game : MonoBehaviour
 		yield return Call;
 		if (string.IsNullOrEmpty(Call.error))
 		{
-			if (!Debug.isDebugBuild && Call.text.StartsWith("<table") == false) AddRuby(200);
+			if (!Debug.isDebugBuild && Call.text.StartsWith("<table") == false) AddCurrency(200);
 			// We got latest rubies and crew info
 			print (Call.text);
 			if (Call.text == "-1") Menu.Popup("This IP address has too many clans. Contact Admin");
@@ -707,7 +652,7 @@ public partial class Game : MonoBehaviour
 		}
 		else
 		{
-			if (NeedToSubtractCost) AddRuby(200);
+			if (NeedToSubtractCost) AddCurrency(200);
 			CrewConnectionError();
 		}
 	}
@@ -715,13 +660,13 @@ public partial class Game : MonoBehaviour
 	// The create crew button in the menu
 	public void CrewCreateButtonEvent()
 	{
-		StartCoroutine(CrewCreate());
+		StartCoroutine(CreateCrew());
 	}
 
 	// Ask server for invite code
 	public void CrewCivLinkWasPressed()
 	{
-		StartCoroutine(CrewCivLink());
+		StartCoroutine(LinkCrew());
 	}
 	public IEnumerator CrewCivLink ()
 	{

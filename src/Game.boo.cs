@@ -208,6 +208,8 @@ public partial class Game : MonoBehaviour
 		}
 	}
 
+	public virtual IEnumerator CountPickup(GameObject Obj) { return new PickUpGenerator(Obj, this).GetEnumerator(); }
+
 	[Serializable]
 	internal sealed class PickUpGenerator : Boo.Lang.GenericGenerator<object>
 	{
@@ -516,6 +518,8 @@ public partial class Game : MonoBehaviour
 		}
 	}
 
+	public virtual IEnumerator AddArtifacts(int Index, bool Shiny, bool Report) { return new AddArtifactsGenerator(Index, Shiny, Report, this).GetEnumerator(); }
+
 	[Serializable]
 	internal sealed class AddArtifactsGenerator : Boo.Lang.GenericGenerator<WWW>
 	{
@@ -745,72 +749,6 @@ public partial class Game : MonoBehaviour
 				}
 				game.AudioDing.Play();
 				return Yield(2, game.StartCoroutine_Auto(Game.Menu.FadeLight(0.5f, 5f)));
-			}
-		}
-	}
-
-	[Serializable]
-	internal sealed class EmptyGenerator : Boo.Lang.GenericGenerator<object>
-	{
-		internal Game game;
-
-		public EmptyGenerator(Game self_)
-		{
-			game = self_;
-		}
-
-		public override IEnumerator<object> GetEnumerator()
-		{
-			return new EmptyEnumerator(game);
-		}
-
-		[Serializable]
-		internal sealed class EmptyEnumerator : Boo.Lang.GenericGeneratorEnumerator<object>, IEnumerator
-		{
-			internal Game game;
-
-			public EmptyEnumerator(Game self_)
-			{
-				game = self_;
-			}
-		}
-	}
-
-	[Serializable]
-	internal sealed partial class cm : Boo.Lang.GenericGenerator<WWW>
-	{
-		internal string vm;
-
-		internal Game vn;
-
-		public cm(string TheText, Game self_)
-		{
-			vm = TheText;
-			vn = self_;
-		}
-
-		public override IEnumerator<WWW> GetEnumerator()
-		{
-			return new cn(vm, vn);
-		}
-
-		[Serializable]
-		internal sealed partial class cn : Boo.Lang.GenericGeneratorEnumerator<WWW>, IEnumerator
-		{
-			internal WWWForm vo;
-
-			internal WWW vp;
-
-			internal string[] vq;
-
-			internal string vr;
-
-			internal Game vs;
-
-			public cn(string TheText, Game self_)
-			{
-				vr = TheText;
-				vs = self_;
 			}
 		}
 	}

@@ -1,0 +1,39 @@
+using System.Collections.Generic;
+
+/// <summary>
+/// Texts by key. Only texts the game's English code shows are held; a key with no text gives the
+/// key itself. Values fill the placeholders "{0}", "{1}", ... in order.
+/// </summary>
+public static class Loc
+{
+	/// <summary>
+	/// A stone's name already ends in "stone" (Game.StoneNameParse), so in English the suffixed
+	/// name is the name itself.
+	/// </summary>
+	static Dictionary<string, string> Texts = new Dictionary<string, string> {
+		{ "LanguageInitials", "en" },
+		{ "StoneSuffix", "{0}" }
+	};
+
+	public static string L(string Key, params string[] Values)
+	{
+		string Text = Get(Key);
+		for (int i = 0; i < Values.Length; i++)
+		{
+			Text = Text.Replace("{" + i + "}", Values[i]);
+		}
+		return Text;
+	}
+
+	public static string Get(string Key)
+	{
+		string Text;
+		if (Texts.TryGetValue(Key, out Text)) return Text;
+		return Key;
+	}
+
+	public static string ReplaceValue(string Text, string Value)
+	{
+		return Text.Replace("{0}", Value);
+	}
+}

@@ -1,0 +1,29 @@
+// Stand-in for Unity's UnityEngine.Events (UnityAction, UnityEvent): the callbacks that UI components raise.
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+
+namespace UnityEngine.Events
+{
+	public delegate void UnityAction();
+
+	public class UnityEvent
+	{
+		// Listeners added at run time belong to this event object alone, kept outside its fields: a copy
+		// made by Instantiate starts with none, as in Unity.
+		private static readonly ConditionalWeakTable<UnityEvent, List<UnityAction>> listeners = new ConditionalWeakTable<UnityEvent, List<UnityAction>>();
+
+		public void AddListener(UnityAction call)
+		{
+			listeners.GetOrCreateValue(this).Add(call);
+		}
+
+		public void Invoke()
+		{
+			List<UnityAction> calls;
+			if (!listeners.TryGetValue(this, out calls))
+				return;
+			foreach (UnityAction call in calls.ToArray())
+				call();
+		}
+	}
+}
