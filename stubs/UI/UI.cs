@@ -70,6 +70,9 @@ namespace UnityEngine.UI
 		// 0 is no limit; a longer text is cut to the limit, as typing stops there.
 		public int characterLimit { get; set; }
 
+		// The Text that shows what was typed.
+		public Text textComponent;
+
 		public string text
 		{
 			get { return textValue; }
@@ -78,6 +81,8 @@ namespace UnityEngine.UI
 				textValue = value ?? string.Empty;
 				if (characterLimit > 0 && textValue.Length > characterLimit)
 					textValue = textValue.Substring(0, characterLimit);
+				if (textComponent != null)
+					textComponent.text = textValue;
 			}
 		}
 	}
