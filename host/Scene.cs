@@ -32,11 +32,16 @@ public static class Scene
 		var root = new GameObject("Main Camera");
 		root.tag = "MainCamera";
 		root.SetActive(false);
+		// The camera rests 4 units above the top layer's row (y = -1) and looks straight down on it.
+		root.transform.position = new Vector3(0f, 4f, 0f);
+		root.transform.rotation = Quaternion.Euler(90f, 0f, 0f);
+		RenderSettings.fogEndDistance = 10f;
 		root.AddComponent<Camera>();
 		var menus = root.AddComponent<global::Menus>();
 		var game = root.AddComponent<Game>();
 		Fill(menus);
 		Fill(game);
+		Shape(game);
 		root.SetActive(true);
 		Engine.Frame();
 		return game;
@@ -59,6 +64,27 @@ public static class Scene
 			else if (typeof(UnityEngine.Object).IsAssignableFrom(t) && f.GetValue(owner) == null)
 				f.SetValue(owner, Blank(t, f.Name));
 		}
+	}
+
+	/// <summary>What the scene's objects hold beyond a blank: prefab colliders and layers, the children
+	/// the code reaches by index, the links between UI parts.</summary>
+	static void Shape(Game game)
+	{
+		// Blocks are 1 unit apart and scaled by BlockSize (2): their collider is a half-unit cube on layer 29.
+		game.Block.layer = 29;
+		game.Block.AddComponent<BoxCollider>().size = Vector3.one * 0.5f;
+		game.PopupNameEntry.textComponent = game.PopupNameEntryText;
+		game.TapMiner.transform.SetParent(game.TapMinerParent);
+		// The kick menu's first child is the button template, with its label as child 0.
+		var kick = new GameObject("KickButton");
+		kick.AddComponent<Button>();
+		kick.transform.SetParent(game.CrewKickMenu.transform);
+		new GameObject("Label").AddComponent<Text>().transform.SetParent(kick.transform);
+		// Artifacts in the scene are found by name, Artifact0 onwards; each panel shows one star.
+		for (int i = 0; i < 10; i++)
+			new GameObject("Artifact" + i);
+		game.Artifact3DPanel.AddComponent<Button>();
+		new GameObject("Star").AddComponent<Image>().transform.SetParent(game.Artifact3DPanel.transform);
 	}
 
 	static object Blank(System.Type t, string name)

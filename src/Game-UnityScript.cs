@@ -663,10 +663,10 @@ public partial class Game : MonoBehaviour
 
 	private bool FirstPass;
 
-	private int BuildXStart;
-	private int BuildXEnd;
-	private int BuildZStart;
-	private int BuildZEnd;
+	private int BuildXStart = -1;
+	private int BuildXEnd = 2;
+	private int BuildZStart = -2;
+	private int BuildZEnd = 2;
 	
 	[NonSerialized]
 	public static int[] A;

@@ -105,8 +105,8 @@ public partial class Game : MonoBehaviour {
 			UsableDepth = transform.position.y -2;
 		}
 		
-		EndSpot = transform.position.y;
 	}
+	EndSpot = transform.position.y;
 	
 		// This must run after the camera has moved, so the level comes from the restored depth.
 		EffectiveLevel = DepthLevel();
