@@ -47,8 +47,13 @@ public class Player
 		case "wait":
 			Engine.Run(float.Parse(words[1], CultureInfo.InvariantCulture));
 			break;
+		case "pause":
+		case "resume":
+			Engine.Pause(words[0] == "pause");
+			Engine.Frame();
+			break;
 		default:
-			return new List<string> { "? tap [X Y] | press Method [argument] | type Field text | wait S | quit" };
+			return new List<string> { "? tap [X Y] | press Method [argument] | type Field text | wait S | pause | resume | quit" };
 		}
 		return Changes();
 	}
@@ -57,15 +62,31 @@ public class Player
 	{
 		foreach (var owner in new MonoBehaviour[] { Game, Game.GetComponent<Menus>() })
 		{
-			var m = owner.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
-				.FirstOrDefault(x => x.Name == method && x.GetParameters().Length == (argument == null ? 0 : 1));
+			// The scene's buttons also call the game's internal click handlers (BuyRubies0, CrewKickButton0, ...).
+			var m = owner.GetType().GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance)
+				.FirstOrDefault(x => x.Name == method && (x.IsPublic || x.IsAssembly) && x.GetParameters().Length == (argument == null ? 0 : 1));
 			if (m == null)
 				continue;
+			// A method that scene buttons call is pressed through them: a hidden or not interactable button does nothing.
+			var buttons = Engine.Objects.SelectMany(o => o.GetComponents<Button>()).Where(b => b.onClick.Calls(owner, method)).ToList();
+			if (buttons.Count > 0 && !buttons.Any(b => b.interactable && b.gameObject.activeInHierarchy))
+			{
+				Console.WriteLine(buttons[0].name + " is not interactable");
+				return;
+			}
 			var args = argument == null ? new object[0]
 				: new[] { Convert.ChangeType(argument, m.GetParameters()[0].ParameterType, CultureInfo.InvariantCulture) };
-			var result = m.Invoke(owner, args);
-			if (result is System.Collections.IEnumerator routine)
-				owner.StartCoroutine(routine);
+			// A click handler's exception is logged and play goes on, as in Unity.
+			try
+			{
+				var result = m.Invoke(owner, args);
+				if (result is System.Collections.IEnumerator routine)
+					owner.StartCoroutine(routine);
+			}
+			catch (TargetInvocationException e)
+			{
+				Engine.Report(e);
+			}
 			return;
 		}
 		Console.WriteLine("no button calls " + method);

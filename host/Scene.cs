@@ -28,6 +28,7 @@ public static class Scene
 	public static Game Build()
 	{
 		Engine.Reset();
+		ResetStatics();
 		Objects.Clear();
 		var root = new GameObject("Main Camera");
 		root.tag = "MainCamera";
@@ -43,8 +44,30 @@ public static class Scene
 		Fill(game);
 		Shape(game);
 		root.SetActive(true);
+		// The splash scene checked the time with the server before this scene loaded.
+		game.StartCoroutine(Splash.Verify());
 		Engine.Frame();
 		return game;
+	}
+
+	// The game's static fields as the program found them, put back for each fresh world: a launch in the same
+	// process (as the tests make) starts like a launch of the app.
+	static Dictionary<FieldInfo, object> statics;
+
+	static void ResetStatics()
+	{
+		if (statics == null)
+		{
+			statics = new Dictionary<FieldInfo, object>();
+			foreach (var t in typeof(Game).Assembly.GetTypes())
+				if (!t.ContainsGenericParameters)
+					foreach (var f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+						if (!f.IsLiteral && !f.IsInitOnly)
+							statics[f] = f.GetValue(null);
+		}
+		else
+			foreach (var pair in statics)
+				pair.Key.SetValue(null, pair.Value);
 	}
 
 	static void Fill(object owner)
@@ -73,18 +96,105 @@ public static class Scene
 		// Blocks are 1 unit apart and scaled by BlockSize (2): their collider is a half-unit cube on layer 29.
 		game.Block.layer = 29;
 		game.Block.AddComponent<BoxCollider>().size = Vector3.one * 0.5f;
+		// A prefab is not in the world (its copies are shown by InitializeBlock); its mesh is a cube of 24
+		// vertices, whose colours the pickups read (Game.boo.cs:166).
+		game.Block.SetActive(false);
+		game.Block.AddComponent<MeshFilter>().mesh.vertices = new Vector3[24];
+		// The pickup prefabs are not in the world either. The piece the player taps is a child on layer 28 with
+		// a collider a block wide (Game.4.cs:625, Game.boo.cs:58); a boost is named by its index (Game.boo.cs:329).
+		var pickups = new List<GameObject> { game.StonePickup, game.GoldPickup, game.RubyPickup, game.FossilPickup, game.OilPickup, game.VideoPickup };
+		for (int i = 0; i < game.BoostPrefabs.Length; i++)
+		{
+			game.BoostPrefabs[i].name = i.ToString();
+			pickups.Add(game.BoostPrefabs[i]);
+		}
+		foreach (var pickup in pickups)
+		{
+			pickup.SetActive(false);
+			var piece = new GameObject("Piece") { layer = 28 };
+			piece.AddComponent<BoxCollider>();
+			piece.transform.SetParent(pickup.transform);
+		}
+		// The popup is hidden until the code shows one (a second launch shows none).
+		game.PopupMenu.SetActive(false);
+		// The labels that rise from a tap, children of PlusesMenu (Game.2.cs:522, Game.12.cs:381).
+		for (int i = 0; i < 10; i++)
+			new GameObject("Plus").transform.SetParent(game.PlusesMenu.transform);
 		game.PopupNameEntry.textComponent = game.PopupNameEntryText;
 		game.TapMiner.transform.SetParent(game.TapMinerParent);
+		// The statue's complete button sits in a panel the code shows and hides (Game.3.cs:705).
+		game.StoneStatueCompleteButton.transform.SetParent(new GameObject("StoneStatueCompletePanel").transform);
+		// The excavation crate turns inside a panel the code shows and hides (Game.7.cs:256/269).
+		game.ExcavateCrate.SetParent(new GameObject("ExcavatePanel").transform);
+		// The excavate button digs (Game.7.cs:241); the crate's panel, hidden until then, opens the crate when
+		// tapped (Game.7.cs:262). The solo view's backdrop, hidden until an artifact is shown, closes when tapped.
+		game.ArtifactExcavateButton.onClick.AddListener(game.ArtifactExcavate);
+		game.ExcavateCrate.parent.gameObject.SetActive(false);
+		game.ExcavateCrate.parent.gameObject.AddComponent<Button>().onClick.AddListener(game.CloseExcavate);
+		game.ArtifactSoloBackdrop.SetActive(false);
+		game.ArtifactSoloBackdrop.AddComponent<Button>().onClick.AddListener(game.HideArtifactSolo);
 		// The kick menu's first child is the button template, with its label as child 0.
 		var kick = new GameObject("KickButton");
 		kick.AddComponent<Button>();
 		kick.transform.SetParent(game.CrewKickMenu.transform);
 		new GameObject("Label").AddComponent<Text>().transform.SetParent(kick.transform);
-		// Artifacts in the scene are found by name, Artifact0 onwards; each panel shows one star.
+		// The crew menus' buttons and the handlers they call: create, search by code, the kick list and the motto.
+		game.CrewCreateButton.onClick.AddListener(game.CrewCreateButtonEvent);
+		game.CrewSearchButton.onClick.AddListener(game.SearchCrewButton);
+		game.MyCrewKickButton.onClick.AddListener(game.ShowKickCrew);
+		game.MyCrewMottoButton.onClick.AddListener(game.CrewShowMotto);
+		// The boss and its menus are hidden until a boss fight (Game.16.cs, Game.15.cs:142/190). The boss is
+		// tapped on layer 30 (Game.4.cs:692), a body about as wide as the shaft.
+		game.Boss.SetActive(false);
+		game.BossMenu.SetActive(false);
+		game.TapBossMenu.SetActive(false);
+		game.Boss.layer = 30;
+		game.Boss.AddComponent<BoxCollider>().size = Vector3.one * 2.5f;
+		// Artifacts in the scene are found by name, Artifact0 onwards; each panel shows one star. An artifact's
+		// part on layer 28 is named after it and tapped when it is dug up, its mesh under it (Game.2.cs:365,
+		// Game.boo.cs:58). The panel template waits hidden in the artifact grid (Game.2.cs:326, Game.3.cs:63).
 		for (int i = 0; i < 10; i++)
-			new GameObject("Artifact" + i);
+		{
+			var part = new GameObject("Relic " + (i + 1)) { layer = 28 };
+			part.AddComponent<BoxCollider>();
+			part.transform.SetParent(new GameObject("Artifact" + i).transform);
+			new GameObject("Mesh").transform.SetParent(part.transform);
+		}
+		game.Artifact3DPanel.transform.SetParent(game.ArtifactPanel);
+		game.Artifact3DPanel.SetActive(false);
 		game.Artifact3DPanel.AddComponent<Button>();
 		new GameObject("Star").AddComponent<Image>().transform.SetParent(game.Artifact3DPanel.transform);
+		// The stone buttons sit in the stones' 3D panel, whose view the solo view hides (Game.3.cs:104, Game.6.cs:513).
+		game.Stone3DPanel.transform.SetParent(new GameObject("StoneView").transform);
+		game.StoneButtonPanel.transform.SetParent(game.Stone3DPanel.transform);
+		// The stone button template holds the stone's 3D icon, its name and its description.
+		new GameObject("StoneIcon").transform.SetParent(game.StoneButtonPanel.transform);
+		new GameObject("StoneName").AddComponent<Text>().transform.SetParent(game.StoneButtonPanel.transform);
+		new GameObject("StoneDescription").AddComponent<Text>().transform.SetParent(game.StoneButtonPanel.transform);
+		// The tab buttons' notifications are hidden until the code shows news on a tab (ShowPopulationNotification, ...);
+		// only the profile's, which nothing else shows, is on until the profile is first opened.
+		foreach (var notification in new[] { game.PopulationNotification, game.BuildingsNotification, game.UpgradesNotification,
+			game.ConquestNotification, game.TradeNotification, game.CrewNotification })
+			notification.SetActive(false);
+		// The trade row's requirement shows its stone cost, which GainedTradeUpgrade reads back (as its sibling rows cost, 25000).
+		game.TradeRow.transform.Find("PurchaseCenter/Requirements/Amount0").GetComponent<Text>().text = "-25000";
+		game.TradeRow.transform.Find("PurchaseCenter/Requirements/Image0").GetComponent<Image>().sprite = game.StoneSprite;
+		game.TradeRow.transform.Find("PurchaseButtonPositive").GetComponent<Button>().onClick.AddListener(game.GainedTradeUpgrade);
+		// The video chest waits hidden, 2 units in front of the camera, where its prizes drop (Game.14.cs:44); a tap
+		// hits its collider on layer 26 (Game.4.cs:644).
+		game.VideoChest.gameObject.SetActive(false);
+		game.VideoChest.gameObject.layer = 26;
+		game.VideoChest.gameObject.AddComponent<BoxCollider>();
+		game.VideoChest.SetParent(game.transform, false);
+		game.VideoChest.localPosition = new Vector3(0f, 0f, 2f);
+		// The statue, oil and crew rows each show their stone cost (StatueReq, OilReq, CrewReq: 25000) beside
+		// the stone icon; the sculptor row's cost is in rubies. UpdatePurchaseRow checks a cost by its icon.
+		foreach (var row in new[] { game.StatueRow, game.OilRow, game.CrewRow })
+		{
+			row.transform.Find("PurchaseCenter/Requirements/Amount0").GetComponent<Text>().text = "-25000";
+			row.transform.Find("PurchaseCenter/Requirements/Image0").GetComponent<Image>().sprite = game.StoneSprite;
+		}
+		game.StoneSculptorRow.transform.Find("PurchaseCenter/Requirements/Image0").GetComponent<Image>().sprite = game.RubySprite;
 	}
 
 	static object Blank(System.Type t, string name)

@@ -542,7 +542,7 @@ public partial class Game : MonoBehaviour
 	public GameObject DrillObj;
 	private List<Vector3> DestroyedBlockList;
 
-	private int PreviousLevel;
+	private int PreviousLevel = -1;
 	private List<GameObject> ArtifactPrefabs;
 	public Shader ArtifactShinyShader;
 	public Shader ArtifactDiffuseShader;
@@ -581,12 +581,14 @@ public partial class Game : MonoBehaviour
 	private bool IsCritical;
 
 	private bool[] PowerupsActive;
-	private int DynamiteBlastRows;
+	// Dynamite blasts MinimumDistanceFromBarrier + DynamiteBlastRows rows down from the camera, which rests about 5 rows
+	// above the top blocks: 5 reaches the two full-damage rows and one half-damage row that Powerup's blast expects.
+	private int DynamiteBlastRows = 5;
 	private float OilProgress;
 	private bool RaidActive;
 	private int RaidDuration = 120;
 	private int OilStolen;
-	private bool AllowOilBumpButtonPress;
+	private bool AllowOilBumpButtonPress = true;
 	private int BoostResetCost = 100;
 
 	private int ToolVisible;
@@ -596,9 +598,12 @@ public partial class Game : MonoBehaviour
 
 	private float ToolPowerSaved;
 
-	private float ArtifactRegularBoost;
-	private float ArtifactShinyBoost;
-	private float StatuesBoost;
+	// Read but never set: each regular artifact adds 5% tool power and each shiny one, rarer, 10%
+	// (ToolArtifactPercentageBoost); the artifact formula shows these shares.
+	private float ArtifactRegularBoost = 0.05f;
+	private float ArtifactShinyBoost = 0.1f;
+	// Each completed statue adds 1% tool power (ToolStatuesPercentageBoost); the statue formula shows this share.
+	private float StatuesBoost = 0.01f;
 	private int ArtifactCategory;
 
 	private float DrillDelay = 0f;
@@ -767,7 +772,7 @@ public partial class Game : MonoBehaviour
 	private Text[] MyCrewMembersNames;
 	private Text[] MyCrewMembersSkulls;
 	private Text[] MyCrewMembersTrophies;
-	private civSize[] civSizes;
+	private civSize[] civSizes = { new civSize(0, int.MaxValue, "Civ", "0") };
 	private string ActivePane;
 	private bool TradeAddedPrices;
 	private bool FirstPop;

@@ -18,6 +18,7 @@ public partial class Game : MonoBehaviour
 		base.StartCoroutine("ScrollMessage");
 		if (this.NeedToSubtractCost)
 			this.AddStone(-this.CrewPietyRequirement);
+		this.NeedToSubtractCost = false;
 		if (YourCrew.IsAdmin)
 		{
 			if (YourCrew.Members.Length > 1)

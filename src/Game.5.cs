@@ -403,8 +403,7 @@ using System.Collections.Generic;
             }
             //SHOW THE TAB
             ToolToolsMenu.SetActive(false);
-            // Both tabs are hidden first; only category 0 turns one back on, so any other category
-            // leaves both hidden.
+            // Both tabs are hidden first, then the chosen one is turned back on.
             ToolBoostsMenu.SetActive(false);
             if(Cat == 0){
                 ShowTool(
@@ -414,6 +413,7 @@ using System.Collections.Generic;
                     );
                 ToolToolsMenu.SetActive(true);
             }
+            if(Cat == 1) ToolBoostsMenu.SetActive(true);
         }
 
         public IEnumerator BoostResetButtonCheck(){
@@ -454,8 +454,7 @@ using System.Collections.Generic;
             AddCurrency(-BoostUpgradeCost(Index));
             Saver.Set("BoostUpgrades" + Index, (Saver.GetInt("BoostUpgrades" + Index) + 1));
             Saver.Save();
-            // This refreshes using category 1, which only hides both tabs and unlocks the other
-            // category buttons.
+            // This refreshes the boosts tab, category 1.
             ChangeToolCategory(1);
         }
 

@@ -461,8 +461,8 @@ public partial class Game : MonoBehaviour{
 	}
 	public virtual IEnumerator EnteringResourceName(){
 		while (EnteringPopupName){
-			PopupButton2.interactable = false;
-			if (StoneNameParse(PopupNameEntryText.text)==""){
+			PopupButton2.interactable = StoneNameParse(PopupNameEntryText.text)!="stone";
+			if (StoneNameParse(PopupNameEntryText.text)=="stone"){
 				PopupNameEntryPlaceholder.text = "Name Stone...";
 			}
 			yield return null;

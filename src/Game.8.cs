@@ -719,7 +719,8 @@ public partial class Game : UnityEngine.MonoBehaviour {
       Saver.Set("delayMult", (UnityEngine.Random.Range(120, 1000) * Menus.Tune("TuneTraderAppearance")));
    }
       Saver.Set("TradeCounter", TradeCounter);
-   if( TradeCounter > delayMult ) {
+   if( TradeCounter > delayMult || true.Equals(ForceTraderAppearance) ) {
+      ForceTraderAppearance = false;
       TradeCounter = 0;
       Saver.Set("delayMult", (UnityEngine.Random.Range(120, 1000) * Menus.Tune("TuneTraderAppearance")));
       TradeTrader.SetActive(true);

@@ -72,6 +72,9 @@ namespace UnityEngine
 			Resources.Reset();
 			RenderSettings.fogEndDistance = 300f;
 			Social.Calls.Clear();
+			// A new launch starts with no ad cached and no purchase set to pay.
+			global::ChartboostSDK.Chartboost.cachedRewardedVideos.Clear();
+			global::Store.Billing.PayNextPurchase = false;
 			PlayerPrefs.Reopen();
 		}
 
@@ -213,7 +216,8 @@ namespace UnityEngine
 			return found;
 		}
 
-		static void Report(Exception e)
+		// Logs an exception as Unity's console does, and play goes on.
+		public static void Report(Exception e)
 		{
 			while (e is TargetInvocationException && e.InnerException != null) e = e.InnerException;
 			// Where it happened: the first place outside the .NET library.

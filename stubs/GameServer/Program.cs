@@ -17,6 +17,7 @@ namespace GameServer
 	{
 		const int CrewSize = 20;
 		const long Week = 7 * 86400, WeekStart = 4 * 86400; // conquest weeks start on Monday 00:00 UTC
+		const long RaidCooldown = 180; // seconds between a device's own raids, as the game's TuneTimeBetweenRaids
 
 		static readonly Dictionary<string, Player> Players = new Dictionary<string, Player>();
 		static readonly List<Crew> Crews = new List<Crew>();
@@ -444,14 +445,19 @@ namespace GameServer
 		}
 
 		// Game.14 av/aw, Game.16 CheckAsyncRaidGenerator: "id`PlayerName`CivName`Tag`Icon" of another civ that has
-		// reported in, outside your crew; "0" (read as no match) when there is none.
+		// reported in, in another crew (the oil conquest is between crews, Game.ShowOil; the game shows the
+		// opponent's tag and icon); "0" (read as no match) when there is none. A raid of your own (av/aw
+		// sends no CrewID) answers "x" until RaidCooldown seconds have passed since your last one.
 		static string Raid(Dictionary<string, string> form)
 		{
 			Player player = See(form);
-			List<Player> civs = Players.Values.Where(p => p != player && p.CivName != "" && (p.Crew == null || p.Crew != player.Crew)).ToList();
+			bool own = !form.ContainsKey("CrewID");
+			if (own && Now() - player.LastRaid < RaidCooldown) return "x";
+			List<Player> civs = Players.Values.Where(p => p != player && p.CivName != "" && p.Crew != null && p.Crew != player.Crew).ToList();
 			if (civs.Count == 0) return "0";
 			Player other = civs[Random.Shared.Next(civs.Count)];
-			return other.Id + "`" + Plain(other.PlayerName) + "`" + Plain(other.CivName) + "`" + Plain(other.Crew == null ? "" : other.Crew.Tag) + "`" + (other.Crew == null ? 0 : other.Crew.Icon);
+			if (own) player.LastRaid = Now();
+			return other.Id + "`" + Plain(other.PlayerName) + "`" + Plain(other.CivName) + "`" + Plain(other.Crew.Tag) + "`" + other.Crew.Icon;
 		}
 	}
 }

@@ -15,6 +15,7 @@ namespace GameServer
 		public string Arts = "";
 		public int Skulls;
 		public long SkullsWeek;
+		public long LastRaid;
 		public int Trophies;
 		public Crew Crew;
 		public Civ Civ;

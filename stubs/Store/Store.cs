@@ -1,6 +1,7 @@
 // Stands in for the app store's billing (the in-app purchase service that Menus.Purchase reaches).
 // No store is reached and nobody pays: every purchase is answered unpaid, unless a test's own call
-// sets PayNextPurchase first. Prices are fixed texts per product id.
+// sets PayNextPurchase first. Prices are fixed texts per product id. Each answer is written as a line,
+// as a store shows its own dialog.
 using System;
 using System.Collections.Generic;
 
@@ -40,15 +41,18 @@ namespace Store
 		{
 			if (!Prices.ContainsKey(productId))
 			{
+				Console.WriteLine("Store: " + productId + " failed (unknown product)");
 				failed();
 			}
 			else if (PayNextPurchase)
 			{
 				PayNextPurchase = false;
+				Console.WriteLine("Store: " + productId + " paid");
 				paid(productId);
 			}
 			else
 			{
+				Console.WriteLine("Store: " + productId + " not paid (cancelled)");
 				cancelled();
 			}
 		}

@@ -17,6 +17,14 @@ namespace UnityEngine.Events
 			listeners.GetOrCreateValue(this).Add(call);
 		}
 
+		// Whether one of its listeners is that method of that object: the start presses a method through the
+		// button that calls it.
+		public bool Calls(object target, string method)
+		{
+			List<UnityAction> calls;
+			return listeners.TryGetValue(this, out calls) && calls.Exists(c => c.Target == target && c.Method.Name == method);
+		}
+
 		public void Invoke()
 		{
 			List<UnityAction> calls;
