@@ -13,5 +13,7 @@ static class Program
 		while ((line = Console.ReadLine()) != null && line.Trim() != "quit")
 			foreach (var change in player.Do(line))
 				Console.WriteLine(change);
+		// The engine writes the save to disk when the app quits.
+		UnityEngine.PlayerPrefs.Save();
 	}
 }

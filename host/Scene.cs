@@ -150,6 +150,9 @@ public static class Scene
 		game.TapBossMenu.SetActive(false);
 		game.Boss.layer = 30;
 		game.Boss.AddComponent<BoxCollider>().size = Vector3.one * 2.5f;
+		// The fight's menu holds the quit button (Game.8.cs:139), shown from the second boss on (Game.16.cs:112).
+		game.BossQuitButton.transform.SetParent(game.TapBossMenu.transform);
+		game.BossQuitButton.AddComponent<Button>().onClick.AddListener(game.BossQuit);
 		// Artifacts in the scene are found by name, Artifact0 onwards; each panel shows one star. An artifact's
 		// part on layer 28 is named after it and tapped when it is dug up, its mesh under it (Game.2.cs:365,
 		// Game.boo.cs:58). The panel template waits hidden in the artifact grid (Game.2.cs:326, Game.3.cs:63).
