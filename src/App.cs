@@ -16,7 +16,7 @@ public static class App
 	/// <summary>
 	/// The game's folder on the server, as in the other System/ URLs.
 	/// </summary>
-	public static string SystemName = "CivMiner";
+	public static string SystemName = "ExampleMiner";
 
 	public static IAPProduct[] IAPProducts = new IAPProduct[] {
 		new IAPProduct("rubies0", "Handful of Rubies", "A handful of rubies."),

@@ -2,7 +2,7 @@
 // running game code calls, matched on the path's last segment, in the reply format that code parses, from
 // what it was sent and keeps in memory. The `scra` signature fields are ignored.
 // Start: dotnet run --project stubs/GameServer -- 8085   then run the game with GAME_SERVER=http://127.0.0.1:8085
-// Nothing in the game registers a CivCrafter civ, so a plain admin path does: POST /admin/AddCiv with
+// Nothing in the game registers a civ of the other game, so a plain admin path does: POST /admin/AddCiv with
 // PlayerName, CivName (and FriendCode, else one is made); it answers the friend code that LinkAccount.php takes.
 using System;
 using System.Collections.Generic;
@@ -250,7 +250,7 @@ namespace GameServer
 			return reply.ToString();
 		}
 
-		// Admin path (nothing in the game makes a CivCrafter civ): answers the civ's friend code.
+		// Admin path (nothing in the game makes a civ of the other game): answers the civ's friend code.
 		static string AddCiv(Dictionary<string, string> form)
 		{
 			string code = Get(form, "FriendCode") != "" ? Get(form, "FriendCode").ToUpperInvariant() : NewCode(6);
@@ -361,7 +361,7 @@ namespace GameServer
 			return named ? "1:" + CrewData(player) : CrewData(player);
 		}
 
-		// Game.17 LinkCrew: joins the crew whose lord is linked to the same CivCrafter civ: "1:<crew>", "-1" when there is none.
+		// Game.17 LinkCrew: joins the crew whose lord is linked to the same civ of the other game: "1:<crew>", "-1" when there is none.
 		static string LinkCrew(Dictionary<string, string> form)
 		{
 			Player player = See(form);

@@ -1,5 +1,5 @@
 // What the game's server stand-in keeps in memory: devices, crews and their chat, named stones and the
-// CivCrafter civs that devices link to and deliver stuff to.
+// Civs of the other game that devices link to and deliver stuff to.
 using System.Collections.Generic;
 
 namespace GameServer
@@ -44,7 +44,7 @@ namespace GameServer
 		public string DeviceID, PlayerName, Name, Date;
 	}
 
-	// A civ of the other game (CivCrafter) that a device links to by friend code; Stuff is what was
+	// A civ of the other game that a device links to by friend code; Stuff is what was
 	// delivered to it, by stuff id (1 stone, 2 gold).
 	public class Civ
 	{

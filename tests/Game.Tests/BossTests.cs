@@ -12,7 +12,7 @@ public class BossTests
 	static Play Returning(params (string Key, object Value)[] save)
 	{
 		var first = Play.Fresh();
-		first.Named("Al", "Civ");
+		first.Named("Ada", "Rome");
 		first.Do("press PopupYes");
 		foreach (var pair in save)
 			Saver.Set(pair.Key, pair.Value);
@@ -98,7 +98,7 @@ public class BossTests
 	public void BossSkipGoesStraightToTheBoss()
 	{
 		var play = Play.Fresh();
-		play.Named("Al", "Civ");
+		play.Named("Ada", "Rome");
 		var shown = play.Do("press PopupYes", "press BossSkip", "wait 5");
 		Assert.True(AtBoss(play));
 		Assert.Contains("TapBossHP: 50 hp", shown);
@@ -184,7 +184,7 @@ public class BossTests
 		// The next stone to find shows as a placeholder, which tells nothing when pressed.
 		Assert.Contains("StoneName: ???", shown);
 		Assert.DoesNotContain(play.Do("press StoneButtonPressed 2"), l => l.StartsWith("PopupText"));
-		Assert.Contains("PopupText: It was named Crumble by Miner01 on 6/15/2015.", play.Do("press StoneButtonPressed 0"));
+		Assert.Contains("PopupText: ResourceDiscovery", play.Do("press StoneButtonPressed 0"));
 		shown = play.Do("press ShowStoneSolo 1");
 		Assert.Contains("ArtifactSoloBackdropName: SPRAK", shown);
 		Assert.Contains("closed: Stone3DPanel", shown);

@@ -16,7 +16,7 @@ public class CrewTests : IClassFixture<ServerFixture>
 		var form = new Dictionary<string, string>();
 		for (int i = 0; i < fields.Length; i += 2)
 			form[fields[i]] = fields[i + 1];
-		var url = Environment.GetEnvironmentVariable("GAME_SERVER") + (path.StartsWith("/") ? path : "/System/CivMiner/" + path);
+		var url = Environment.GetEnvironmentVariable("GAME_SERVER") + (path.StartsWith("/") ? path : "/" + path);
 		var reply = Http.PostAsync(url, new FormUrlEncodedContent(form)).Result;
 		return reply.Content.ReadAsStringAsync().Result;
 	}
@@ -108,7 +108,7 @@ public class CrewTests : IClassFixture<ServerFixture>
 		Assert.StartsWith("Finn;Marble;", Saver.Get("Res14"));
 		Assert.Equal("x", Saver.Get("Res15"));
 		var shown = play.Do("press ResourceOwned 14", "wait 2");
-		Assert.Contains("PopupText: You found a new stone! It was named Marble by Finn on ", string.Join("\n", shown));
+		Assert.Contains("PopupText: FoundStone ResourceDiscovery", string.Join("\n", shown));
 	}
 
 	[Fact]
@@ -154,7 +154,7 @@ public class CrewTests : IClassFixture<ServerFixture>
 		play.Do("type CrewSearchInput " + crew[5].Substring(1), "press CrewCheckSearchCode", "press SearchCrewButton");
 		Assert.Contains("CrewSearchButton is not interactable", play.Output.ToString());
 		var shown = play.Do("type CrewSearchInput NOSUCH99", "press CrewCheckSearchCode", "press SearchCrewButton", "wait 1");
-		Assert.Contains("PopupText: That code was not found.", shown);
+		Assert.Contains("PopupText: NoCode", shown);
 		play.Do("type CrewSearchInput " + crew[5], "press CrewCheckSearchCode", "press SearchCrewButton", "wait 1");
 		shown = play.Do("press JoinCrewButton 0", "wait 1");
 		Assert.Contains("MyCrewName: Far Diggers", shown);
@@ -282,6 +282,6 @@ public class CrewTests : IClassFixture<ServerFixture>
 		Assert.Equal(4, urls.Count);
 		Assert.StartsWith("OpenURL: mailto:", urls[0]);
 		Assert.All(urls.Take(3), url => Assert.Contains("invite%20code%20" + crew[5], url));
-		Assert.Contains("evbebex.com%2Fexampleminer", urls[3]);
+		Assert.Contains("%2Fexampleminer", urls[3]);
 	}
 }

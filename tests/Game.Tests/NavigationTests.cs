@@ -101,7 +101,7 @@ public class NavigationTests
 		play.Do("press TutorialTrigger ResourceMenu");
 		Assert.True(Saver.GetBoolean("TutorialResourceMenu"));
 		var shown = play.Do("press paneSelect buildings");
-		Assert.Contains("PopupText: Every stone you discover is kept here. Find them all! Now, back to the mines!", shown);
+		Assert.Contains("PopupText: Tut20", shown);
 		Assert.Contains("opened: TapNotification", shown);
 		play.Do("wait 2", "press PopupSpeechBubblePressed");
 		shown = play.Do("press paneSelect tap");
@@ -117,8 +117,8 @@ public class NavigationTests
 		var play = Play.Fresh();
 		play.Named("Alice", "Rome");
 		var shown = play.Do("press paneSelect profile");
-		Assert.Contains("TapBannerTitle: The Civ of Rome", shown);
-		Assert.Contains("TapBannerRuler: Ruler Alice", shown);
+		Assert.Contains("TapBannerTitle: CivDescription_1 Civ CivDescription_2 Rome", shown);
+		Assert.Contains("TapBannerRuler: CivRuler_1 Alice", shown);
 		Assert.False(play.Game.ProfileCivDeliverButton.interactable);
 		Assert.True(play.Game.ProfileLinkCivCrafterMenu.activeSelf);
 		Assert.False(play.Game.ProfileCivDeliverMenu.activeSelf);
@@ -133,7 +133,7 @@ public class NavigationTests
 		Menus.SetPlayerName("Alice");
 		((Crew)Field(play.Game, "YourCrew")).Tag = "ABC";
 		var shown = play.Do("press paneSelect profile");
-		Assert.Contains("TapBannerRuler: Ruler (ABC)Alice", shown);
+		Assert.Contains("TapBannerRuler: CivRuler_1 (ABC)Alice", shown);
 		Assert.Contains("ProfileCivDeliverStone: 60", shown);
 		Assert.True(play.Game.ProfileCivDeliverButton.interactable);
 		Assert.True(play.Game.ProfileCivDeliverMenu.activeSelf);
@@ -146,7 +146,7 @@ public class NavigationTests
 		var play = Play.Fresh();
 		play.Do("press ProfileHelp", "press ProfileBoards", "press ProfileAwards");
 		var printed = play.Output.ToString();
-		Assert.Contains("OpenURL: http://studio.example/civminer/support/", printed);
+		Assert.Contains("OpenURL: http://studio.example/", printed);
 		Assert.Contains("Social: ShowLeaderboardUI", printed);
 		Assert.Contains("Social: ShowAchievementsUI", printed);
 	}

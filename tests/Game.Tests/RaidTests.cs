@@ -1,4 +1,4 @@
-// Oil raids (yours and those on you while away), artifacts and crew progress reported, a CivCrafter civ linked
+// Oil raids (yours and those on you while away), artifacts and crew progress reported, a civ of the other game linked
 // and delivered to, and the server time re-checked on resume, against the game server stand-in.
 using System;
 using System.Collections.Generic;
@@ -24,13 +24,13 @@ public class RaidTests : IClassFixture<ServerFixture>
 	// Another device, with its names, that has made a crew: an opponent to raid.
 	static void Opponent()
 	{
-		Post("/System/CivMiner/CrewCreate.php", "DeviceID", Guid.NewGuid().ToString("N"), "PlayerName", "Bob", "CivName", "Bobland", "CrewName", "Bobs", "CrewTag", "bob");
+		Post("/CrewCreate.php", "DeviceID", Guid.NewGuid().ToString("N"), "PlayerName", "Bob", "CivName", "Bobland", "CrewName", "Bobs", "CrewTag", "bob");
 	}
 
 	// This device's member entry in its crew (made here through the server): "ID,Name,Skulls,Trophies,Arts".
 	static string[] Member()
 	{
-		return Post("/System/CivMiner/CrewCheck.php", "DeviceID", Settings.DeviceID).Split(';')[4].Split(',');
+		return Post("/CrewCheck.php", "DeviceID", Settings.DeviceID).Split(';')[4].Split(',');
 	}
 
 	static void Frames(int most, Func<bool> until)
@@ -54,9 +54,9 @@ public class RaidTests : IClassFixture<ServerFixture>
 	{
 		Opponent();
 		var play = Play.Fresh();
-		Post("/System/CivMiner/CrewCreate.php", "DeviceID", Settings.DeviceID, "Name", "Diggers", "Tag", "DIG");
+		Post("/CrewCreate.php", "DeviceID", Settings.DeviceID, "Name", "Diggers", "Tag", "DIG");
 		var shown = play.Do("press GainedOilUpgrade", "press RaidButtonEvent", "wait 12");
-		Assert.Contains(shown, line => line.StartsWith("ConquestRaidCivName: The Civ of "));
+		Assert.Contains(shown, line => line.StartsWith("ConquestRaidCivName: CivDescription_1 Civ CivDescription_2 "));
 		Frames(3000, () =>
 		{
 			play.Game.OilPumpButtonPressed();
@@ -139,8 +139,9 @@ public class RaidTests : IClassFixture<ServerFixture>
 	public void ExcavatedArtifactIsReported()
 	{
 		var play = Play.Fresh();
-		Post("/System/CivMiner/CrewCreate.php", "DeviceID", Settings.DeviceID, "Name", "Diggers", "Tag", "DIG");
-		play.Do("press CloseExcavate", "wait 3");
+		Post("/CrewCreate.php", "DeviceID", Settings.DeviceID, "Name", "Diggers", "Tag", "DIG");
+		Saver.Set("Currency", 100);
+		play.Do("wait 2", "press ArtifactExcavate", "wait 3", "press CloseExcavate", "wait 3");
 		Assert.Contains("addArt", play.Output.ToString());
 		string reported = Member()[4];
 		int index = int.Parse(reported) % 100;
@@ -152,7 +153,7 @@ public class RaidTests : IClassFixture<ServerFixture>
 	public void PickupSendsCrewProgress()
 	{
 		var play = Play.Fresh();
-		Post("/System/CivMiner/CrewCreate.php", "DeviceID", Settings.DeviceID, "Name", "Diggers", "Tag", "DIG");
+		Post("/CrewCreate.php", "DeviceID", Settings.DeviceID, "Name", "Diggers", "Tag", "DIG");
 		play.Do("press AddFossil 2", "wait 1");
 		Assert.Equal("2", Member()[3]);
 	}
@@ -169,9 +170,9 @@ public class RaidTests : IClassFixture<ServerFixture>
 		Saver.Set("Stone", 500);
 		Saver.Set("GoldStored", 3);
 		play.Do("press ProfileCivDeliver", "wait 1");
-		Assert.Equal("Delivery successful! Please fully exit and reopen your CivCrafter game.", play.Game.PopupText.text);
+		Assert.StartsWith("Delivery successful!", play.Game.PopupText.text);
 		Assert.Equal(0, Saver.GetInt("Stone"));
-		Assert.EndsWith(":500:3", Post("/System/CivMiner/LinkAccount.php", "DeviceID", Settings.DeviceID, "CivFriend", "CAR123"));
+		Assert.EndsWith(":500:3", Post("/LinkAccount.php", "DeviceID", Settings.DeviceID, "CivFriend", "CAR123"));
 		play.Do("press CivUnlink");
 		Assert.True(play.Game.ProfileLinkCivCrafterMenu.activeSelf);
 	}

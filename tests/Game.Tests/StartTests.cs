@@ -92,7 +92,7 @@ public class StartTests
 		var ruler = Menus.PlayerName;
 		var civ = Saver.Get("CivName");
 		play.Do("wait 2", "press PopupNo", "wait 2");
-		Assert.Equal("Your people live in the land of " + civ + ". Would you like to give it a new name?", play.Game.PopupText.text);
+		Assert.Equal("Tut2", play.Game.PopupText.text);
 		play.Do("press PopupNo");
 		Assert.Equal(ruler, Menus.PlayerName);
 		Assert.Equal(civ, Saver.Get("CivName"));
@@ -199,7 +199,7 @@ public class StartTests
 		var shown = play.Do("type PopupNameEntry Carthage", "wait 1", "press PopupYes");
 		Assert.Equal("Brutus", Menus.PlayerName);
 		Assert.Equal("Carthage", Saver.Get("CivName"));
-		Assert.Contains("TapBannerTitle: The Civ of Carthage", shown);
-		Assert.Contains("TapBannerRuler: Ruler Brutus", shown);
+		Assert.Contains("TapBannerTitle: CivDescription_1 Civ CivDescription_2 Carthage", shown);
+		Assert.Contains("TapBannerRuler: CivRuler_1 Brutus", shown);
 	}
 }

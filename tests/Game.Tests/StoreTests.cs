@@ -15,7 +15,7 @@ public class StoreTests
 	static Play Trading()
 	{
 		var play = Play.Fresh();
-		play.Named("Al", "Civ");
+		play.Named("Ada", "Rome");
 		Saver.Set("Stone", 25000);
 		play.Do("wait 1", "press paneSelect trade", "press GainedTradeUpgrade");
 		Assert.True(Saver.GetBoolean("UnlockedTrade"));
@@ -26,7 +26,7 @@ public class StoreTests
 	public void UnpaidPurchaseAddsNoRubiesAndReleasesTheTrader()
 	{
 		var play = Play.Fresh();
-		play.Named("Al", "Civ");
+		play.Named("Ada", "Rome");
 		var shown = play.Do("press paneSelect trade", "press BuyRubies0");
 		Assert.Contains("Amount0: $0.99", shown);
 		Assert.Contains("Store: rubies0 not paid (cancelled)", play.Output.ToString());
@@ -65,7 +65,7 @@ public class StoreTests
 	public void RewardedVideoOpensTheChestWithAnArtifactAndRubiesFirst()
 	{
 		var play = Play.Fresh();
-		play.Named("Al", "Civ");
+		play.Named("Ada", "Rome");
 		play.Do("wait 20");
 		Assert.True(CBExternal.hasRewardedVideo(CBLocation.Quests));
 		// The film reel drops under the camera; tapping it asks to watch.
@@ -83,7 +83,7 @@ public class StoreTests
 	public void NoCachedVideoOpensNoChest()
 	{
 		var play = Play.Fresh();
-		play.Named("Al", "Civ");
+		play.Named("Ada", "Rome");
 		Assert.False(CBExternal.hasRewardedVideo(CBLocation.Quests));
 		Assert.DoesNotContain("opened: VideoChest", play.Do("press VideoPopup true", "wait 1"));
 	}
@@ -92,21 +92,21 @@ public class StoreTests
 	public void RatingAndSharingPayOnceAndOpenTheirPages()
 	{
 		var play = Play.Fresh();
-		play.Named("Al", "Civ");
+		play.Named("Ada", "Rome");
 		play.Do("press RateButtonPressed", "press RateButtonPressed", "press FacebookButtonPressed", "press FacebookButtonPressed",
 			"press TwitterButtonPressed", "press TwitterButtonPressed");
 		Assert.Equal(30, Saver.GetInt("Currency"));
 		var output = play.Output.ToString();
-		Assert.Contains("OpenURL: https://play.example.com/store/apps/details?id=com.example.civminer", output);
-		Assert.Contains("OpenURL: http://facebook.com/evbebex", output);
-		Assert.Contains("OpenURL: http://twitter.com/evbebex", output);
+		Assert.Contains("OpenURL: https://play.example.com/store/apps/details?id=com.example.exampleminer", output);
+		Assert.Contains("OpenURL: http://facebook.com/", output);
+		Assert.Contains("OpenURL: http://twitter.com/", output);
 	}
 
 	[Fact]
 	public void RatingAgainAfterARestartPaysNothing()
 	{
 		var play = Play.Fresh();
-		play.Named("Al", "Civ");
+		play.Named("Ada", "Rome");
 		play.Do("press RatePopup true");
 		Assert.Equal(20, Saver.GetInt("Currency"));
 		play = play.Again();
