@@ -18,6 +18,8 @@ public class Play
 	public string Prefs;
 	/// <summary>What the game printed (Debug, OpenURL, Social lines).</summary>
 	public StringWriter Output = new StringWriter();
+	/// <summary>What the screen showed once the game had started.</summary>
+	public List<string> Launched;
 
 	/// <summary>A first launch: an empty save.</summary>
 	public static Play Fresh()
@@ -39,7 +41,7 @@ public class Play
 		Console.SetOut(play.Output);
 		play.Game = Scene.Build();
 		play.Player = new Player(play.Game);
-		play.Player.Changes();
+		play.Launched = play.Player.Changes();
 		return play;
 	}
 
