@@ -8,18 +8,7 @@ using Xunit;
 
 public class CrewTests : IClassFixture<ServerFixture>
 {
-	static readonly HttpClient Http = new HttpClient();
-
-	// What another device posts to the server, as the game posts it (a PHP page of the game's folder, or an admin path).
-	static string Post(string path, params string[] fields)
-	{
-		var form = new Dictionary<string, string>();
-		for (int i = 0; i < fields.Length; i += 2)
-			form[fields[i]] = fields[i + 1];
-		var url = Environment.GetEnvironmentVariable("GAME_SERVER") + (path.StartsWith("/") ? path : "/" + path);
-		var reply = Http.PostAsync(url, new FormUrlEncodedContent(form)).Result;
-		return reply.Content.ReadAsStringAsync().Result;
-	}
+	static string Post(string path, params string[] fields) { return ServerFixture.Post(path, fields); }
 
 	// A crew made on the server by a device, its lord: "ID;Name;IndexYou;IndexAdmin;Members;InviteCode;...".
 	static string[] Crew(string device, string lord, string name)

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Net;
+using System.Net.Http;
 using System.Net.Sockets;
 using UnityEngine;
 using Xunit;
@@ -78,6 +79,18 @@ public sealed class ServerFixture : IDisposable
 		while (!server.StandardOutput.ReadLine().StartsWith("listening")) { }
 		server.StandardOutput.BaseStream.CopyToAsync(Stream.Null);
 		Environment.SetEnvironmentVariable("GAME_SERVER", "http://127.0.0.1:" + port);
+	}
+
+	static readonly HttpClient Http = new HttpClient();
+
+	/// <summary>What another device posts to the server, as the game posts it (a PHP page, or an admin path).</summary>
+	public static string Post(string path, params string[] fields)
+	{
+		var form = new Dictionary<string, string>();
+		for (int i = 0; i < fields.Length; i += 2)
+			form[fields[i]] = fields[i + 1];
+		var url = Environment.GetEnvironmentVariable("GAME_SERVER") + (path.StartsWith("/") ? path : "/" + path);
+		return Http.PostAsync(url, new FormUrlEncodedContent(form)).Result.Content.ReadAsStringAsync().Result;
 	}
 
 	public void Dispose()

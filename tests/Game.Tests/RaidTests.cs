@@ -9,17 +9,7 @@ using Xunit;
 
 public class RaidTests : IClassFixture<ServerFixture>
 {
-	static readonly HttpClient Http = new HttpClient();
-
-	// What a device posts to the server, as the game posts it.
-	static string Post(string path, params string[] fields)
-	{
-		var form = new Dictionary<string, string>();
-		for (int i = 0; i < fields.Length; i += 2)
-			form[fields[i]] = fields[i + 1];
-		var reply = Http.PostAsync(Environment.GetEnvironmentVariable("GAME_SERVER") + path, new FormUrlEncodedContent(form)).Result;
-		return reply.Content.ReadAsStringAsync().Result;
-	}
+	static string Post(string path, params string[] fields) { return ServerFixture.Post(path, fields); }
 
 	// Another device, with its names, that has made a crew: an opponent to raid.
 	static void Opponent()
