@@ -7,8 +7,7 @@ using System.Collections.Generic;
 public static class Loc
 {
 	/// <summary>
-	/// A stone's name already ends in "stone" (Game.StoneNameParse), so in English the suffixed
-	/// name is the name itself.
+	/// "StoneSuffix" holds no words of its own: in English a stone's name is shown as it was given.
 	/// </summary>
 	static Dictionary<string, string> Texts = new Dictionary<string, string> {
 		{ "LanguageInitials", "en" },
