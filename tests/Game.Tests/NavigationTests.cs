@@ -1,14 +1,8 @@
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
 public class NavigationTests
 {
-	static object Field(Game game, string name)
-	{
-		return typeof(Game).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(game);
-	}
-
 	[Fact]
 	public void EachPaneShowsAloneAndItsButtonIsOff()
 	{
@@ -20,7 +14,7 @@ public class NavigationTests
 			var shown = play.Do("press paneSelect " + pane);
 			Assert.Contains("opened: " + name, shown);
 			Assert.Contains("closed: " + previous, shown);
-			Assert.Equal(pane, Field(play.Game, "ActivePane"));
+			Assert.Equal(pane, play.Field("ActivePane"));
 			previous = name;
 		}
 		Assert.False(play.Game.TapPaneButton.interactable);
@@ -131,7 +125,7 @@ public class NavigationTests
 		Saver.Set("CivID", "7");
 		Saver.Set("Stone", 60);
 		Menus.SetPlayerName("Alice");
-		((Crew)Field(play.Game, "YourCrew")).Tag = "ABC";
+		((Crew)play.Field("YourCrew")).Tag = "ABC";
 		var shown = play.Do("press paneSelect profile");
 		Assert.Contains("TapBannerRuler: CivRuler_1 (ABC)Alice", shown);
 		Assert.Contains("ProfileCivDeliverStone: 60", shown);
@@ -176,7 +170,7 @@ public class NavigationTests
 		Assert.Equal(0, Saver.GetInt("Currency"));
 		Input.SetKeyDown(KeyCode.Space);
 		Engine.Frame();
-		Assert.False((bool)Field(play.Game, "UltraTap"));
+		Assert.False((bool)play.Field("UltraTap"));
 		Assert.Equal(0, Saver.GetInt("Boosts0"));
 	}
 

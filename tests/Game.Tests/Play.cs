@@ -7,6 +7,7 @@ using System.IO;
 using System.Net;
 using System.Net.Http;
 using System.Net.Sockets;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -44,6 +45,12 @@ public class Play
 		play.Player = new Player(play.Game);
 		play.Launched = play.Player.Changes();
 		return play;
+	}
+
+	/// <summary>A private field of the game, as its own code reads it.</summary>
+	public object Field(string name)
+	{
+		return typeof(Game).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Game);
 	}
 
 	/// <summary>Does the typed lines and returns all that changed on the screen.</summary>

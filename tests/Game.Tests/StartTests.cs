@@ -3,17 +3,11 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
 public class StartTests
 {
-	static object Field(Game game, string name)
-	{
-		return typeof(Game).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(game);
-	}
-
 	// A touch on the screen point where the main camera sees that world point.
 	static string TapAt(Vector3 world)
 	{
@@ -110,7 +104,7 @@ public class StartTests
 		Assert.True(height < 4f);
 		var again = play.Again();
 		Assert.Equal("Alice", Menus.PlayerName);
-		Assert.Equal("Rome", Field(again.Game, "CivName"));
+		Assert.Equal("Rome", again.Field("CivName"));
 		Assert.Equal(height, again.Game.transform.position.y, 1);
 		Assert.Null(Block(0, -1, 0));
 		Assert.NotNull(Block(1, -1, 0));

@@ -1,16 +1,10 @@
 using System;
-using System.Reflection;
 using ChartboostSDK;
 using UnityEngine;
 using Xunit;
 
 public class StoreTests
 {
-	static object F(Game g, string name)
-	{
-		return typeof(Game).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(g);
-	}
-
 	// A named player who has unlocked the trade pane and opened it.
 	static Play Trading()
 	{
@@ -31,7 +25,7 @@ public class StoreTests
 		Assert.Contains("Amount0: $0.99", shown);
 		Assert.Contains("Store: rubies0 not paid (cancelled)", play.Output.ToString());
 		Assert.Equal(0, Saver.GetInt("Currency"));
-		Assert.False((bool)F(play.Game, "HoldTraderForIAP"));
+		Assert.False((bool)play.Field("HoldTraderForIAP"));
 	}
 
 	[Fact]
@@ -54,7 +48,7 @@ public class StoreTests
 		var play = Trading();
 		var shown = play.Do("press ForceTrader", "wait 1");
 		Assert.True(play.Game.TradeTrader.activeSelf);
-		int bonus = (int)F(play.Game, "TraderBonus");
+		int bonus = (int)play.Field("TraderBonus");
 		Assert.Contains("TradeTraderBonusValue: +" + bonus + "%", shown);
 		Store.Billing.PayNextPurchase = true;
 		play.Do("press BuyRubies0");
