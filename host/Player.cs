@@ -67,15 +67,15 @@ public class Player
 				.FirstOrDefault(x => x.Name == method && (x.IsPublic || x.IsAssembly) && x.GetParameters().Length == (argument == null ? 0 : 1));
 			if (m == null)
 				continue;
+			var args = argument == null ? new object[0]
+				: new[] { Convert.ChangeType(argument, m.GetParameters()[0].ParameterType, CultureInfo.InvariantCulture) };
 			// A method that scene buttons call is pressed through them: a hidden or not interactable button does nothing.
-			var buttons = Engine.Objects.SelectMany(o => o.GetComponents<Button>()).Where(b => b.onClick.Calls(owner, method)).ToList();
+			var buttons = Engine.Objects.SelectMany(o => o.GetComponents<Button>()).Where(b => b.onClick.Calls(owner, method, args)).ToList();
 			if (buttons.Count > 0 && !buttons.Any(b => b.interactable && b.gameObject.activeInHierarchy))
 			{
 				Console.WriteLine(buttons[0].name + " is not interactable");
 				return;
 			}
-			var args = argument == null ? new object[0]
-				: new[] { Convert.ChangeType(argument, m.GetParameters()[0].ParameterType, CultureInfo.InvariantCulture) };
 			// A click handler's exception is logged and play goes on, as in Unity.
 			try
 			{

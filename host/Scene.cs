@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.UI;
 
 public static class Scene
@@ -36,7 +37,9 @@ public static class Scene
 		// The camera rests 4 units above the top layer's row (y = -1) and looks straight down on it.
 		root.transform.position = new Vector3(0f, 4f, 0f);
 		root.transform.rotation = Quaternion.Euler(90f, 0f, 0f);
-		RenderSettings.fogEndDistance = 10f;
+		// The levels' lengths grow with the fog distance (Game.8.cs DepthForCompletingLevel): 12 is the least that
+		// keeps level 2's fixed drops, 24 and 26 rows below level 1's end, inside level 2.
+		RenderSettings.fogEndDistance = 12f;
 		root.AddComponent<Camera>();
 		var menus = root.AddComponent<global::Menus>();
 		var game = root.AddComponent<Game>();
@@ -143,6 +146,33 @@ public static class Scene
 		game.CrewSearchButton.onClick.AddListener(game.SearchCrewButton);
 		game.MyCrewKickButton.onClick.AddListener(game.ShowKickCrew);
 		game.MyCrewMottoButton.onClick.AddListener(game.CrewShowMotto);
+		// The other buttons whose state the code sets, each joined to the handler the code gives it.
+		var buttons = new Dictionary<Button, UnityAction> {
+			{ game.ToolResetButton, game.BoostReset }, { game.ToolHarden, game.ToolHardenPressed },
+			{ Buy(game.StatueRow), game.GainedStatueUpgrade }, { Buy(game.OilRow), game.GainedOilUpgrade },
+			{ Buy(game.CrewRow), game.GainedCrewUpgrade }, { Buy(game.StoneSculptorRow), game.AddSculptor },
+			{ game.StoneStatueCompleteButton, game.StatueCompleteWasPressed }, { game.StoneSculptorPauseButton, game.SculptorTogglePause },
+			{ game.OilRaidButton, game.RaidButtonEvent }, { game.CivLinkButton, game.CivLinkSubmit },
+			{ game.CrewCivSubmit, game.CrewCivLinkWasPressed }, { game.ProfileCivDeliverButton, game.ProfileCivDeliver },
+			{ game.MyCrewLeaveButton, game.CrewLeaveButtonEvent }, { game.CrewSearchCancelButton, game.SearchCrewCancel },
+			{ game.CreateCrewIcon, game.CrewChooseIcon } };
+		foreach (var button in buttons)
+			button.Key.onClick.AddListener(button.Value);
+		// A row of buttons passes each one's index; a pane button passes its pane's name.
+		var rows = new Dictionary<Button[], UnityAction<int>> {
+			{ game.PowerupButtons, game.Powerup }, { game.ToolButtons, game.ToolPressed }, { game.ToolConditionButtons, game.ToolConditionPressed },
+			{ game.ToolUpgradeButtons, game.ToolUpgradePressed }, { game.ToolCategoryTabs, game.ChangeToolCategory },
+			{ game.StoneCategoryTabs, game.ChangeStoneCategory }, { game.ArtifactCategoryTabs, game.ChangeArtifactCategory },
+			{ game.CrewOutCategoryTabs, game.ChangeNotInCrewCategory }, { game.CrewInCategoryTabs, game.ChangeInCrewCategory } };
+		foreach (var row in rows)
+			for (int i = 0; i < row.Key.Length; i++)
+				row.Key[i].onClick.AddListener(row.Value, i);
+		var panes = new Dictionary<Button, string> {
+			{ game.TapPaneButton, "tap" }, { game.PopulationPaneButton, "population" }, { game.BuildingsPaneButton, "buildings" },
+			{ game.UpgradesPaneButton, "upgrades" }, { game.ConquestPaneButton, "conquest" }, { game.TradePaneButton, "trade" },
+			{ game.CrewPaneButton, "crew" }, { game.ProfilePaneButton, "profile" } };
+		foreach (var pane in panes)
+			pane.Key.onClick.AddListener(game.paneSelect, pane.Value);
 		// The boss and its menus are hidden until a boss fight (Game.16.cs, Game.15.cs:142/190). The boss is
 		// tapped on layer 30 (Game.4.cs:692), a body about as wide as the shaft.
 		game.Boss.SetActive(false);
@@ -182,7 +212,7 @@ public static class Scene
 		// The trade row's requirement shows its stone cost, which GainedTradeUpgrade reads back (as its sibling rows cost, 25000).
 		game.TradeRow.transform.Find("PurchaseCenter/Requirements/Amount0").GetComponent<Text>().text = "-25000";
 		game.TradeRow.transform.Find("PurchaseCenter/Requirements/Image0").GetComponent<Image>().sprite = game.StoneSprite;
-		game.TradeRow.transform.Find("PurchaseButtonPositive").GetComponent<Button>().onClick.AddListener(game.GainedTradeUpgrade);
+		Buy(game.TradeRow).onClick.AddListener(game.GainedTradeUpgrade);
 		// The video chest waits hidden, 2 units in front of the camera, where its prizes drop (Game.14.cs:44); a tap
 		// hits its collider on layer 26 (Game.4.cs:644).
 		game.VideoChest.gameObject.SetActive(false);
@@ -198,6 +228,12 @@ public static class Scene
 			row.transform.Find("PurchaseCenter/Requirements/Image0").GetComponent<Image>().sprite = game.StoneSprite;
 		}
 		game.StoneSculptorRow.transform.Find("PurchaseCenter/Requirements/Image0").GetComponent<Image>().sprite = game.RubySprite;
+	}
+
+	// A purchase row's buy button.
+	static Button Buy(GameObject row)
+	{
+		return row.transform.Find("PurchaseButtonPositive").GetComponent<Button>();
 	}
 
 	static object Blank(System.Type t, string name)

@@ -550,7 +550,7 @@ public partial class Game : MonoBehaviour
 	public Cubemap ArtifactCubeMap;
 	
 	private Vector2 StartingPosition;
-	private string StartingArtifact;
+	private string StartingArtifact = string.Empty;
 
 	public Material ToolMaterial;
 

@@ -277,7 +277,6 @@ public partial class Game : MonoBehaviour
 						Saver.Save();
 						Game.Menu.Popup("You quit in the middle of a raid");
 						self.OilStolen = (int)(Mathf.Clamp(Saver.GetInt("RaidProgress"), -999, 0) - Mathf.Round(Saver.GetInt("RaidRemaining") * UnityEngine.Random.Range(1f, 2f) / 6f));
-						self.AddOil(self.OilStolen);
 						self.StartCoroutine_Auto(self.EndBattle());
 					}
 					lastPauseTime = default(DateTime);

@@ -107,6 +107,7 @@ public partial class Game : MonoBehaviour
 		{
 			Saver.Set("CivName", PopupNameEntryText.text);
 			Saver.Save();
+			CivName = PopupNameEntryText.text;
 		}
 		CivNamingComplete();
 		PopupButton2.interactable = true;
@@ -185,7 +186,6 @@ public partial class Game : MonoBehaviour
 		if (Which)
 		{
 			Saver.Set("CivName", PopupNameEntryText.text);
-			// Unlike ConfirmCivName, this also updates the CivName field.
 			CivName = PopupNameEntryText.text;
 		}
 		UpdateProfileCivMenus();

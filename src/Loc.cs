@@ -1,8 +1,9 @@
 using System.Collections.Generic;
+using System.Linq;
 
 /// <summary>
 /// Texts by key. Only texts the game's English code shows are held; a key with no text gives the
-/// key itself. Values fill the placeholders "{0}", "{1}", ... in order.
+/// key itself followed by its values. Values fill the placeholders "{0}", "{1}", ... in order.
 /// </summary>
 public static class Loc
 {
@@ -16,7 +17,8 @@ public static class Loc
 
 	public static string L(string Key, params string[] Values)
 	{
-		string Text = Get(Key);
+		string Text;
+		if (!Texts.TryGetValue(Key, out Text)) return string.Join(" ", Values.Prepend(Key));
 		for (int i = 0; i < Values.Length; i++)
 		{
 			Text = Text.Replace("{" + i + "}", Values[i]);

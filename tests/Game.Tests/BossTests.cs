@@ -40,7 +40,7 @@ public class BossTests
 	public void DiggingToTheLevelsEndStartsABossThatTapsDefeat()
 	{
 		var play = AtLevelEnd(-2.5f);
-		var shown = play.Do("wait 5");
+		var shown = play.Do("wait 6");
 		Assert.Contains("opened: TapBossMenu", shown);
 		Assert.Contains("BossName: Toothtear The Rotten", shown);
 		Assert.Contains("TapBossHP: 50 hp", shown);
@@ -81,7 +81,7 @@ public class BossTests
 	public void LaterBossesTakeTheTunedHealthAndCanBeQuit()
 	{
 		var play = AtLevelEnd(-27.5f);
-		var shown = play.Do("wait 5");
+		var shown = play.Do("wait 6");
 		// 0 + 125 * 2^1.5
 		Assert.Contains("TapBossHP: 354 hp", shown);
 		Assert.True(play.Game.BossQuitButton.activeSelf);
@@ -138,7 +138,8 @@ public class BossTests
 		int found = Enumerable.Range(0, 10).Single(i => Saver.GetInt("Artifact" + i) != 0);
 		Assert.Contains("ArtifactSoloBackdropName: RELIC " + (found + 1), shown);
 		Assert.Contains("ArtifactSoloBackdropOwners: Owned by: " + Menus.PlayerName, shown);
-		shown = play.Do("press HideArtifactSolo", "press ChangeArtifactCategory 0");
+		shown = play.Do("press HideArtifactSolo", "tap", "press ChangeArtifactCategory 0");
+		Assert.DoesNotContain("Exception", play.Output.ToString());
 		Assert.Contains("closed: ArtifactSoloBackdrop", shown);
 		Assert.Contains("ArtifactsCollectedRegular: 1/10", shown);
 		Assert.Contains("ArtifactsPower: +5%", shown);
@@ -184,7 +185,7 @@ public class BossTests
 		// The next stone to find shows as a placeholder, which tells nothing when pressed.
 		Assert.Contains("StoneName: ???", shown);
 		Assert.DoesNotContain(play.Do("press StoneButtonPressed 2"), l => l.StartsWith("PopupText"));
-		Assert.Contains("PopupText: ResourceDiscovery", play.Do("press StoneButtonPressed 0"));
+		Assert.Contains("PopupText: ResourceDiscovery Crumble Miner01 6/15/2015", play.Do("press StoneButtonPressed 0"));
 		shown = play.Do("press ShowStoneSolo 1");
 		Assert.Contains("ArtifactSoloBackdropName: SPRAK", shown);
 		Assert.Contains("closed: Stone3DPanel", shown);

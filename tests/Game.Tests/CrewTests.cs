@@ -33,10 +33,11 @@ public class CrewTests : IClassFixture<ServerFixture>
 		return play;
 	}
 
-	// The crew pane opened a minute into the game, when the crew check may ask the server again.
+	// The crew pane opened a minute into the game, when the crew check may ask the server again; crews are
+	// unlocked with the row's 25000 stone.
 	static List<string> CrewPane(Play play)
 	{
-		return play.Do("press GainedCrewUpgrade", "wait 61", "press paneSelect crew", "wait 1");
+		return play.Do("press AddStone 25000", "wait 1", "press GainedCrewUpgrade", "wait 61", "press paneSelect crew", "wait 1");
 	}
 
 	// Half a minute in, the blocks of a type bring the stone names of the world (GetStoneInfo).
@@ -104,7 +105,7 @@ public class CrewTests : IClassFixture<ServerFixture>
 	public void CrewIsUnlockedCreatedAndOpened()
 	{
 		var play = Player("Alice");
-		play.Do("press AddStone 40000");
+		play.Do("press AddStone 15000");
 		CrewPane(play);
 		Assert.True(Saver.GetBoolean("UnlockedCrew"));
 		var shown = play.Do("press ChangeNotInCrewCategory 1", "type CreateCrewName Rock Lords", "press CrewCheckName", "type CreateCrewTag roc",
@@ -121,7 +122,7 @@ public class CrewTests : IClassFixture<ServerFixture>
 	public void CrewCostsItsStoneOnceAndIsNotMadeWithout()
 	{
 		var play = Player("Bea");
-		play.Do("press AddStone 30000");
+		play.Do("press AddStone 5000");
 		CrewPane(play);
 		play.Do("press ChangeNotInCrewCategory 1", "type CreateCrewName Poor Lords", "press CrewCheckName", "type CreateCrewTag poo", "press CrewCheckTag", "wait 1",
 			"press CrewCreateButtonEvent", "wait 1");
@@ -242,7 +243,7 @@ public class CrewTests : IClassFixture<ServerFixture>
 		Post("LinkAccount.php", "DeviceID", lord, "CivFriend", code);
 		Crew(lord, "Vic", "Linked");
 		var play = Player("Wes");
-		play.Do("press ShowCivLink", "type CivLinkInput " + code, "press CivLinkSubmit", "wait 2");
+		play.Do("press ShowCivLink", "type CivLinkInput " + code, "press CivLinkCheck", "press CivLinkSubmit", "wait 2");
 		CrewPane(play);
 		var shown = play.Do("press ChangeNotInCrewCategory 2", "press CrewCivLinkWasPressed", "wait 1");
 		Assert.Contains("MyCrewName: Linked", shown);
@@ -253,7 +254,7 @@ public class CrewTests : IClassFixture<ServerFixture>
 	{
 		var code = Post("/admin/AddCiv", "PlayerName", "Xan", "CivName", "Lemuria");
 		var play = Player("Yul");
-		play.Do("press ShowCivLink", "type CivLinkInput " + code, "press CivLinkSubmit", "wait 2");
+		play.Do("press ShowCivLink", "type CivLinkInput " + code, "press CivLinkCheck", "press CivLinkSubmit", "wait 2");
 		CrewPane(play);
 		var shown = play.Do("press ChangeNotInCrewCategory 2", "press CrewCivLinkWasPressed", "wait 1");
 		Assert.Contains("PopupText: You are not the lord of this clan. Why not create your own clan instead?", shown);

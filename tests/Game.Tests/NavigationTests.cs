@@ -19,6 +19,9 @@ public class NavigationTests
 		}
 		Assert.False(play.Game.TapPaneButton.interactable);
 		Assert.True(play.Game.ProfilePaneButton.interactable);
+		// The shown pane's button is off: pressing it again does nothing.
+		play.Do("press paneSelect tap");
+		Assert.Contains("TapPaneButton is not interactable", play.Output.ToString());
 	}
 
 	[Fact]

@@ -29,11 +29,21 @@ public class RaidTests : IClassFixture<ServerFixture>
 			Engine.Frame();
 	}
 
+	// The oil field, open to a player in a crew (its check a minute in) for the rows' 25000 stone each.
+	static Play OilField()
+	{
+		var play = Play.Fresh();
+		Post("/CrewCreate.php", "DeviceID", Settings.DeviceID, "Name", "Diggers", "Tag", "DIG");
+		play.Do("press AddStone 50000", "wait 1", "press GainedCrewUpgrade", "wait 61", "press paneSelect crew", "wait 1", "press GainedOilUpgrade");
+		Assert.True(Saver.GetBoolean("UnlockedOil"));
+		return play;
+	}
+
 	static Play Raid()
 	{
 		Opponent();
-		var play = Play.Fresh();
-		play.Do("press GainedOilUpgrade", "press RaidButtonEvent");
+		var play = OilField();
+		play.Do("press RaidButtonEvent");
 		Frames(400, () => play.Game.ConquestRaidMenu.activeSelf);
 		Assert.True(play.Game.ConquestRaidMenu.activeSelf);
 		return play;
@@ -43,9 +53,8 @@ public class RaidTests : IClassFixture<ServerFixture>
 	public void PumpedRaidWinsOilAndSendsIt()
 	{
 		Opponent();
-		var play = Play.Fresh();
-		Post("/CrewCreate.php", "DeviceID", Settings.DeviceID, "Name", "Diggers", "Tag", "DIG");
-		var shown = play.Do("press GainedOilUpgrade", "press RaidButtonEvent", "wait 12");
+		var play = OilField();
+		var shown = play.Do("press RaidButtonEvent", "wait 12");
 		Assert.Contains(shown, line => line.StartsWith("ConquestRaidCivName: CivDescription_1 Civ CivDescription_2 "));
 		Frames(3000, () =>
 		{
@@ -77,7 +86,10 @@ public class RaidTests : IClassFixture<ServerFixture>
 	public void RaidBeforeTheServerCooldownIsRefused()
 	{
 		var play = Raid();
-		play.Do("press RaidButtonEvent");
+		// The raid ends and the phone's clock moves on an hour: the game's own wait has passed, the server's has not.
+		play.Do("wait 125");
+		Saver.Set("LastRaidTime", DateTime.Now.AddHours(-1).ToString());
+		play.Do("wait 1", "press RaidButtonEvent");
 		Frames(400, () => !Menus.LoadingMenu.activeSelf);
 		Assert.Equal("It has not been long enough since your last raid. Please try again later.", play.Game.PopupText.text);
 	}
@@ -86,19 +98,23 @@ public class RaidTests : IClassFixture<ServerFixture>
 	public void LeavingMidRaidLosesIt()
 	{
 		var play = Raid();
+		Saver.Set("Skulls", 100);
 		play.Do("wait 3", "pause");
 		Assert.Equal("You quit in the middle of a raid", play.Game.PopupText.text);
 		play.Do("wait 2");
 		Assert.Equal("DEFEAT", play.Game.PlunderTitle.text);
-		Assert.True(Saver.GetInt("OilGainedCareer") < 0);
+		int lost = Saver.GetInt("OilGainedCareer");
+		Assert.True(lost < 0);
+		// The loss is taken once.
+		Assert.Equal(100 + lost, Saver.GetInt("Skulls"));
 	}
 
 	[Fact]
 	public void RaidWhileAwayPlunders()
 	{
 		Opponent();
-		var play = Play.Fresh();
-		play.Do("press GainedOilUpgrade", "wait 47");
+		var play = OilField();
+		play.Do("wait 47");
 		Assert.Contains("Debug: grabit", play.Output.ToString());
 		Assert.Equal(5, Saver.Get("NextRaidData").Split('`').Length);
 		// The raid was scheduled a day or more ahead; that time has passed, longer ago than a raid lasts.
@@ -153,12 +169,12 @@ public class RaidTests : IClassFixture<ServerFixture>
 	{
 		Post("/admin/AddCiv", "PlayerName", "Carol", "CivName", "Caroland", "FriendCode", "CAR123");
 		var play = Play.Fresh();
+		Saver.Set("Stone", 500);
+		Saver.Set("GoldStored", 3);
 		play.Do("press paneSelect profile", "press ShowCivLink", "type CivLinkInput car123", "press CivLinkCheck", "press CivLinkSubmit", "wait 1");
 		Assert.Equal("Carol", Menus.PlayerName);
 		Assert.Equal("Caroland", Saver.Get("CivName"));
 		Assert.True(play.Game.ProfileCivDeliverMenu.activeSelf);
-		Saver.Set("Stone", 500);
-		Saver.Set("GoldStored", 3);
 		play.Do("press ProfileCivDeliver", "wait 1");
 		Assert.StartsWith("Delivery successful!", play.Game.PopupText.text);
 		Assert.Equal(0, Saver.GetInt("Stone"));

@@ -55,6 +55,7 @@ public class StartTests
 		play.Named("Alice", "Rome");
 		Assert.Equal("Alice", Menus.PlayerName);
 		Assert.Equal("Rome", Saver.Get("CivName"));
+		Assert.Equal("Rome", play.Field("CivName"));
 		Assert.Equal("Time to begin your journey. Tap the ground to start mining!", play.Game.PopupText.text);
 		// Layers from the surface down past the fog, and the shop's boost and ruby rows.
 		Assert.NotNull(Block(0, -1, 0));
@@ -86,7 +87,7 @@ public class StartTests
 		var ruler = Menus.PlayerName;
 		var civ = Saver.Get("CivName");
 		play.Do("wait 2", "press PopupNo", "wait 2");
-		Assert.Equal("Tut2", play.Game.PopupText.text);
+		Assert.Equal("Tut2 " + civ, play.Game.PopupText.text);
 		play.Do("press PopupNo");
 		Assert.Equal(ruler, Menus.PlayerName);
 		Assert.Equal(civ, Saver.Get("CivName"));
@@ -137,7 +138,8 @@ public class StartTests
 	public void DiggingOutTheShaftSinksTheCameraAndTheNextLayerAppears()
 	{
 		var play = Named();
-		for (int y = -1; Game.TargetDictionary.Keys.Min(k => k.y) == -8 && y > -6; y--)
+		var deepest = Game.TargetDictionary.Keys.Min(k => k.y);
+		for (int y = -1; Game.TargetDictionary.Keys.Min(k => k.y) == deepest && y > -6; y--)
 		{
 			for (int x = Game.ReqXStart; x <= Game.ReqXEnd; x++)
 				for (int z = Game.ReqZStart; z <= Game.ReqZEnd; z++)
@@ -146,7 +148,17 @@ public class StartTests
 			play.Do("wait 2");
 		}
 		Assert.True(play.Game.transform.position.y < 2f);
-		Assert.True(Game.TargetDictionary.Keys.Min(k => k.y) < -8);
+		Assert.True(Game.TargetDictionary.Keys.Min(k => k.y) < deepest);
+	}
+
+	[Fact]
+	public void TheFirstGoldLiesTwentySixRowsIntoLevelTwo()
+	{
+		var play = Named();
+		var spot = new GameObject("Block");
+		spot.transform.position = new Vector3(0, -play.Game.DepthForCompletingLevel(1) - 26, 1);
+		Assert.Equal(2, play.Game.DepthLevel(spot.transform.position.y));
+		Assert.Equal(-2, Game.DepthToType(spot));
 	}
 
 	[Theory]

@@ -172,10 +172,10 @@ public class ToolTests
 	public void ResettingTheBoostTimersCostsRubies()
 	{
 		var play = Play.Fresh();
-		play.Do("press AddCurrency 150", "press paneSelect population");
+		play.Do("press AddBoosts 1", "wait 1.1", "press Powerup 1", "press AddCurrency 150", "press paneSelect population");
 		Assert.True(play.Game.ToolResetButton.gameObject.activeSelf);
 		Assert.True(play.Game.ToolResetButton.interactable);
-		play.Do("press AddBoosts 1", "wait 1.1", "press Powerup 1", "press BoostReset");
+		play.Do("press BoostReset", "wait 1.1");
 		Assert.Equal(50, Saver.GetInt("Currency"));
 		Assert.Equal("01/01/2011 01:01:01", Saver.Get("BoostUsed1"));
 		Assert.False(play.Game.ToolResetButton.gameObject.activeSelf);
@@ -187,10 +187,10 @@ public class ToolTests
 	public void SculptorsTurnStoneIntoAStatueThatRaisesToolPower()
 	{
 		var play = Play.Fresh();
-		var shown = play.Do("press paneSelect buildings", "press AddStone 30000", "press GainedStatueUpgrade");
+		var shown = play.Do("press paneSelect buildings", "press AddStone 30000", "wait 1", "press GainedStatueUpgrade");
 		Assert.Contains("opened: StoneStatuePanel", shown);
 		Assert.Equal(5000, Saver.GetInt("Stone"));
-		play.Do("press AddCurrency 100");
+		play.Do("press AddCurrency 100", "wait 1");
 		for (int i = 0; i < 10; i++)
 			play.Do("press AddSculptor");
 		// 10 sculptors cost 1 + 2 + 3 + 4 + 5 + 7 + 8 + 9 + 10 + 11 rubies and move 100 stone a second.
@@ -216,6 +216,12 @@ public class ToolTests
 		play.Do("press paneSelect buildings", "wait 1.1");
 		Assert.False(Buy(play.Game.StatueRow).interactable);
 		Assert.False(Buy(play.Game.StoneSculptorRow).interactable);
+		// An off button refuses its press: no statues without their stone, no boost without one left.
+		play.Do("press GainedStatueUpgrade", "press Powerup 2");
+		Assert.Contains("PurchaseButtonPositive is not interactable", play.Output.ToString());
+		Assert.Contains("PowerupButtons[2] is not interactable", play.Output.ToString());
+		Assert.False(Saver.GetBoolean("UnlockedStatues"));
+		Assert.Equal(0, Saver.GetInt("Boosts2"));
 		play.Do("press AddStone 25000", "press AddCurrency 1", "wait 1");
 		Assert.True(Buy(play.Game.StatueRow).interactable);
 		Assert.True(Buy(play.Game.StoneSculptorRow).interactable);
