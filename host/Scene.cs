@@ -230,8 +230,8 @@ public static class Scene
 		game.StoneSculptorRow.transform.Find("PurchaseCenter/Requirements/Image0").GetComponent<Image>().sprite = game.RubySprite;
 	}
 
-	// A purchase row's buy button.
-	static Button Buy(GameObject row)
+	/// <summary>A purchase row's buy button.</summary>
+	public static Button Buy(GameObject row)
 	{
 		return row.transform.Find("PurchaseButtonPositive").GetComponent<Button>();
 	}

@@ -17,8 +17,8 @@ public static class Loc
 
 	public static string L(string Key, params string[] Values)
 	{
-		string Text;
-		if (!Texts.TryGetValue(Key, out Text)) return string.Join(" ", Values.Prepend(Key));
+		if (!Texts.ContainsKey(Key)) return string.Join(" ", Values.Prepend(Key));
+		string Text = Get(Key);
 		for (int i = 0; i < Values.Length; i++)
 		{
 			Text = Text.Replace("{" + i + "}", Values[i]);

@@ -1,6 +1,5 @@
 using System.Linq;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 public class ToolTests
@@ -214,8 +213,8 @@ public class ToolTests
 	{
 		var play = Play.Fresh();
 		play.Do("press paneSelect buildings", "wait 1.1");
-		Assert.False(Buy(play.Game.StatueRow).interactable);
-		Assert.False(Buy(play.Game.StoneSculptorRow).interactable);
+		Assert.False(Scene.Buy(play.Game.StatueRow).interactable);
+		Assert.False(Scene.Buy(play.Game.StoneSculptorRow).interactable);
 		// An off button refuses its press: no statues without their stone, no boost without one left.
 		play.Do("press GainedStatueUpgrade", "press Powerup 2");
 		Assert.Contains("PurchaseButtonPositive is not interactable", play.Output.ToString());
@@ -223,9 +222,9 @@ public class ToolTests
 		Assert.False(Saver.GetBoolean("UnlockedStatues"));
 		Assert.Equal(0, Saver.GetInt("Boosts2"));
 		play.Do("press AddStone 25000", "press AddCurrency 1", "wait 1");
-		Assert.True(Buy(play.Game.StatueRow).interactable);
-		Assert.True(Buy(play.Game.StoneSculptorRow).interactable);
-		Assert.False(Buy(play.Game.OilRow).interactable);
+		Assert.True(Scene.Buy(play.Game.StatueRow).interactable);
+		Assert.True(Scene.Buy(play.Game.StoneSculptorRow).interactable);
+		Assert.False(Scene.Buy(play.Game.OilRow).interactable);
 	}
 
 	[Fact]
@@ -253,10 +252,5 @@ public class ToolTests
 	{
 		var p = v.Obj.transform.position;
 		return p.x >= Game.ReqXStart && p.x <= Game.ReqXEnd && p.z >= Game.ReqZStart && p.z <= Game.ReqZEnd;
-	}
-
-	static Button Buy(UnityEngine.GameObject row)
-	{
-		return row.transform.Find("PurchaseButtonPositive").GetComponent<Button>();
 	}
 }
