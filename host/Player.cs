@@ -89,6 +89,16 @@ public class Player
 			}
 			return;
 		}
+		// A button that calls no method of Game or Menus (PlunderExitButton) is clicked by its field's name.
+		var button = typeof(Game).GetField(method)?.GetValue(Game) as Button;
+		if (button != null && argument == null)
+		{
+			if (button.interactable && button.gameObject.activeInHierarchy)
+				button.onClick.Invoke();
+			else
+				Console.WriteLine(button.name + " is not interactable");
+			return;
+		}
 		Console.WriteLine("no button calls " + method);
 	}
 

@@ -173,6 +173,10 @@ public static class Scene
 			{ game.CrewPaneButton, "crew" }, { game.ProfilePaneButton, "profile" } };
 		foreach (var pane in panes)
 			pane.Key.onClick.AddListener(game.paneSelect, pane.Value);
+		// The raid's result screen is hidden until a raid ends (Game.5.cs:276); its exit button hides it again.
+		game.PlunderMenu.SetActive(false);
+		game.PlunderCamera.gameObject.SetActive(false);
+		game.PlunderExitButton.onClick.AddListener(() => { game.PlunderMenu.SetActive(false); game.PlunderCamera.gameObject.SetActive(false); });
 		// The boss and its menus are hidden until a boss fight (Game.16.cs, Game.15.cs:142/190). The boss is
 		// tapped on layer 30 (Game.4.cs:692), a body about as wide as the shaft.
 		game.Boss.SetActive(false);

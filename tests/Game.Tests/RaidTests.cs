@@ -77,6 +77,8 @@ public class RaidTests : IClassFixture<ServerFixture>
 		var play = Raid();
 		play.Do("wait 125");
 		Assert.Equal("DEFEAT", play.Game.PlunderTitle.text);
+		play.Do("press PlunderExitButton");
+		Assert.False(play.Game.PlunderMenu.activeSelf);
 		Assert.Equal(1, Saver.GetInt("OilLosses"));
 		Assert.True(Saver.GetInt("OilGainedCareer") < 0);
 		Assert.Equal(0, Saver.GetInt("Skulls"));
