@@ -149,7 +149,7 @@ public partial class Game : MonoBehaviour
 			if (this.MyCrewMessageRect2.anchoredPosition.x < -this.MyCrewMessageRect2.sizeDelta.x)
 			{
 				Vector2 c4 = this.MyCrewMessageRect2.anchoredPosition;
-				c4.x = Mathf.Max(this.MyCrewMessageParent.sizeDelta.x, this.MyCrewMessageRect.anchoredPosition.x + this.MyCrewMessageRect.sizeDelta.x);
+				c4.x = Mathf.Max(this.MyCrewMessageParent.sizeDelta.x, this.MyCrewMessageRect.anchoredPosition.x + this.MyCrewMessageRect.sizeDelta.x + 70f);
 				this.MyCrewMessageRect2.anchoredPosition = c4;
 			}
 			yield return null;

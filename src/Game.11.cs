@@ -128,13 +128,12 @@ using System;
 			JoinCrewTrophies[i]=row.Find("PurchaseCenter/Stats/TrophiesBox/Trophies").GetComponent<Text>();
 			JoinCrewSkulls[i]=row.Find("PurchaseCenter/Stats/SkullsBox/Skulls").GetComponent<Text>();
 			JoinCrewTags[i]=row.Find("PurchaseCenter/PurchaseCenterImage/CrewTag").GetComponent<Text>();
-			// Rows at index 4 and beyond all call JoinCrewButton(4), so with eight rows the last
-			// four share one handler.
+			// Rows at index 4 and beyond call JoinCrewButton with their own index.
 			if(i==0){row.Find("PurchaseButtonPositive").GetComponent<Button>().onClick.AddListener(()=>JoinCrewButton(0));}
 			else if(i==1){row.Find("PurchaseButtonPositive").GetComponent<Button>().onClick.AddListener(()=>JoinCrewButton(1));}
 			else if(i==2){row.Find("PurchaseButtonPositive").GetComponent<Button>().onClick.AddListener(()=>JoinCrewButton(2));}
 			else if(i==3){row.Find("PurchaseButtonPositive").GetComponent<Button>().onClick.AddListener(()=>JoinCrewButton(3));}
-			else {row.Find("PurchaseButtonPositive").GetComponent<Button>().onClick.AddListener(()=>JoinCrewButton(4));}
+			else {int index=i; row.Find("PurchaseButtonPositive").GetComponent<Button>().onClick.AddListener(()=>JoinCrewButton(index));}
 			row.transform.localScale=Vector3.one;
 			int depth=0;
 			Vector3 position=row.transform.localPosition;
@@ -277,7 +276,7 @@ using System;
 			if(Mathf.Round(input*1.0f/100) != Mathf.Round(input*1.0f/1000)*10){
 				return (input*1.0f/1000).ToString("F1")+"k";
 			}else{
-				return (Mathf.Floor(input*1.0f/1000)).ToString("F0")+"k";
+				return (Mathf.Round(input*1.0f/1000)).ToString("F0")+"k";
 			}
 		}
 		// Same test at the million scale: 2,500,000 gives 25 versus 20, so "2.5m"; 3,000,000 gives
@@ -285,7 +284,7 @@ using System;
 		if(Mathf.Round(input*1.0f/100000) != Mathf.Round(input*1.0f/1000000)*10){
 			return (input*1.0f/1000000).ToString("F1")+"m";
 		}else{
-			return (Mathf.Floor(input*1.0f/1000000)).ToString("F0")+"m";
+			return (Mathf.Round(input*1.0f/1000000)).ToString("F0")+"m";
 		}
 	}
 

@@ -363,8 +363,6 @@ b.x = Input.mousePosition.x;
 b.y = Input.mousePosition.y;
 }
 PlusThing(AmountAdded, false, b, ShowCombo);
-// The overload below already advances PlusesIndex, so each call through here moves it twice.
-PlusesIndex++;
 }
 public virtual void PlusThing(float AmountAdded, bool IsUpgrade, Vector2 Location, bool ShowCombo){
 // This turns a screen pixel into canvas units relative to the centre, then lifts the text 40

@@ -675,7 +675,7 @@ public partial class Game : MonoBehaviour
 					form.AddField("StuffAmt2", goldAmount.ToString());
 					form.AddField("Secret", Saver.Get("Secret"));
 					form.AddField("scra", Menus.Hash(Menus.Hash("SALT_PART_1" + Settings.DeviceID + "SALT_PART_2" + 6 * (goldId + goldAmount + 37)) + "SALT_PART_3" + Menus.Hash(Saver.Get("Secret") + "SALT_PART_4" + 7 * (stoneId + stoneAmount + 23) + "SALT_PART_5")));
-					request = new WWW("http://server.example/System/CivMiner/AddStuff.php", form);
+					request = new WWW("https://server.example/System/CivMiner/AddStuff.php", form);
 					return Yield(2, request);
 				case 2:
 					if (string.IsNullOrEmpty(request.error))

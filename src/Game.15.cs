@@ -37,7 +37,7 @@ AddToOwnedResources(this.ResourceBeingNamed);
  Menu.Popup("A server error occured. Please restart the game and recollect the stone if you would like to name it"); }
  else
 {
- Menu.Popup( Loc.L("Error" + ". " + Loc.L("TryLater")  + ".") );
+ Menu.Popup( Loc.L("Error") + ". " + Loc.L("TryLater")  + "." );
 }
 }
  }
@@ -48,7 +48,7 @@ AddToOwnedResources(this.ResourceBeingNamed);
 }
  else
  {
- Menu.Popup( Loc.L("Error" + ". " + Loc.L("TryLater")  + ".") );
+ Menu.Popup( Loc.L("Error") + ". " + Loc.L("TryLater")  + "." );
  }
 } 
 }
@@ -181,7 +181,7 @@ var xPos4 = 0;
  var localPos4 = BossNameRect.localPosition;
 localPos4.x = xPos4;
  BossNameRect.localPosition = localPos4;
-BossMusic.clip = BossSongs[UnityEngine.Random.Range(0 , BossSongs.Length-1)];
+BossMusic.clip = BossSongs[UnityEngine.Random.Range(0 , BossSongs.Length)];
 BossMusic.Stop();
  if ( !Saver.GetBoolean("MuteIt") ){ BossMusic.Play(); }
 BossMusic.volume = .85f;

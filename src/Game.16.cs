@@ -184,7 +184,7 @@ public partial class Game : MonoBehaviour
 						return YieldDefault(5);
 					}
 					zv.StartCoroutine_Auto(Menu.FadeAudio(zv.BossMusic, 0f, 1f));
-					zv.BossRoar.clip = zv.BossClips[UnityEngine.Random.Range(0, zv.BossClips.Length - 1)];
+					zv.BossRoar.clip = zv.BossClips[UnityEngine.Random.Range(0, zv.BossClips.Length)];
 					zv.BossRoar.Play();
 					Saver.Set("InBossFight", false);
 					Saver.Save();
@@ -269,7 +269,7 @@ public partial class Game : MonoBehaviour
 				}
 
 				zv.StartCoroutine_Auto(Menu.FadeAudio(zv.AudioCaveIn, 0f, 1f));
-				zv.BossRoar.clip = zv.BossClips[UnityEngine.Random.Range(0, zv.BossClips.Length - 1)];
+				zv.BossRoar.clip = zv.BossClips[UnityEngine.Random.Range(0, zv.BossClips.Length)];
 				zv.BossRoar.Play();
 				yt = string.Empty;
 				for (Game.i = 0; Game.i < zv.DestroyedBlockList.Count; Game.i++)

@@ -185,6 +185,7 @@ public partial class Game : MonoBehaviour
 			{
         Menu.Popup ("This clan is full");
 				CrewLoadingWheel.SetActive(false);
+				CrewOutMenu.SetActive(true);
 			}
 			else if (ParseYourCrew(JoinWWW.text))
 			{

@@ -518,10 +518,9 @@ public partial class Game : MonoBehaviour {
 			
 		if(!Saver.GetBoolean("LaunchedBefore"))
 		{
-			// Random.Range with int arguments excludes the maximum, so subtracting 1 means the
-			// last name in each list is never picked.
-			Saver.Set("CivName", TownNames.Names[UnityEngine.Random.Range(0, TownNames.Names.Length-1)]);
-			Menus.SetPlayerName(RulerNames.Names[UnityEngine.Random.Range(0, RulerNames.Names.Length-1)]);
+			// Random.Range with int arguments excludes the maximum, so every name in each list can be picked.
+			Saver.Set("CivName", TownNames.Names[UnityEngine.Random.Range(0, TownNames.Names.Length)]);
+			Menus.SetPlayerName(RulerNames.Names[UnityEngine.Random.Range(0, RulerNames.Names.Length)]);
 			
 			if(Settings.Language == "English")
 				Menu.Popup("Welcome, traveler! Pleased to meet you. Would you kindly tell me your name?", "No", "Sure!", NamePopup, 1.5f);

@@ -799,11 +799,11 @@ public partial class Game : MonoBehaviour
 		}
 		else if (DrillObj.transform.position.x < transform.position.x)
 		{
-			DrillObj.transform.position = Vector3.Lerp(DrillObj.transform.position, transform.position + new Vector3(transform.position.x - 1, 0f, 0f), Time.deltaTime * 10f);
+			DrillObj.transform.position = Vector3.Lerp(DrillObj.transform.position, transform.position + new Vector3(-1, 0f, 0f), Time.deltaTime * 10f);
 		}
 		else
 		{
-			DrillObj.transform.position = Vector3.Lerp(DrillObj.transform.position, transform.position + new Vector3(transform.position.x + 1, 0f, 0f), Time.deltaTime * 10f);
+			DrillObj.transform.position = Vector3.Lerp(DrillObj.transform.position, transform.position + new Vector3(1, 0f, 0f), Time.deltaTime * 10f);
 		}
 	}
 

@@ -158,7 +158,7 @@ public partial class Game : MonoBehaviour
 			((Graphic)((Selectable)ToolUpgradeButtons[i]).image).color = Color.white;
 			// The next upgrade opens only after every condition of the current highest upgrade is
 			// owned.
-			if (i == ToolHighestUpgrade(ActiveTool) || i == ToolHighestUpgrade(ActiveTool) + 1 && ToolHighestCondition(ActiveTool, ActiveToolType) == ((Array)ToolConditions).Length - 1)
+			if (i == ToolHighestUpgrade(ActiveTool) || i == ToolHighestUpgrade(ActiveTool) + 1 && ToolHighestCondition(ActiveTool, ToolHighestUpgrade(ActiveTool)) == ((Array)ToolConditions).Length - 1)
 			{
 				if (ActiveTool > ToolHighest() && i == ToolHighestUpgrade(ActiveTool) + 1)
 				{
@@ -237,7 +237,7 @@ public partial class Game : MonoBehaviour
 		}
 		// When the last tool, its last upgrade and its last condition are all owned, the upgrade
 		// buttons give way to the harden control.
-		if (ActiveTool == ((Array)ToolNames).Length - 1 && Saver.GetInt("ToolUpgrade" + ActiveTool) == ((Array)ToolTypes).Length - 1 && Saver.GetInt(new StringBuilder().Append("ToolCondition").Append(ActiveTool).Append(ActiveToolType).ToString()) >= ((Array)ToolConditions).Length - 1)
+		if (ActiveTool == ((Array)ToolNames).Length - 1 && Saver.GetInt("ToolUpgrade" + ActiveTool) == ((Array)ToolTypes).Length - 1 && Saver.GetInt(new StringBuilder().Append("ToolCondition").Append(ActiveTool).Append(Saver.GetInt("ToolUpgrade" + ActiveTool)).ToString()) >= ((Array)ToolConditions).Length - 1)
 		{
 			ToolButtonsMenu.SetActive(false);
 			ToolHarden.gameObject.SetActive(true);
@@ -525,9 +525,8 @@ public partial class Game : MonoBehaviour
 
 	public virtual void StoneButtonPressed(int TypeIndex)
 	{
-		// Indices at Count - 1 and above return with no popup, so the last built stone never shows
-		// one.
-		if (TypeIndex >= StoneIcons.Count - 1)
+		// Indices past the built stones return with no popup.
+		if (TypeIndex >= StoneIcons.Count)
 		{
 			return;
 		}

@@ -376,7 +376,7 @@ public partial class Game : UnityEngine.MonoBehaviour {
    // which makes bands of older stone.
    if( NoiseScaler < 0.3f ) {
    if( CurrentThrowback == -99 ) {
-      CurrentThrowback = UnityEngine.Random.Range(0, typeIndex + 1);
+      CurrentThrowback = UnityEngine.Random.Range(0, Mathf.Clamp(typeIndex, 0, NumberOfTypes - 1) + 1);
    }
       return CurrentThrowback;
    } else {
@@ -575,8 +575,8 @@ public partial class Game : UnityEngine.MonoBehaviour {
       return (((int)((N >> B) & 1)));
 }
  public static   int fastfloor(float n) {
-      // Values at or below zero round and then subtract 1, so an exact 0 gives -1.
-      return (((int)(n <= 0 ? Mathf.Round(n) - 1 : Mathf.Round(n))));
+      // Values at or below zero truncate and then subtract 1, so an exact 0 gives -1.
+      return (((int)(n <= 0 ? (int)n - 1 : (int)n)));
 }
  public virtual   System.Collections.IEnumerator FlashNotifications() {
    return new Game.PulseNotificationsGenerator(this).GetEnumerator();
@@ -717,6 +717,7 @@ public partial class Game : UnityEngine.MonoBehaviour {
       var delayMult = Saver.GetInt("delayMult");
    if( delayMult == 0 ) {
       Saver.Set("delayMult", (UnityEngine.Random.Range(120, 1000) * Menus.Tune("TuneTraderAppearance")));
+      delayMult = Saver.GetInt("delayMult");
    }
       Saver.Set("TradeCounter", TradeCounter);
    if( TradeCounter > delayMult || true.Equals(ForceTraderAppearance) ) {

@@ -273,7 +273,7 @@ public partial class Game : MonoBehaviour
 				YourCrew.Members[i].Skulls = CMems[i].Skulls;
 				YourCrew.Members[i].Artifacts = CMems[i].Artifacts;
 				if (YourCrew.Members[i].ID == IDMe) YourCrew.IndexYou = i;
-				else if (YourCrew.Members[i].ID == IDAdmin) YourCrew.IndexAdmin = i;
+				if (YourCrew.Members[i].ID == IDAdmin) YourCrew.IndexAdmin = i;
 			}
 			CrewMembers = YourCrew.Members.Length;
 			Saver.Set("CrewMembers", CrewMembers);
@@ -589,6 +589,7 @@ public partial class Game : MonoBehaviour
 			{
 				Menu.Popup("This clan is full");
 				CrewLoadingWheel.SetActive(false);
+				CrewOutMenu.SetActive(true);
 			}
 			else if (ParseYourCrew(Call.text) == true) InCrew();
 			else CrewFormatError("4");
@@ -610,7 +611,7 @@ public partial class Game : MonoBehaviour
 		CrewOutMenu.SetActive(false);
 		CrewLoadingWheel.SetActive(true);
 		
-		CivName = Menus.NEscapeURL(CivName);
+		string UsableCivName = Menus.NEscapeURL(CivName);
 
 		// Subtract ruby amount later
 		NeedToSubtractCost = true;
@@ -625,7 +626,7 @@ public partial class Game : MonoBehaviour
 		string scra = Menus.Hash(Settings.DeviceID + Loc.Get("LanguageInitials") + "CREATE_SALT");
 		Form.AddField("scra2", scra);
 
-		Form.AddField("CivName", CivName);
+		Form.AddField("CivName", UsableCivName);
 
 		Form.AddField("Name", Menus.NEscapeURL(YourCrew.Name));
 		Form.AddField("Tag", Menus.NEscapeURL(YourCrew.Tag));
@@ -641,9 +642,10 @@ public partial class Game : MonoBehaviour
 		yield return Call;
 		if (string.IsNullOrEmpty(Call.error))
 		{
-			if (!Debug.isDebugBuild && Call.text.StartsWith("<table") == false) AddCurrency(200);
+			if (!Debug.isDebugBuild && Call.text.StartsWith("<table") == false) AddCurrency(-200);
 			// We got latest rubies and crew info
 			print (Call.text);
+			if (Call.text == "-1" || Call.text == "-2" || Call.text == "-3") { NeedToSubtractCost = false; CrewLoadingWheel.SetActive(false); CrewOutMenu.SetActive(true); }
 			if (Call.text == "-1") Menu.Popup("This IP address has too many clans. Contact Admin");
 			else if (Call.text == "-2") Menu.Popup("Could not find your civilisation. You may need to join or start a conquest first.");
 			else if (Call.text == "-3") Menu.Popup("Could not save your clan, please contact the admin");

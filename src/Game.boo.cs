@@ -152,6 +152,8 @@ public partial class Game : MonoBehaviour
 				{
 					sr.SetActive(false);
 					Game.Pickups.Remove(sr);
+					YieldDefault(1);
+					return false;
 				}
 				tf = false;
 				for (sq = (int)Mathf.Ceil(sr.transform.position.y); sq >= tx.Deepest; sq--)

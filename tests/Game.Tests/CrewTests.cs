@@ -4,6 +4,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net.Http;
+using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 public class CrewTests : IClassFixture<ServerFixture>
@@ -153,14 +155,47 @@ public class CrewTests : IClassFixture<ServerFixture>
 	}
 
 	[Fact]
+	public void ACrewFoundFullIsRefusedAndTheOpenCrewsShowAgain()
+	{
+		var crew = Crew(Device(), "Ada", "Packed");
+		var play = Player("Ben");
+		CrewPane(play);
+		play.Do("type CrewSearchInput " + crew[5], "press CrewCheckSearchCode", "press SearchCrewButton", "wait 1");
+		for (int i = 1; i < 20; i++)
+			Join(Device(), "Digger" + i, crew);
+		var shown = play.Do("press JoinCrewButton 0", "wait 1");
+		Assert.Contains("PopupText: This clan is full", shown);
+		Assert.True(play.Game.CrewOutMenu.activeInHierarchy);
+		Assert.False(play.Game.CrewLoadingWheel.activeSelf);
+	}
+
+	[Fact]
+	public void EachListedCrewsJoinButtonJoinsThatCrew()
+	{
+		for (int i = 0; i < 8; i++)
+			Crew(Device(), "Lord" + i, "Row" + i);
+		var play = Player("Cid");
+		CrewPane(play);
+		var row = ((GameObject[])play.Field("JoinCrewRows"))[5];
+		var crew = ((List<Crew>)play.Field("ListedCrews"))[5];
+		row.transform.Find("PurchaseButtonPositive").GetComponent<Button>().onClick.Invoke();
+		play.Do("wait 1");
+		Assert.Equal(crew.ID, Saver.GetInt("CrewID"));
+	}
+
+	[Fact]
 	public void LordKicksAMember()
 	{
 		var play = Player("Lara");
 		var crew = Crew(Settings.DeviceID, "Lara", "Kickers");
 		var other = Device();
 		Join(other, "Moe", crew);
-		CrewPane(play);
-		var shown = play.Do("press ShowKickCrew", "press CrewKickButton1", "wait 1");
+		// Moe's trophies rank him above his lord.
+		Post("CrewAdvance.php", "DeviceID", other, "Progress", "0", "Progress2", "5");
+		var shown = CrewPane(play);
+		Assert.Contains("Name: 1. Moe", shown);
+		Assert.Contains("Name: 2. [Lord] Lara", shown);
+		shown = play.Do("press ShowKickCrew", "press CrewKickButton0", "wait 1");
 		Assert.Contains("MyCrewMembersValue: 1/11", shown);
 		Assert.StartsWith("-1:", Post("CrewCheck.php", "DeviceID", other));
 	}

@@ -152,6 +152,27 @@ public class StartTests
 	}
 
 	[Fact]
+	public void TheMinesNoiseChangesSmoothlyAcrossItsCells()
+	{
+		Play.Fresh();
+		float before = Game.noise(-2f, -1.3f, 0.7f);
+		for (float t = -2f; t < 2f; t += 0.001f)
+		{
+			float now = Game.noise(t, t * 0.65f, t * -0.35f);
+			Assert.InRange(now - before, -0.01f, 0.01f);
+			before = now;
+		}
+	}
+
+	[Fact]
+	public void LargeStoneCountsShowRoundedThousandsAndMillions()
+	{
+		var play = Named();
+		Assert.Contains("TapStoneValue: 200k", play.Do("press AddStone 199960"));
+		Assert.Contains("TapStoneValue: 300m", play.Do("press AddStone 299760040"));
+	}
+
+	[Fact]
 	public void TheFirstGoldLiesTwentySixRowsIntoLevelTwo()
 	{
 		var play = Named();

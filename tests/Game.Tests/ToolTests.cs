@@ -242,6 +242,26 @@ public class ToolTests
 		Assert.Equal(play.Game.ToolUpgradeButtons[1].transform, play.Game.ToolUpgradeOreNotification.transform.parent);
 	}
 
+	[Fact]
+	public void TheNextUpgradeAndTheHardenWaitForTheHighestUpgradesConditions()
+	{
+		// A save whose active upgrade is a fully conditioned stone shovel, while the ore upgrade, the highest, is old.
+		var play = Play.Fresh();
+		Saver.Set("ToolUpgrade0", 1);
+		Saver.Set("ToolCondition00", 2);
+		Saver.Set("ActiveToolCondition00", 2);
+		play.Do("press paneSelect population");
+		Assert.False(play.Game.ToolUpgradeButtons[2].interactable);
+		// The last tool's active upgrade is a strong stone one, while its diamond upgrade, the last, is old.
+		Saver.Set("Tool", 3);
+		Saver.Set("ActiveTool", 3);
+		Saver.Set("ToolUpgrade3", 5);
+		Saver.Set("ToolCondition30", 2);
+		Saver.Set("ActiveToolCondition30", 2);
+		play.Do("press paneSelect tap", "press paneSelect population");
+		Assert.False(play.Game.ToolHarden.gameObject.activeSelf);
+	}
+
 	static System.Collections.Generic.IEnumerable<Voxel> Layer(int y)
 	{
 		return Game.TargetDictionary.Values.Where(v => v.Obj.transform.position.y == y);
