@@ -100,9 +100,11 @@ public static class Scene
 		game.Block.layer = 29;
 		game.Block.AddComponent<BoxCollider>().size = Vector3.one * 0.5f;
 		// A prefab is not in the world (its copies are shown by InitializeBlock); its mesh is a cube of 24
-		// vertices, whose colours the pickups read (Game.boo.cs:166).
+		// white vertices, whose colours the pickups read (Game.boo.cs:170) before the newest layer is lit.
 		game.Block.SetActive(false);
-		game.Block.AddComponent<MeshFilter>().mesh.vertices = new Vector3[24];
+		var blockMesh = game.Block.AddComponent<MeshFilter>().mesh;
+		blockMesh.vertices = new Vector3[24];
+		blockMesh.colors = Array.ConvertAll(new Color[24], c => Color.white);
 		// The pickup prefabs are not in the world either. The piece the player taps is a child on layer 28 with
 		// a collider a block wide (Game.4.cs:625, Game.boo.cs:58); a boost is named by its index (Game.boo.cs:329).
 		var pickups = new List<GameObject> { game.StonePickup, game.GoldPickup, game.RubyPickup, game.FossilPickup, game.OilPickup, game.VideoPickup };

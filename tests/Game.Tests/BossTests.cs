@@ -58,6 +58,7 @@ public class BossTests
 			play.Do("wait 0.3", "tap");
 		Assert.True(Saver.GetInt("Currency") > 0);
 		play.Do("wait 3");
+		Assert.DoesNotContain("Exception", play.Output.ToString());
 		Assert.False(AtBoss(play));
 		Assert.True(play.Game.TapDigMenu.activeSelf);
 		Assert.Equal("2", play.Game.TapLevel.text);
