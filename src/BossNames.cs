@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Only the static list is used here, and it is read as BossNames.kx without any instance in a
+/// Only the static list is used here, and it is read as BossNames.Names without any instance in a
 /// scene. Some names carry an epithet and some do not, so treat each entry as display text and do
 /// not parse it.
 /// </summary>
@@ -11,11 +11,11 @@ public class BossNames : MonoBehaviour
 	/// <summary>
 	/// Unity never serializes static fields, so this list lives only in this initializer and cannot
 	/// be edited in the Inspector. The array is public and mutable: writing an element changes that
-	/// name for every reader for the rest of the run. Valid indices run from 0 to kx.Length - 1, so
+	/// name for every reader for the rest of the run. Valid indices run from 0 to Names.Length - 1, so
 	/// adding or removing names changes the range and shifts every later index.
 	/// </summary>
 	[System.NonSerialized]
-	public static string[] kx = new string[] {
+	public static string[] Names = new string[] {
 		"Toothtear The Rotten",
 		"Clayrok The Ugly",
 		"Stankeye The Crazed",

@@ -571,7 +571,7 @@ public partial class Game : MonoBehaviour
 							{
 								if (self.ActivePane == "tap")
 								{
-									Game.Menu.Popup("This friend code does not exist. You can link your civ later from the Journal menu.", new CompilerGenerated.ki(self.CivLinkExit));
+									Game.Menu.Popup("This friend code does not exist. You can link your civ later from the Journal menu.", new Action(self.CivLinkExit));
 								}
 								else
 								{
@@ -585,7 +585,7 @@ public partial class Game : MonoBehaviour
 						}
 						else if (self.ActivePane == "tap")
 						{
-							Game.Menu.Popup(Loc.L("Error") + ". " + Loc.L("TryLater"), new CompilerGenerated.ki(self.CivLinkExit));
+							Game.Menu.Popup(Loc.L("Error") + ". " + Loc.L("TryLater"), new Action(self.CivLinkExit));
 						}
 						else
 						{
@@ -594,7 +594,7 @@ public partial class Game : MonoBehaviour
 					}
 					else if (self.ActivePane == "tap")
 					{
-						Game.Menu.Popup(Loc.L("Error") + ". " + Loc.L("TryLater"), new CompilerGenerated.ki(self.CivLinkExit));
+						Game.Menu.Popup(Loc.L("Error") + ". " + Loc.L("TryLater"), new Action(self.CivLinkExit));
 					}
 					else
 					{

@@ -283,11 +283,11 @@ public partial class Game : MonoBehaviour
 								Saver.Save();
 								if (Settings.Language == "English")
 								{
-									Game.Menu.Popup("You found gold, a valuable resource in CivCrafter. Link your CivCrafter game to deliver gold to your civ!", Loc.L("No"), Loc.L("Link"), new CompilerGenerated.kj(game.LinkCivPopup), 1f);
+									Game.Menu.Popup("You found gold, a valuable resource in CivCrafter. Link your CivCrafter game to deliver gold to your civ!", Loc.L("No"), Loc.L("Link"), new Action<bool>(game.LinkCivPopup), 1f);
 								}
 								else
 								{
-									Game.Menu.Popup(Loc.L("Tut8"), Loc.L("No"), Loc.L("Link"), new CompilerGenerated.kj(game.LinkCivPopup), 1f);
+									Game.Menu.Popup(Loc.L("Tut8"), Loc.L("No"), Loc.L("Link"), new Action<bool>(game.LinkCivPopup), 1f);
 								}
 							}
 							else if (!Saver.GetBoolean("PickedUpGoldConfirm"))
@@ -296,7 +296,7 @@ public partial class Game : MonoBehaviour
 								Saver.Save();
 								if (Settings.Language == "English")
 								{
-									Game.Menu.Popup("Any Gold you find will be lost forever unless you link your CivCrafter game. Would you like to do this now?", new CompilerGenerated.kj(game.LinkCivPopup), 1f);
+									Game.Menu.Popup("Any Gold you find will be lost forever unless you link your CivCrafter game. Would you like to do this now?", new Action<bool>(game.LinkCivPopup), 1f);
 								}
 							}
 						}
@@ -328,7 +328,7 @@ public partial class Game : MonoBehaviour
 							if (Settings.Language == "English")
 							{
 								game.BoostFound = int.Parse(parts[1]);
-								Game.Menu.Popup("You found a boost! Boosts give you special digging abilities.", new CompilerGenerated.ki(game.FoundABoost), 1f);
+								Game.Menu.Popup("You found a boost! Boosts give you special digging abilities.", new Action(game.FoundABoost), 1f);
 							}
 							else
 							{
@@ -355,11 +355,11 @@ public partial class Game : MonoBehaviour
 								Saver.Save();
 								if (Settings.Language == "English")
 								{
-									Game.Menu.Popup("You found an artifact! These valuable items increase the tool power for you and your clan members!", new CompilerGenerated.ki(game.RelicMenu), 1.5f);
+									Game.Menu.Popup("You found an artifact! These valuable items increase the tool power for you and your clan members!", new Action(game.RelicMenu), 1.5f);
 								}
 								else
 								{
-									Game.Menu.Popup(Loc.L("Tut10"), new CompilerGenerated.ki(game.RelicMenu), 1.5f);
+									Game.Menu.Popup(Loc.L("Tut10"), new Action(game.RelicMenu), 1.5f);
 								}
 								game.BottomButtonArtifacts.SetActive(true);
 							}
@@ -453,11 +453,11 @@ public partial class Game : MonoBehaviour
 						screenTarget = new Vector2(game.camera.pixelWidth * 0.9f, game.camera.pixelHeight);
 						if (Settings.Language == "English")
 						{
-							Game.Menu.Popup("You found a film reel! View it to receive a special prize?", new CompilerGenerated.kj(game.VideoPopup), 1.5f);
+							Game.Menu.Popup("You found a film reel! View it to receive a special prize?", new Action<bool>(game.VideoPopup), 1.5f);
 						}
 						else
 						{
-							Game.Menu.Popup(Loc.L("VideoPopupMessage"), new CompilerGenerated.kj(game.VideoPopup), 1f);
+							Game.Menu.Popup(Loc.L("VideoPopupMessage"), new Action<bool>(game.VideoPopup), 1f);
 						}
 						game.StopCoroutine("RotateFilmReel");
 						game.StartCoroutine("RotateFilmReel");

@@ -35,14 +35,14 @@ public class Menus : MonoBehaviour
 	/// instance made before any scene object exists.
 	/// </summary>
 	public static GameObject LoadingMenu;
-	public static CompilerGenerated.ki PopupSingleCallback;
+	public static Action PopupSingleCallback;
 	public static List<CustomTouch> Touches = new List<CustomTouch>();
 
 	static Dictionary<string, float> Tunes = new Dictionary<string, float>();
 	static Vector3 LastMousePosition;
 
 	Game game;
-	CompilerGenerated.kj PopupChoice;
+	Action<bool> PopupChoice;
 	int PopupCount;
 
 	// Every Awake runs before any Start, so the tuning defaults are in place when Game.Start reads them.
@@ -132,37 +132,37 @@ public class Menus : MonoBehaviour
 		ShowPopup(string.Empty, text, null, null, null, null, null, delay);
 	}
 
-	public void Popup(string text, CompilerGenerated.ki callback)
+	public void Popup(string text, Action callback)
 	{
 		ShowPopup(string.Empty, text, null, null, null, callback, null, 0f);
 	}
 
-	public void Popup(string text, CompilerGenerated.ki callback, float delay)
+	public void Popup(string text, Action callback, float delay)
 	{
 		ShowPopup(string.Empty, text, null, null, null, callback, null, delay);
 	}
 
-	public void Popup(string text, CompilerGenerated.kj callback)
+	public void Popup(string text, Action<bool> callback)
 	{
 		ShowPopup(string.Empty, text, "No", "Yes", null, null, callback, 0f);
 	}
 
-	public void Popup(string text, CompilerGenerated.kj callback, float delay)
+	public void Popup(string text, Action<bool> callback, float delay)
 	{
 		ShowPopup(string.Empty, text, "No", "Yes", null, null, callback, delay);
 	}
 
-	public void Popup(string text, string no, string yes, CompilerGenerated.kj callback, float delay)
+	public void Popup(string text, string no, string yes, Action<bool> callback, float delay)
 	{
 		ShowPopup(string.Empty, text, no, yes, null, null, callback, delay);
 	}
 
-	public void Popup(string title, string text, string no, string yes, Sprite icon, CompilerGenerated.kj callback, float delay)
+	public void Popup(string title, string text, string no, string yes, Sprite icon, Action<bool> callback, float delay)
 	{
 		ShowPopup(title, text, no, yes, icon, null, callback, delay);
 	}
 
-	void ShowPopup(string title, string text, string no, string yes, Sprite icon, CompilerGenerated.ki single, CompilerGenerated.kj choice, float delay)
+	void ShowPopup(string title, string text, string no, string yes, Sprite icon, Action single, Action<bool> choice, float delay)
 	{
 		PopupCount++;
 		PopupSingleCallback = single;
@@ -233,7 +233,7 @@ public class Menus : MonoBehaviour
 	// The popup closes before the answer runs, since the answer may open the next popup.
 	void PopupAnswer(bool which)
 	{
-		CompilerGenerated.kj choice = PopupChoice;
+		Action<bool> choice = PopupChoice;
 		PopupChoice = null;
 		game.PopupMenu.SetActive(false);
 		if (choice != null)
