@@ -10,61 +10,61 @@ using UnityScript.Lang;
 
 public partial class Game : MonoBehaviour
 {
-	internal sealed partial class ac : Boo.Lang.GenericGenerator<WaitForSeconds>
+	internal sealed partial class TickCivGenerator : Boo.Lang.GenericGenerator<WaitForSeconds>
 	{
 		internal Game self;
 
-		public ac(Game self_)
+		public TickCivGenerator(Game self_)
 		{
 			self = self_;
 		}
 
 		public override IEnumerator<WaitForSeconds> GetEnumerator()
 		{
-			return new ad(self);
+			return new TickCivEnumerator(self);
 		}
 
-		internal sealed partial class ad : Boo.Lang.GenericGeneratorEnumerator<WaitForSeconds>, System.Collections.IEnumerator
+		internal sealed partial class TickCivEnumerator : Boo.Lang.GenericGeneratorEnumerator<WaitForSeconds>, System.Collections.IEnumerator
 		{
-			internal int na;
+			internal int statueProgress;
 
-			internal int nb;
+			internal int sculptedStone;
 
-			internal int nc;
+			internal int raidCooldown;
 
-			internal int nd;
+			internal int secondsSinceRaid;
 
-			internal int ne;
+			internal int cooldownMinutes;
 
-			internal int nf;
+			internal int cooldownSeconds;
 
-			internal string ng;
+			internal string paddedSeconds;
 
-			internal string nh;
+			internal string rowKey;
 
-			internal IEnumerator ni;
+			internal IEnumerator rowKeyEnumerator;
 
-			internal float nj;
+			internal float enabledCreateAlpha;
 
-			internal Color nk;
+			internal Color enabledCreateColor;
 
-			internal float nl;
+			internal float disabledCreateAlpha;
 
-			internal Color nm;
+			internal Color disabledCreateColor;
 
-			internal float nn;
+			internal float lockedRaidAlpha;
 
-			internal Color no;
+			internal Color lockedRaidColor;
 
-			internal float np;
+			internal float readyRaidAlpha;
 
-			internal Color nq;
+			internal Color readyRaidColor;
 
-			internal Game nr;
+			internal Game game;
 
-			public ad(Game self_)
+			public TickCivEnumerator(Game self_)
 			{
-				nr = self_;
+				game = self_;
 			}
 
 			public override bool MoveNext()
@@ -73,162 +73,162 @@ public partial class Game : MonoBehaviour
 				{
 					return false;
 				}
-				nr.TimeSinceLastCrewButton++;
-				nr.LastConquestBoardUpdate++;
-				nr.LastCareerBoardUpdate++;
-				nr.LastCrewChatUpdate++;
-				nr.ConquestSecondsRemaining--;
-				nr.AsyncRaidDataGrabCounter++;
-				nr.AsyncSessionRaidCounter++;
-				if (nr.ConquestSecondsRemaining < 0)
+				game.TimeSinceLastCrewButton++;
+				game.LastConquestBoardUpdate++;
+				game.LastCareerBoardUpdate++;
+				game.LastCrewChatUpdate++;
+				game.ConquestSecondsRemaining--;
+				game.AsyncRaidDataGrabCounter++;
+				game.AsyncSessionRaidCounter++;
+				if (game.ConquestSecondsRemaining < 0)
 				{
-					nr.ConquestSecondsRemaining = 0;
+					game.ConquestSecondsRemaining = 0;
 				}
-				nr.CrewUpdateConquestSecondsRemaining();
+				game.CrewUpdateConquestSecondsRemaining();
 				if (Menus.Tune("TuneConquestWeek") != 0 && Menus.Tune("TuneConquestWeek") != Saver.GetInt("ConquestWeek"))
 				{
 					Saver.Set("Skulls", 0);
 					Saver.SetInt("ConquestWeek", Menus.Tune("TuneConquestWeek"));
 				}
-				nr.ArtifactExcavateCost.text = "-" + Mathf.Round(Menus.Tune("TuneExcavateCost")).ToString();
-				if (nr.RewardedVideoCounter == 20)
+				game.ArtifactExcavateCost.text = "-" + Mathf.Round(Menus.Tune("TuneExcavateCost")).ToString();
+				if (game.RewardedVideoCounter == 20)
 				{
 					if (!CBExternal.hasRewardedVideo(CBLocation.Quests))
 					{
 						Chartboost.cacheRewardedVideo(CBLocation.Quests);
 					}
-					nr.RewardedVideoCounter = 0;
-					if (nr.TimeSinceVideo == -1)
+					game.RewardedVideoCounter = 0;
+					if (game.TimeSinceVideo == -1)
 					{
-						nr.TimeSinceVideo = (int)UnityEngine.Random.Range(Menus.Tune("TuneTimeBetweenVideos") / 4, Menus.Tune("TuneTimeBetweenVideos") / 2);
+						game.TimeSinceVideo = (int)UnityEngine.Random.Range(Menus.Tune("TuneTimeBetweenVideos") / 4, Menus.Tune("TuneTimeBetweenVideos") / 2);
 					}
 				}
-				nr.MasterCounter++;
-				nr.TimeSinceLastAd++;
-				nr.RewardedVideoCounter++;
-				nr.TimeSinceVideo++;
-				nr.CheckBoosts();
-				if (nr.MasterCounter == 60)
+				game.MasterCounter++;
+				game.TimeSinceLastAd++;
+				game.RewardedVideoCounter++;
+				game.TimeSinceVideo++;
+				game.CheckBoosts();
+				if (game.MasterCounter == 60)
 				{
 					Game.Menu.CacheEndAds();
 				}
-				if (!nr.MenuMusic.isPlaying && !Saver.GetBoolean("MuteIt"))
+				if (!game.MenuMusic.isPlaying && !Saver.GetBoolean("MuteIt"))
 				{
-					nr.PlayNewSong(false);
+					game.PlayNewSong(false);
 				}
-				nr.TimeSinceLastResourceGet++;
-				nr.SaveCounter++;
-				if (nr.SaveCounter >= 3)
+				game.TimeSinceLastResourceGet++;
+				game.SaveCounter++;
+				if (game.SaveCounter >= 3)
 				{
-					Saver.Set("CameraHeight", nr.transform.position.y);
+					Saver.Set("CameraHeight", game.transform.position.y);
 					Saver.Save();
-					nr.SaveCounter = 0;
+					game.SaveCounter = 0;
 				}
 				if (!Saver.GetBoolean("SculptorPaused"))
 				{
-					na = Saver.GetInt("StatueProgress");
-					nb = (int)Mathf.Clamp(Mathf.Pow(Saver.GetInt("Sculptors"), 2f), 0f, nr.StoneRequiredForStatue() - na);
-					nb = Mathf.Clamp(nb, 0, Saver.GetInt("Stone"));
-					na += nb;
-					Saver.Set("StatueProgress", na);
-					nr.AddStone(-nb);
+					statueProgress = Saver.GetInt("StatueProgress");
+					sculptedStone = (int)Mathf.Clamp(Mathf.Pow(Saver.GetInt("Sculptors"), 2f), 0f, game.StoneRequiredForStatue() - statueProgress);
+					sculptedStone = Mathf.Clamp(sculptedStone, 0, Saver.GetInt("Stone"));
+					statueProgress += sculptedStone;
+					Saver.Set("StatueProgress", statueProgress);
+					game.AddStone(-sculptedStone);
 				}
-				nr.UpdateStatues();
-				nr.tickTraders();
+				game.UpdateStatues();
+				game.tickTraders();
 				Saver.Set("TimeSinceStoneReport", Saver.GetInt("TimeSinceStoneReport") + 1);
 				if (Saver.GetBoolean("UnlockedTrade") && Menus.UnibillIsReady)
 				{
-					nr.TradePanel.gameObject.SetActive(true);
-					nr.TradeAdsRemoved.SetActive(true);
+					game.TradePanel.gameObject.SetActive(true);
+					game.TradeAdsRemoved.SetActive(true);
 				}
 				else
 				{
-					nr.TradePanel.gameObject.SetActive(false);
-					nr.TradeAdsRemoved.SetActive(false);
+					game.TradePanel.gameObject.SetActive(false);
+					game.TradeAdsRemoved.SetActive(false);
 				}
-				if (nr.CrewNameApproved && nr.CrewTagApproved && Saver.GetInt("Stone") >= nr.CrewPietyRequirement)
+				if (game.CrewNameApproved && game.CrewTagApproved && Saver.GetInt("Stone") >= game.CrewPietyRequirement)
 				{
-					nr.CrewCreateButton.interactable = true;
-					nj = 1;
-					nk = nr.CrewCreateButtonText.color;
-					nk.a = nj;
-					nr.CrewCreateButtonText.color = nk;
-				}
-				else
-				{
-					nr.CrewCreateButton.interactable = false;
-					nl = 0.25f;
-					nm = nr.CrewCreateButtonText.color;
-					nm.a = nl;
-					nr.CrewCreateButtonText.color = nm;
-				}
-				if (Saver.GetInt("Stone") >= nr.CrewPietyRequirement)
-				{
-					nr.CrewCreateRequirement.color = nr.ResourceValueColor;
+					game.CrewCreateButton.interactable = true;
+					enabledCreateAlpha = 1;
+					enabledCreateColor = game.CrewCreateButtonText.color;
+					enabledCreateColor.a = enabledCreateAlpha;
+					game.CrewCreateButtonText.color = enabledCreateColor;
 				}
 				else
 				{
-					nr.CrewCreateRequirement.color = nr.LightRed;
+					game.CrewCreateButton.interactable = false;
+					disabledCreateAlpha = 0.25f;
+					disabledCreateColor = game.CrewCreateButtonText.color;
+					disabledCreateColor.a = disabledCreateAlpha;
+					game.CrewCreateButtonText.color = disabledCreateColor;
 				}
-				nc = (int)Menus.Tune("TuneTimeBetweenRaids");
-				nd = (int)DateTime.Now.Subtract(Saver.GetDate("LastRaidTime")).TotalSeconds;
-				ne = (int)Mathf.Floor((nc - nd) / 60);
-				nf = (nc - nd) % 60;
-				ng = nf.ToString();
-				if (nf < 10)
+				if (Saver.GetInt("Stone") >= game.CrewPietyRequirement)
 				{
-					ng = "0" + nf.ToString();
-				}
-				if (nc - nd > 0)
-				{
-					nr.OilRaidButtonText.text = ne.ToString() + ":" + ng;
-					nr.OilRaidButton.interactable = false;
-					nn = 0.4f;
-					no = nr.OilRaidButtonText.color;
-					no.a = nn;
-					nr.OilRaidButtonText.color = no;
+					game.CrewCreateRequirement.color = game.ResourceValueColor;
 				}
 				else
 				{
-					if (!nr.RaidActive)
+					game.CrewCreateRequirement.color = game.LightRed;
+				}
+				raidCooldown = (int)Menus.Tune("TuneTimeBetweenRaids");
+				secondsSinceRaid = (int)DateTime.Now.Subtract(Saver.GetDate("LastRaidTime")).TotalSeconds;
+				cooldownMinutes = (int)Mathf.Floor((raidCooldown - secondsSinceRaid) / 60);
+				cooldownSeconds = (raidCooldown - secondsSinceRaid) % 60;
+				paddedSeconds = cooldownSeconds.ToString();
+				if (cooldownSeconds < 10)
+				{
+					paddedSeconds = "0" + cooldownSeconds.ToString();
+				}
+				if (raidCooldown - secondsSinceRaid > 0)
+				{
+					game.OilRaidButtonText.text = cooldownMinutes.ToString() + ":" + paddedSeconds;
+					game.OilRaidButton.interactable = false;
+					lockedRaidAlpha = 0.4f;
+					lockedRaidColor = game.OilRaidButtonText.color;
+					lockedRaidColor.a = lockedRaidAlpha;
+					game.OilRaidButtonText.color = lockedRaidColor;
+				}
+				else
+				{
+					if (!game.RaidActive)
 					{
-						nr.OilRaidButton.interactable = true;
-						np = 1f;
-						nq = nr.OilRaidButtonText.color;
-						nq.a = np;
-						nr.OilRaidButtonText.color = nq;
+						game.OilRaidButton.interactable = true;
+						readyRaidAlpha = 1f;
+						readyRaidColor = game.OilRaidButtonText.color;
+						readyRaidColor.a = readyRaidAlpha;
+						game.OilRaidButtonText.color = readyRaidColor;
 					}
-					nr.OilRaidButtonText.text = Loc.L("Raid").ToUpper();
+					game.OilRaidButtonText.text = Loc.L("Raid").ToUpper();
 				}
-				nr.UpdateArtifactExcavateButton();
-				ni = UnityRuntimeServices.GetEnumerator(nr.Rows.Keys);
-				while (ni.MoveNext())
+				game.UpdateArtifactExcavateButton();
+				rowKeyEnumerator = UnityRuntimeServices.GetEnumerator(game.Rows.Keys);
+				while (rowKeyEnumerator.MoveNext())
 				{
-					object key = ni.Current;
+					object key = rowKeyEnumerator.Current;
 					if (!(key is string))
 					{
 						key = RuntimeServices.Coerce(key, typeof(string));
 					}
-					nh = (string)key;
-					nr.UpdatePurchaseRow(nr.Rows[nh]);
-					UnityRuntimeServices.Update(ni, nh);
+					rowKey = (string)key;
+					game.UpdatePurchaseRow(game.Rows[rowKey]);
+					UnityRuntimeServices.Update(rowKeyEnumerator, rowKey);
 				}
-				nr.StartCoroutine_Auto(nr.CheckAsyncRaid(false));
+				game.StartCoroutine_Auto(game.CheckAsyncRaid(false));
 				return Yield(2, new WaitForSeconds(1f));
 			}
 		}
 	}
 
-	public IEnumerator OnApplicationPause(bool pause) { return new ae(pause, this).GetEnumerator(); }
+	public IEnumerator OnApplicationPause(bool pause) { return new OnApplicationPauseGenerator(pause, this).GetEnumerator(); }
 
 	[Serializable]
-	internal sealed class ae : Boo.Lang.GenericGenerator<WWW>
+	internal sealed class OnApplicationPauseGenerator : Boo.Lang.GenericGenerator<WWW>
 	{
 		internal bool pause;
 
 		internal Game self;
 
-		public ae(bool pause, Game self_)
+		public OnApplicationPauseGenerator(bool pause, Game self_)
 		{
 			this.pause = pause;
 			self = self_;
@@ -236,11 +236,11 @@ public partial class Game : MonoBehaviour
 
 		public override IEnumerator<WWW> GetEnumerator()
 		{
-			return new af(pause, self);
+			return new OnApplicationPauseEnumerator(pause, self);
 		}
 
 		[Serializable]
-		internal sealed class af : Boo.Lang.GenericGeneratorEnumerator<WWW>, System.Collections.IEnumerator
+		internal sealed class OnApplicationPauseEnumerator : Boo.Lang.GenericGeneratorEnumerator<WWW>, System.Collections.IEnumerator
 		{
 			internal DateTime lastPauseTime;
 
@@ -260,7 +260,7 @@ public partial class Game : MonoBehaviour
 
 			internal Game self;
 
-			public af(bool pause, Game self_)
+			public OnApplicationPauseEnumerator(bool pause, Game self_)
 			{
 				this.pause = pause;
 				self = self_;
@@ -353,29 +353,29 @@ public partial class Game : MonoBehaviour
 		}
 	}
 
-	public IEnumerator EnteringName() { return new ag(this).GetEnumerator(); }
+	public IEnumerator EnteringName() { return new EnteringNameGenerator(this).GetEnumerator(); }
 
 	[Serializable]
-	internal sealed class ag : Boo.Lang.GenericGenerator<object>
+	internal sealed class EnteringNameGenerator : Boo.Lang.GenericGenerator<object>
 	{
 		internal Game self;
 
-		public ag(Game self_)
+		public EnteringNameGenerator(Game self_)
 		{
 			self = self_;
 		}
 
 		public override IEnumerator<object> GetEnumerator()
 		{
-			return new ah(self);
+			return new EnteringNameEnumerator(self);
 		}
 
 		[Serializable]
-		internal sealed class ah : Boo.Lang.GenericGeneratorEnumerator<object>, System.Collections.IEnumerator
+		internal sealed class EnteringNameEnumerator : Boo.Lang.GenericGeneratorEnumerator<object>, System.Collections.IEnumerator
 		{
 			internal Game self;
 
-			public ah(Game self_)
+			public EnteringNameEnumerator(Game self_)
 			{
 				self = self_;
 			}
@@ -422,29 +422,29 @@ public partial class Game : MonoBehaviour
 		}
 	}
 
-	public IEnumerator EnteringCivName() { return new ai(this).GetEnumerator(); }
+	public IEnumerator EnteringCivName() { return new EnteringCivNameGenerator(this).GetEnumerator(); }
 
 	[Serializable]
-	internal sealed class ai : Boo.Lang.GenericGenerator<object>
+	internal sealed class EnteringCivNameGenerator : Boo.Lang.GenericGenerator<object>
 	{
 		internal Game self;
 
-		public ai(Game self_)
+		public EnteringCivNameGenerator(Game self_)
 		{
 			self = self_;
 		}
 
 		public override IEnumerator<object> GetEnumerator()
 		{
-			return new aj(self);
+			return new EnteringCivNameEnumerator(self);
 		}
 
 		[Serializable]
-		internal sealed class aj : Boo.Lang.GenericGeneratorEnumerator<object>, System.Collections.IEnumerator
+		internal sealed class EnteringCivNameEnumerator : Boo.Lang.GenericGeneratorEnumerator<object>, System.Collections.IEnumerator
 		{
 			internal Game self;
 
-			public aj(Game self_)
+			public EnteringCivNameEnumerator(Game self_)
 			{
 				self = self_;
 			}
@@ -491,25 +491,25 @@ public partial class Game : MonoBehaviour
 		}
 	}
 
-	public IEnumerator CivLinkSubmitExecute() { return new ak(this).GetEnumerator(); }
+	public IEnumerator CivLinkSubmitExecute() { return new CivLinkSubmitGenerator(this).GetEnumerator(); }
 
 	[Serializable]
-	internal sealed class ak : Boo.Lang.GenericGenerator<WWW>
+	internal sealed class CivLinkSubmitGenerator : Boo.Lang.GenericGenerator<WWW>
 	{
 		internal Game self;
 
-		public ak(Game self_)
+		public CivLinkSubmitGenerator(Game self_)
 		{
 			self = self_;
 		}
 
 		public override IEnumerator<WWW> GetEnumerator()
 		{
-			return new al(self);
+			return new CivLinkSubmitEnumerator(self);
 		}
 
 		[Serializable]
-		internal sealed class al : Boo.Lang.GenericGeneratorEnumerator<WWW>, System.Collections.IEnumerator
+		internal sealed class CivLinkSubmitEnumerator : Boo.Lang.GenericGeneratorEnumerator<WWW>, System.Collections.IEnumerator
 		{
 			internal WWWForm form;
 
@@ -519,7 +519,7 @@ public partial class Game : MonoBehaviour
 
 			internal Game self;
 
-			public al(Game self_)
+			public CivLinkSubmitEnumerator(Game self_)
 			{
 				self = self_;
 			}
@@ -610,10 +610,10 @@ public partial class Game : MonoBehaviour
 		}
 	}
 
-	public IEnumerator AddStuff(int StoneAmount, int GoldAmount) { return new am(StoneAmount, GoldAmount, this).GetEnumerator(); }
+	public IEnumerator AddStuff(int StoneAmount, int GoldAmount) { return new AddStuffGenerator(StoneAmount, GoldAmount, this).GetEnumerator(); }
 
 	[Serializable]
-	internal sealed class am : Boo.Lang.GenericGenerator<WWW>
+	internal sealed class AddStuffGenerator : Boo.Lang.GenericGenerator<WWW>
 	{
 		internal int stoneAmount;
 
@@ -621,7 +621,7 @@ public partial class Game : MonoBehaviour
 
 		internal Game self;
 
-		public am(int StoneAmount, int GoldAmount, Game self_)
+		public AddStuffGenerator(int StoneAmount, int GoldAmount, Game self_)
 		{
 			stoneAmount = StoneAmount;
 			goldAmount = GoldAmount;
@@ -630,11 +630,11 @@ public partial class Game : MonoBehaviour
 
 		public override IEnumerator<WWW> GetEnumerator()
 		{
-			return new an(stoneAmount, goldAmount, self);
+			return new AddStuffEnumerator(stoneAmount, goldAmount, self);
 		}
 
 		[Serializable]
-		internal sealed class an : Boo.Lang.GenericGeneratorEnumerator<WWW>, System.Collections.IEnumerator
+		internal sealed class AddStuffEnumerator : Boo.Lang.GenericGeneratorEnumerator<WWW>, System.Collections.IEnumerator
 		{
 			internal int stoneId;
 
@@ -652,7 +652,7 @@ public partial class Game : MonoBehaviour
 
 			internal Game self;
 
-			public an(int StoneAmount, int GoldAmount, Game self_)
+			public AddStuffEnumerator(int StoneAmount, int GoldAmount, Game self_)
 			{
 				stoneAmount = StoneAmount;
 				goldAmount = GoldAmount;
@@ -749,26 +749,26 @@ public partial class Game : MonoBehaviour
 	}
 
 	[Serializable]
-	internal sealed class ao : Boo.Lang.GenericGenerator<object>
+	internal sealed class RatedAppGenerator : Boo.Lang.GenericGenerator<object>
 	{
 		internal Game self;
 
-		public ao(Game self_)
+		public RatedAppGenerator(Game self_)
 		{
 			self = self_;
 		}
 
 		public override IEnumerator<object> GetEnumerator()
 		{
-			return new ap(self);
+			return new RatedAppEnumerator(self);
 		}
 
 		[Serializable]
-		internal sealed class ap : Boo.Lang.GenericGeneratorEnumerator<object>, System.Collections.IEnumerator
+		internal sealed class RatedAppEnumerator : Boo.Lang.GenericGeneratorEnumerator<object>, System.Collections.IEnumerator
 		{
 			internal Game self;
 
-			public ap(Game self_)
+			public RatedAppEnumerator(Game self_)
 			{
 				self = self_;
 			}
@@ -797,13 +797,13 @@ public partial class Game : MonoBehaviour
 	}
 
 	[Serializable]
-	internal sealed class aq : Boo.Lang.GenericGenerator<object>
+	internal sealed class PowerupUseGenerator : Boo.Lang.GenericGenerator<object>
 	{
 		internal int index;
 
 		internal Game self;
 
-		public aq(int Index, Game self_)
+		public PowerupUseGenerator(int Index, Game self_)
 		{
 			index = Index;
 			self = self_;
@@ -811,11 +811,11 @@ public partial class Game : MonoBehaviour
 
 		public override IEnumerator<object> GetEnumerator()
 		{
-			return new ar(index, self);
+			return new PowerupUseEnumerator(index, self);
 		}
 
 		[Serializable]
-		internal sealed class ar : Boo.Lang.GenericGeneratorEnumerator<object>, System.Collections.IEnumerator
+		internal sealed class PowerupUseEnumerator : Boo.Lang.GenericGeneratorEnumerator<object>, System.Collections.IEnumerator
 		{
 			internal float duration;
 
@@ -825,7 +825,7 @@ public partial class Game : MonoBehaviour
 
 			internal Game self;
 
-			public ar(int Index, Game self_)
+			public PowerupUseEnumerator(int Index, Game self_)
 			{
 				index = Index;
 				self = self_;
@@ -875,37 +875,37 @@ public partial class Game : MonoBehaviour
 		}
 	}
 
-	public IEnumerator RotateVideoChest() { return new at(this).GetEnumerator(); }
+	public IEnumerator RotateVideoChest() { return new RotateVideoChestGenerator(this).GetEnumerator(); }
 
 	[Serializable]
-	internal sealed partial class at : Boo.Lang.GenericGenerator<object>
+	internal sealed partial class RotateVideoChestGenerator : Boo.Lang.GenericGenerator<object>
 	{
-		internal Game ph;
+		internal Game game;
 
-		public at(Game self_)
+		public RotateVideoChestGenerator(Game self_)
 		{
-			ph = self_;
+			game = self_;
 		}
 
 		public override IEnumerator<object> GetEnumerator()
 		{
-			return new au(ph);
+			return new RotateVideoChestEnumerator(game);
 		}
 
 		[Serializable]
-		internal sealed partial class au : Boo.Lang.GenericGeneratorEnumerator<object>, System.Collections.IEnumerator
+		internal sealed partial class RotateVideoChestEnumerator : Boo.Lang.GenericGeneratorEnumerator<object>, System.Collections.IEnumerator
 		{
-			internal Vector3 pi;
+			internal Vector3 spinAxis;
 
-			internal int pj;
+			internal int gemRound;
 
-			internal int pk;
+			internal int gemRoundCount;
 
-			internal Game pl;
+			internal Game game;
 
-			public au(Game self_)
+			public RotateVideoChestEnumerator(Game self_)
 			{
-				pl = self_;
+				game = self_;
 			}
 		}
 	}

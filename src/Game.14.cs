@@ -7,9 +7,9 @@ using Object = UnityEngine.Object;
 
 public partial class Game : MonoBehaviour
 {
-	internal sealed partial class at : Boo.Lang.GenericGenerator<object>
+	internal sealed partial class RotateVideoChestGenerator : Boo.Lang.GenericGenerator<object>
 	{
-		internal sealed partial class au : Boo.Lang.GenericGeneratorEnumerator<object>, System.Collections.IEnumerator
+		internal sealed partial class RotateVideoChestEnumerator : Boo.Lang.GenericGeneratorEnumerator<object>, System.Collections.IEnumerator
 		{
 			public override bool MoveNext()
 			{
@@ -20,17 +20,17 @@ public partial class Game : MonoBehaviour
 					case 2:
 						break;
 					default:
-						pl.VideoChest.gameObject.SetActive(true);
-						pi = new UnityEngine.Vector3(UnityEngine.Random.Range(-1f, 1f), UnityEngine.Random.Range(-1f, 1f), 0f).normalized;
+						game.VideoChest.gameObject.SetActive(true);
+						spinAxis = new UnityEngine.Vector3(UnityEngine.Random.Range(-1f, 1f), UnityEngine.Random.Range(-1f, 1f), 0f).normalized;
 						break;
 				}
 				// The crate keeps spinning every frame until something else deactivates it;
 				// rewards are only spawned once it is hidden.
-				if (pl.VideoChest.gameObject.activeSelf)
+				if (game.VideoChest.gameObject.activeSelf)
 				{
-					// Spin axis pi is a random direction in the XY plane, normalized, so rotation
+					// The spin axis is a random direction in the XY plane, normalized, so rotation
 					// speed is 60 degrees per second regardless of the axis chosen.
-					pl.VideoChest.Rotate(pi * UnityEngine.Time.deltaTime * 60f);
+					game.VideoChest.Rotate(spinAxis * UnityEngine.Time.deltaTime * 60f);
 					return YieldDefault(2);
 				}
 				if (Saver.GetInt("SeenVideoCrateBefore") < 2)
@@ -41,20 +41,20 @@ public partial class Game : MonoBehaviour
 					// give one artifact and one gem burst in some order.
 					if (!Saver.GetBoolean("Vart") && UnityEngine.Random.value < 0.5f || Saver.GetBoolean("Vems"))
 					{
-						pl.StartCoroutine_Auto(pl.PickupCreate(pl.transform.position - new UnityEngine.Vector3(0.1f, 2f, 0f), pl.ArtifactPrefabs[pl.GenerateArtifact()], -4));
+						game.StartCoroutine_Auto(game.PickupCreate(game.transform.position - new UnityEngine.Vector3(0.1f, 2f, 0f), game.ArtifactPrefabs[game.GenerateArtifact()], -4));
 						Saver.Set("Vart", true);
 					}
 					else
 					{
 						// Three rounds of four offset gems give 12 gems on this first-time path.
-						pj = 0;
-						while (pj < 3)
+						gemRound = 0;
+						while (gemRound < 3)
 						{
-							pl.StartCoroutine_Auto(pl.PickupCreate(pl.transform.position - new UnityEngine.Vector3(0.1f, 2f, 0.1f), pl.RubyPickup, -3));
-							pl.StartCoroutine_Auto(pl.PickupCreate(pl.transform.position - new UnityEngine.Vector3(0.1f, 2f, -0.1f), pl.RubyPickup, -3));
-							pl.StartCoroutine_Auto(pl.PickupCreate(pl.transform.position - new UnityEngine.Vector3(-0.1f, 2f, 0.1f), pl.RubyPickup, -3));
-							pl.StartCoroutine_Auto(pl.PickupCreate(pl.transform.position - new UnityEngine.Vector3(-0.1f, 2f, -0.1f), pl.RubyPickup, -3));
-							pj++;
+							game.StartCoroutine_Auto(game.PickupCreate(game.transform.position - new UnityEngine.Vector3(0.1f, 2f, 0.1f), game.RubyPickup, -3));
+							game.StartCoroutine_Auto(game.PickupCreate(game.transform.position - new UnityEngine.Vector3(0.1f, 2f, -0.1f), game.RubyPickup, -3));
+							game.StartCoroutine_Auto(game.PickupCreate(game.transform.position - new UnityEngine.Vector3(-0.1f, 2f, 0.1f), game.RubyPickup, -3));
+							game.StartCoroutine_Auto(game.PickupCreate(game.transform.position - new UnityEngine.Vector3(-0.1f, 2f, -0.1f), game.RubyPickup, -3));
+							gemRound++;
 						}
 						Saver.Set("Vems", true);
 					}
@@ -64,25 +64,25 @@ public partial class Game : MonoBehaviour
 				}
 				else if (!(UnityEngine.Random.value >= Menus.Tune("TuneArtifactChance")))
 				{
-					pl.StartCoroutine_Auto(pl.PickupCreate(pl.transform.position - new UnityEngine.Vector3(0.1f, 2f, 0f), pl.ArtifactPrefabs[pl.GenerateArtifact()], -4));
+					game.StartCoroutine_Auto(game.PickupCreate(game.transform.position - new UnityEngine.Vector3(0.1f, 2f, 0f), game.ArtifactPrefabs[game.GenerateArtifact()], -4));
 				}
 				else if (!(UnityEngine.Random.value >= 0.3f))
 				{
-					pl.StartCoroutine_Auto(pl.PickupCreate(pl.transform.position - new UnityEngine.Vector3(0.1f, 2f, 0.1f), pl.BoostPrefabs[UnityEngine.Random.Range(0, pl.BoostPrefabs.Length)], -8));
+					game.StartCoroutine_Auto(game.PickupCreate(game.transform.position - new UnityEngine.Vector3(0.1f, 2f, 0.1f), game.BoostPrefabs[UnityEngine.Random.Range(0, game.BoostPrefabs.Length)], -8));
 				}
 				else
 				{
 					// Random.Range with int bounds excludes the maximum, so this gives 1 to 3
 					// rounds of four gems, that is 4, 8 or 12 gems.
-					pk = UnityEngine.Random.Range(1, 4);
-					pj = 0;
-					while (pj < pk)
+					gemRoundCount = UnityEngine.Random.Range(1, 4);
+					gemRound = 0;
+					while (gemRound < gemRoundCount)
 					{
-						pl.StartCoroutine_Auto(pl.PickupCreate(pl.transform.position - new UnityEngine.Vector3(0.1f, 2f, 0.1f), pl.RubyPickup, -3));
-						pl.StartCoroutine_Auto(pl.PickupCreate(pl.transform.position - new UnityEngine.Vector3(0.1f, 2f, -0.1f), pl.RubyPickup, -3));
-						pl.StartCoroutine_Auto(pl.PickupCreate(pl.transform.position - new UnityEngine.Vector3(-0.1f, 2f, 0.1f), pl.RubyPickup, -3));
-						pl.StartCoroutine_Auto(pl.PickupCreate(pl.transform.position - new UnityEngine.Vector3(-0.1f, 2f, -0.1f), pl.RubyPickup, -3));
-						pj++;
+						game.StartCoroutine_Auto(game.PickupCreate(game.transform.position - new UnityEngine.Vector3(0.1f, 2f, 0.1f), game.RubyPickup, -3));
+						game.StartCoroutine_Auto(game.PickupCreate(game.transform.position - new UnityEngine.Vector3(0.1f, 2f, -0.1f), game.RubyPickup, -3));
+						game.StartCoroutine_Auto(game.PickupCreate(game.transform.position - new UnityEngine.Vector3(-0.1f, 2f, 0.1f), game.RubyPickup, -3));
+						game.StartCoroutine_Auto(game.PickupCreate(game.transform.position - new UnityEngine.Vector3(-0.1f, 2f, -0.1f), game.RubyPickup, -3));
+						gemRound++;
 					}
 				}
 				// Marks the enumerator finished so a later MoveNext returns false through case 1.
@@ -92,25 +92,25 @@ public partial class Game : MonoBehaviour
 		}
 	}
 
-	public IEnumerator StartRaid() { return new av(this).GetEnumerator(); }
+	public IEnumerator StartRaid() { return new StartRaidGenerator(this).GetEnumerator(); }
 
 	[System.Serializable]
-	internal sealed class av : Boo.Lang.GenericGenerator<UnityEngine.WWW>
+	internal sealed class StartRaidGenerator : Boo.Lang.GenericGenerator<UnityEngine.WWW>
 	{
 		internal Game game;
 
-		public av(Game self_)
+		public StartRaidGenerator(Game self_)
 		{
 			game = self_;
 		}
 
 		public override System.Collections.Generic.IEnumerator<UnityEngine.WWW> GetEnumerator()
 		{
-			return new aw(game);
+			return new StartRaidEnumerator(game);
 		}
 
 		[System.Serializable]
-		internal sealed class aw : Boo.Lang.GenericGeneratorEnumerator<UnityEngine.WWW>, System.Collections.IEnumerator
+		internal sealed class StartRaidEnumerator : Boo.Lang.GenericGeneratorEnumerator<UnityEngine.WWW>, System.Collections.IEnumerator
 		{
 			internal float elapsed;
 
@@ -146,7 +146,7 @@ public partial class Game : MonoBehaviour
 
 			internal Game game;
 
-			public aw(Game self_)
+			public StartRaidEnumerator(Game self_)
 			{
 				game = self_;
 			}
@@ -270,22 +270,22 @@ public partial class Game : MonoBehaviour
 	}
 
 	[System.Serializable]
-	internal sealed class ax : Boo.Lang.GenericGenerator<object>
+	internal sealed class OilBattleGenerator : Boo.Lang.GenericGenerator<object>
 	{
 		internal Game game;
 
-		public ax(Game self_)
+		public OilBattleGenerator(Game self_)
 		{
 			game = self_;
 		}
 
 		public override System.Collections.Generic.IEnumerator<object> GetEnumerator()
 		{
-			return new ay(game);
+			return new OilBattleEnumerator(game);
 		}
 
 		[System.Serializable]
-		internal sealed class ay : Boo.Lang.GenericGeneratorEnumerator<object>, System.Collections.IEnumerator
+		internal sealed class OilBattleEnumerator : Boo.Lang.GenericGeneratorEnumerator<object>, System.Collections.IEnumerator
 		{
 			internal float startDelay;
 
@@ -311,7 +311,7 @@ public partial class Game : MonoBehaviour
 
 			internal Game game;
 
-			public ay(Game self_)
+			public OilBattleEnumerator(Game self_)
 			{
 				game = self_;
 			}
@@ -396,26 +396,26 @@ public partial class Game : MonoBehaviour
 	}
 
 	[System.Serializable]
-	internal sealed class bd : Boo.Lang.GenericGenerator<UnityEngine.WaitForSeconds>
+	internal sealed class EndBattleGenerator : Boo.Lang.GenericGenerator<UnityEngine.WaitForSeconds>
 	{
 		internal Game game;
 
-		public bd(Game self_)
+		public EndBattleGenerator(Game self_)
 		{
 			game = self_;
 		}
 
 		public override System.Collections.Generic.IEnumerator<UnityEngine.WaitForSeconds> GetEnumerator()
 		{
-			return new be(game);
+			return new EndBattleEnumerator(game);
 		}
 
 		[System.Serializable]
-		internal sealed class be : Boo.Lang.GenericGeneratorEnumerator<UnityEngine.WaitForSeconds>, System.Collections.IEnumerator
+		internal sealed class EndBattleEnumerator : Boo.Lang.GenericGeneratorEnumerator<UnityEngine.WaitForSeconds>, System.Collections.IEnumerator
 		{
 			internal Game game;
 
-			public be(Game self_)
+			public EndBattleEnumerator(Game self_)
 			{
 				game = self_;
 			}
@@ -481,22 +481,22 @@ public partial class Game : MonoBehaviour
 	}
 
 	[System.Serializable]
-	internal sealed class bl : Boo.Lang.GenericGenerator<UnityEngine.WaitForSeconds>
+	internal sealed class BoostResetButtonCheckGenerator : Boo.Lang.GenericGenerator<UnityEngine.WaitForSeconds>
 	{
 		internal Game game;
 
-		public bl(Game self_)
+		public BoostResetButtonCheckGenerator(Game self_)
 		{
 			game = self_;
 		}
 
 		public override System.Collections.Generic.IEnumerator<UnityEngine.WaitForSeconds> GetEnumerator()
 		{
-			return new bm(game);
+			return new BoostResetButtonCheckEnumerator(game);
 		}
 
 		[System.Serializable]
-		internal sealed class bm : Boo.Lang.GenericGeneratorEnumerator<UnityEngine.WaitForSeconds>, System.Collections.IEnumerator
+		internal sealed class BoostResetButtonCheckEnumerator : Boo.Lang.GenericGeneratorEnumerator<UnityEngine.WaitForSeconds>, System.Collections.IEnumerator
 		{
 			internal bool anyUpgraded;
 
@@ -504,7 +504,7 @@ public partial class Game : MonoBehaviour
 
 			internal Game game;
 
-			public bm(Game self_)
+			public BoostResetButtonCheckEnumerator(Game self_)
 			{
 				game = self_;
 			}
@@ -539,31 +539,31 @@ public partial class Game : MonoBehaviour
 		}
 	}
 
-	public virtual IEnumerator RotateTools() { return new bn(this).GetEnumerator(); }
+	public virtual IEnumerator RotateTools() { return new RotateToolsGenerator(this).GetEnumerator(); }
 
 	[System.Serializable]
-	internal sealed class bn : Boo.Lang.GenericGenerator<object>
+	internal sealed class RotateToolsGenerator : Boo.Lang.GenericGenerator<object>
 	{
 		internal Game game;
 
-		public bn(Game self_)
+		public RotateToolsGenerator(Game self_)
 		{
 			game = self_;
 		}
 
 		public override System.Collections.Generic.IEnumerator<object> GetEnumerator()
 		{
-			return new bo(game);
+			return new RotateToolsEnumerator(game);
 		}
 
 		[System.Serializable]
-		internal sealed class bo : Boo.Lang.GenericGeneratorEnumerator<object>, System.Collections.IEnumerator
+		internal sealed class RotateToolsEnumerator : Boo.Lang.GenericGeneratorEnumerator<object>, System.Collections.IEnumerator
 		{
 			internal int index;
 
 			internal Game game;
 
-			public bo(Game self_)
+			public RotateToolsEnumerator(Game self_)
 			{
 				game = self_;
 			}
@@ -588,7 +588,7 @@ public partial class Game : MonoBehaviour
 	}
 
 	[System.Serializable]
-	internal sealed class br : Boo.Lang.GenericGenerator<object>
+	internal sealed class TargetWithDrillGenerator : Boo.Lang.GenericGenerator<object>
 	{
 		internal UnityEngine.GameObject target;
 
@@ -596,7 +596,7 @@ public partial class Game : MonoBehaviour
 
 		internal Game game;
 
-		public br(UnityEngine.GameObject Obj, int TypeIndex, Game self_)
+		public TargetWithDrillGenerator(UnityEngine.GameObject Obj, int TypeIndex, Game self_)
 		{
 			target = Obj;
 			typeIndex = TypeIndex;
@@ -605,11 +605,11 @@ public partial class Game : MonoBehaviour
 
 		public override System.Collections.Generic.IEnumerator<object> GetEnumerator()
 		{
-			return new bs(target, typeIndex, game);
+			return new TargetWithDrillEnumerator(target, typeIndex, game);
 		}
 
 		[System.Serializable]
-		internal sealed class bs : Boo.Lang.GenericGeneratorEnumerator<object>, System.Collections.IEnumerator
+		internal sealed class TargetWithDrillEnumerator : Boo.Lang.GenericGeneratorEnumerator<object>, System.Collections.IEnumerator
 		{
 			internal UnityEngine.Vector3 targetPosition;
 
@@ -621,7 +621,7 @@ public partial class Game : MonoBehaviour
 
 			internal Game game;
 
-			public bs(UnityEngine.GameObject Obj, int TypeIndex, Game self_)
+			public TargetWithDrillEnumerator(UnityEngine.GameObject Obj, int TypeIndex, Game self_)
 			{
 				target = Obj;
 				typeIndex = TypeIndex;
@@ -680,113 +680,113 @@ public partial class Game : MonoBehaviour
 		}
 	}
 
-	public virtual IEnumerator PickupCreate(Vector3 OriginalPosition, GameObject PickupObject, int TypeIndex) { return new bv(OriginalPosition, PickupObject, TypeIndex, this).GetEnumerator(); }
+	public virtual IEnumerator PickupCreate(Vector3 OriginalPosition, GameObject PickupObject, int TypeIndex) { return new PickupCreateGenerator(OriginalPosition, PickupObject, TypeIndex, this).GetEnumerator(); }
 
 	[System.Serializable]
-	internal sealed partial class bv : Boo.Lang.GenericGenerator<object>
+	internal sealed partial class PickupCreateGenerator : Boo.Lang.GenericGenerator<object>
 	{
-		internal UnityEngine.Vector3 sk;
+		internal UnityEngine.Vector3 originalPosition;
 
-		internal UnityEngine.GameObject sl;
+		internal UnityEngine.GameObject pickupPrefab;
 
-		internal int sm;
+		internal int pickupTypeIndex;
 
-		internal Game sn;
+		internal Game game;
 
-		public bv(UnityEngine.Vector3 OriginalPosition, UnityEngine.GameObject PickupObject, int TypeIndex, Game self_)
+		public PickupCreateGenerator(UnityEngine.Vector3 OriginalPosition, UnityEngine.GameObject PickupObject, int TypeIndex, Game self_)
 		{
-			sk = OriginalPosition;
-			sl = PickupObject;
-			sm = TypeIndex;
-			sn = self_;
+			originalPosition = OriginalPosition;
+			pickupPrefab = PickupObject;
+			pickupTypeIndex = TypeIndex;
+			game = self_;
 		}
 
 		public override System.Collections.Generic.IEnumerator<object> GetEnumerator()
 		{
-			return new bw(sk, sl, sm, sn);
+			return new PickupCreateEnumerator(originalPosition, pickupPrefab, pickupTypeIndex, game);
 		}
 
 		[System.Serializable]
-		internal sealed partial class bw : Boo.Lang.GenericGeneratorEnumerator<object>, System.Collections.IEnumerator
+		internal sealed partial class PickupCreateEnumerator : Boo.Lang.GenericGeneratorEnumerator<object>, System.Collections.IEnumerator
 		{
-			internal string so;
+			internal string poolName;
 
-			internal bool sp;
+			internal bool foundInPool;
 
-			internal int sq;
+			internal int scanIndex;
 
-			internal UnityEngine.GameObject sr;
+			internal UnityEngine.GameObject pickupInstance;
 
-			internal Transform ss;
+			internal Transform childTransform;
 
-			internal GameObject st;
+			internal GameObject pickupModel;
 
-			internal UnityEngine.GameObject su;
+			internal UnityEngine.GameObject renderObject;
 
-			internal UnityEngine.Transform sv;
+			internal UnityEngine.Transform modelChildTransform;
 
-			internal System.Collections.IEnumerator sw;
+			internal System.Collections.IEnumerator modelChildEnumerator;
 
-			internal System.Collections.IEnumerator sx;
+			internal System.Collections.IEnumerator pickupChildEnumerator;
 
-			internal int sy;
+			internal int groundLevel;
 
-			internal UnityEngine.Vector3 sz;
+			internal UnityEngine.Vector3 driftVelocity;
 
-			internal float ta;
+			internal float verticalVelocity;
 
-			internal float tb;
+			internal float edgeMargin;
 
-			internal Vector2 tc;
+			internal Vector2 xBounds;
 
-			internal UnityEngine.Vector2 td;
+			internal UnityEngine.Vector2 zBounds;
 
-			internal UnityEngine.Vector3 te;
+			internal UnityEngine.Vector3 spinAxis;
 
-			internal bool tf;
+			internal bool foundGround;
 
-			internal UnityEngine.Mesh tg;
+			internal UnityEngine.Mesh pickupMesh;
 
-			internal Vector3[] th;
+			internal Vector3[] meshVertices;
 
-			internal UnityEngine.Color[] ti;
+			internal UnityEngine.Color[] tintColors;
 
-			internal UnityEngine.Color[] tj;
+			internal UnityEngine.Color[] blockColors;
 
-			internal UnityEngine.Color tk;
+			internal UnityEngine.Color tintColor;
 
-			internal int tl;
+			internal int colorIndex;
 
-			internal float tm;
+			internal float raisedY;
 
-			internal UnityEngine.Vector3 tn;
+			internal UnityEngine.Vector3 raisedPosition;
 
-			internal float to;
+			internal float fallenY;
 
-			internal UnityEngine.Vector3 tp;
+			internal UnityEngine.Vector3 fallenPosition;
 
-			internal float tq;
+			internal float driftedX;
 
-			internal UnityEngine.Vector3 tr;
+			internal UnityEngine.Vector3 driftedXPosition;
 
-			internal float ts;
+			internal float driftedZ;
 
-			internal UnityEngine.Vector3 tt;
+			internal UnityEngine.Vector3 driftedZPosition;
 
-			internal UnityEngine.Vector3 tu;
+			internal UnityEngine.Vector3 originalPosition;
 
-			internal GameObject tv;
+			internal GameObject pickupPrefab;
 
-			internal int tw;
+			internal int pickupTypeIndex;
 
-			internal Game tx;
+			internal Game game;
 
-			public bw(UnityEngine.Vector3 OriginalPosition, UnityEngine.GameObject PickupObject, int TypeIndex, Game self_)
+			public PickupCreateEnumerator(UnityEngine.Vector3 OriginalPosition, UnityEngine.GameObject PickupObject, int TypeIndex, Game self_)
 			{
-				tu = OriginalPosition;
-				tv = PickupObject;
-				tw = TypeIndex;
-				tx = self_;
+				originalPosition = OriginalPosition;
+				pickupPrefab = PickupObject;
+				pickupTypeIndex = TypeIndex;
+				game = self_;
 			}
 		}
 	}

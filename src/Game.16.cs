@@ -10,60 +10,60 @@ using UnityEngine.UI;
 
 public partial class Game : MonoBehaviour
 {
-	internal sealed partial class de : GenericGenerator<WaitForSeconds>
+	internal sealed partial class BossSequenceGenerator : GenericGenerator<WaitForSeconds>
 	{
 		internal Game self_;
 
-		public de(Game self_)
+		public BossSequenceGenerator(Game self_)
 		{
 			this.self_ = self_;
 		}
 
 		public override IEnumerator<WaitForSeconds> GetEnumerator()
 		{
-			return new df(self_);
+			return new BossSequenceEnumerator(self_);
 		}
 
-		internal sealed partial class df : GenericGeneratorEnumerator<WaitForSeconds>, IEnumerator
+		internal sealed partial class BossSequenceEnumerator : GenericGeneratorEnumerator<WaitForSeconds>, IEnumerator
 		{
-			internal int yn;
-			internal bool yo;
-			internal int yp;
-			internal int yq;
-			internal Vector3 yr;
-			internal string yt;
-			internal Vector3 yu;
-			internal float yv;
-			internal float yw;
-			internal float yx;
-			internal Vector2 yy;
-			internal float yz;
-			internal Vector3 za;
-			internal Vector3 zb;
-			internal Quaternion zc;
-			internal Quaternion zd;
-			internal float ze;
-			internal bool zf;
-			internal float zg;
-			internal Vector3 zh;
-			internal int zi;
-			internal Vector3[] zj;
-			internal int zk;
-			internal float zl;
-			internal Vector3 zm;
-			internal float zn;
-			internal Vector3 zo;
-			internal float zp;
-			internal Vector3 zq;
-			internal float zr;
-			internal Vector3 zs;
-			internal float zt;
-			internal Vector3 zu;
-			internal Game zv;
+			internal int clearLayerY;
+			internal bool layerHadBlocks;
+			internal int layerBlockX;
+			internal int layerBlockZ;
+			internal Vector3 blockPos;
+			internal string destroyedBlocksText;
+			internal Vector3 wanderTarget;
+			internal float wanderDuration;
+			internal float wanderTimerSpeed;
+			internal float phaseTimer;
+			internal Vector2 unusedVector2;
+			internal float unusedFloat;
+			internal Vector3 smoothedOffset;
+			internal Vector3 cameraLookTarget;
+			internal Quaternion previousBossRotation;
+			internal Quaternion bossLookRotation;
+			internal float startSwayFactor;
+			internal bool menuMusicResumed;
+			internal float sinkSpeed;
+			internal Vector3 sinkSpinAxis;
+			internal int dirIndex;
+			internal Vector3[] neighborDirs;
+			internal int neighborDirCount;
+			internal float bossStartY;
+			internal Vector3 bossStartPos;
+			internal float bossX;
+			internal Vector3 bossPosX;
+			internal float bossZ;
+			internal Vector3 bossPosZ;
+			internal float bossY;
+			internal Vector3 bossPosY;
+			internal float sinkY;
+			internal Vector3 sinkPos;
+			internal Game game;
 
-			public df(Game self_)
+			public BossSequenceEnumerator(Game self_)
 			{
-				zv = self_;
+				game = self_;
 			}
 
 			public override bool MoveNext()
@@ -76,20 +76,20 @@ public partial class Game : MonoBehaviour
 				case 1:
 					return false;
 				case 2:
-					yn++;
+					clearLayerY++;
 					break;
 				case 3:
-					zv.StartCoroutine_Auto(zv.BossNameSequence());
+					game.StartCoroutine_Auto(game.BossNameSequence());
 					return Yield(4, new WaitForSeconds(1.5f));
 				case 4:
-					yu = default(Vector3);
-					yv = 0f;
-					yw = 1f;
-					yx = 0f;
-					yy = default(Vector2);
-					yz = 2f;
-					za = default(Vector3);
-					zb = zv.Boss.transform.position;
+					wanderTarget = default(Vector3);
+					wanderDuration = 0f;
+					wanderTimerSpeed = 1f;
+					phaseTimer = 0f;
+					unusedVector2 = default(Vector2);
+					unusedFloat = 2f;
+					smoothedOffset = default(Vector3);
+					cameraLookTarget = game.Boss.transform.position;
 					fighting = true;
 					break;
 				case 5:
@@ -102,99 +102,99 @@ public partial class Game : MonoBehaviour
 					sinking = true;
 					break;
 				default:
-					zv.AddCombo(0);
+					game.AddCombo(0);
 					Saver.Set("InBossFight", true);
 					Saver.Save();
-					zv.AtBoss = true;
-					zv.TapDigMenu.SetActive(false);
-					zv.TapCombo.gameObject.SetActive(false);
-					zv.TapPowerupsMenu.SetActive(false);
-					if (zv.PreviousLevel == 1)
+					game.AtBoss = true;
+					game.TapDigMenu.SetActive(false);
+					game.TapCombo.gameObject.SetActive(false);
+					game.TapPowerupsMenu.SetActive(false);
+					if (game.PreviousLevel == 1)
 					{
-						zv.BossHealth = 50;
-						zv.BossQuitButton.SetActive(false);
+						game.BossHealth = 50;
+						game.BossQuitButton.SetActive(false);
 					}
 					else
 					{
-						zv.BossHealth = Menus.Tune("TuneBossHealthBase") + Menus.Tune("TuneBossHealthScalar") * Mathf.Pow(zv.PreviousLevel, Menus.Tune("TuneBossHealthPower"));
+						game.BossHealth = Menus.Tune("TuneBossHealthBase") + Menus.Tune("TuneBossHealthScalar") * Mathf.Pow(game.PreviousLevel, Menus.Tune("TuneBossHealthPower"));
 						print(Menus.Tune("TuneBossHealthBase"));
 						print(Menus.Tune("TuneBossHealthScalar"));
-						print(zv.PreviousLevel);
-						print(Mathf.Pow(zv.PreviousLevel, Menus.Tune("TuneBossHealthPower")));
-						print(zv.BossHealth);
+						print(game.PreviousLevel);
+						print(Mathf.Pow(game.PreviousLevel, Menus.Tune("TuneBossHealthPower")));
+						print(game.BossHealth);
 						if (Settings.Quality <= 4)
 						{
-							zv.BossHealth = zv.BossHealth * Menus.Tune("TuneLowQualBossScalar");
+							game.BossHealth = game.BossHealth * Menus.Tune("TuneLowQualBossScalar");
 						}
-						zv.BossQuitButton.SetActive(true);
+						game.BossQuitButton.SetActive(true);
 					}
-					zv.BossHealthTotal = zv.BossHealth;
-					zv.AllowBossAttack = false;
-					zv.paneSelect("tap");
-					zv.TapPaneButton.interactable = false;
-					zv.PopulationPaneButton.interactable = false;
-					zv.BuildingsPaneButton.interactable = false;
-					zv.UpgradesPaneButton.interactable = false;
-					zv.ConquestPaneButton.interactable = false;
-					zv.TradePaneButton.interactable = false;
-					zv.CrewPaneButton.interactable = false;
-					zv.ProfilePaneButton.interactable = false;
-					zv.BossMat.mainTexture = (Texture)zv.BossTextures[(zv.PreviousLevel - 1) % zv.BossTextures.Length];
-					zv.StartCoroutine_Auto(zv.ShakeCam());
-					zv.BossCount = 99;
-					zv.StartCoroutine_Auto(Menu.FadeAudio(zv.MenuMusic, 0f, 1f));
-					zv.AudioCaveIn.volume = 0f;
-					zv.AudioCaveIn.Play();
-					zv.StartCoroutine_Auto(Menu.FadeAudio(zv.AudioCaveIn, 0.8f, 1f));
-					yn = (int)(Mathf.Ceil(zv.transform.position.y) - RenderSettings.fogEndDistance);
+					game.BossHealthTotal = game.BossHealth;
+					game.AllowBossAttack = false;
+					game.paneSelect("tap");
+					game.TapPaneButton.interactable = false;
+					game.PopulationPaneButton.interactable = false;
+					game.BuildingsPaneButton.interactable = false;
+					game.UpgradesPaneButton.interactable = false;
+					game.ConquestPaneButton.interactable = false;
+					game.TradePaneButton.interactable = false;
+					game.CrewPaneButton.interactable = false;
+					game.ProfilePaneButton.interactable = false;
+					game.BossMat.mainTexture = (Texture)game.BossTextures[(game.PreviousLevel - 1) % game.BossTextures.Length];
+					game.StartCoroutine_Auto(game.ShakeCam());
+					game.BossCount = 99;
+					game.StartCoroutine_Auto(Menu.FadeAudio(game.MenuMusic, 0f, 1f));
+					game.AudioCaveIn.volume = 0f;
+					game.AudioCaveIn.Play();
+					game.StartCoroutine_Auto(Menu.FadeAudio(game.AudioCaveIn, 0.8f, 1f));
+					clearLayerY = (int)(Mathf.Ceil(game.transform.position.y) - RenderSettings.fogEndDistance);
 					break;
 				}
 
 				if (fighting)
 				{
-					if (zv.BossHealth > 0 && zv.BossCount > 0)
+					if (game.BossHealth > 0 && game.BossCount > 0)
 					{
-						yx += Time.deltaTime * yw;
-						if (yx > yv)
+						phaseTimer += Time.deltaTime * wanderTimerSpeed;
+						if (phaseTimer > wanderDuration)
 						{
-							yv = UnityEngine.Random.Range(0.3f, 2f);
-							yu = new Vector3(UnityEngine.Random.Range(-0.7f, 0.7f), UnityEngine.Random.Range(-2f, 0.5f), UnityEngine.Random.Range(-1.2f, 1.2f));
-							yw = UnityEngine.Random.Range(1f, 6f);
-							yx = 0f;
+							wanderDuration = UnityEngine.Random.Range(0.3f, 2f);
+							wanderTarget = new Vector3(UnityEngine.Random.Range(-0.7f, 0.7f), UnityEngine.Random.Range(-2f, 0.5f), UnityEngine.Random.Range(-1.2f, 1.2f));
+							wanderTimerSpeed = UnityEngine.Random.Range(1f, 6f);
+							phaseTimer = 0f;
 						}
-						za = Vector3.Lerp(za, yu, Time.deltaTime * 4f);
-						zn = Mathf.Lerp(zv.Boss.transform.position.x, za.x + zv.transform.position.x, Time.deltaTime * 4f);
-						zo = zv.Boss.transform.position;
-						zo.x = zn;
-						zv.Boss.transform.position = zo;
-						zp = Mathf.Lerp(zv.Boss.transform.position.z, za.z + zv.transform.position.z, Time.deltaTime * 4f);
-						zq = zv.Boss.transform.position;
-						zq.z = zp;
-						zv.Boss.transform.position = zq;
-						zr = Mathf.Lerp(zv.Boss.transform.position.y, zv.transform.position.y - 1.5f + za.y, Time.deltaTime * 4f);
-						zs = zv.Boss.transform.position;
-						zs.y = zr;
-						zv.Boss.transform.position = zs;
-						zc = zv.Boss.transform.rotation;
-						zv.Boss.transform.LookAt(Vector3.Lerp(yu, zv.transform.position, 0.5f), -zv.transform.up);
-						zd = zv.Boss.transform.rotation;
-						zv.Boss.transform.rotation = Quaternion.Lerp(zc, zv.Boss.transform.rotation, Time.deltaTime * 2.5f);
-						zb = Vector3.Lerp(zb, new Vector3((zv.Boss.transform.position.x + zv.transform.position.x) / 2f, zv.Boss.transform.position.y, (zv.Boss.transform.position.z + zv.transform.position.z) / 2f), Time.deltaTime * 2f);
-						zv.CameraLookAt(zb);
+						smoothedOffset = Vector3.Lerp(smoothedOffset, wanderTarget, Time.deltaTime * 4f);
+						bossX = Mathf.Lerp(game.Boss.transform.position.x, smoothedOffset.x + game.transform.position.x, Time.deltaTime * 4f);
+						bossPosX = game.Boss.transform.position;
+						bossPosX.x = bossX;
+						game.Boss.transform.position = bossPosX;
+						bossZ = Mathf.Lerp(game.Boss.transform.position.z, smoothedOffset.z + game.transform.position.z, Time.deltaTime * 4f);
+						bossPosZ = game.Boss.transform.position;
+						bossPosZ.z = bossZ;
+						game.Boss.transform.position = bossPosZ;
+						bossY = Mathf.Lerp(game.Boss.transform.position.y, game.transform.position.y - 1.5f + smoothedOffset.y, Time.deltaTime * 4f);
+						bossPosY = game.Boss.transform.position;
+						bossPosY.y = bossY;
+						game.Boss.transform.position = bossPosY;
+						previousBossRotation = game.Boss.transform.rotation;
+						game.Boss.transform.LookAt(Vector3.Lerp(wanderTarget, game.transform.position, 0.5f), -game.transform.up);
+						bossLookRotation = game.Boss.transform.rotation;
+						game.Boss.transform.rotation = Quaternion.Lerp(previousBossRotation, game.Boss.transform.rotation, Time.deltaTime * 2.5f);
+						cameraLookTarget = Vector3.Lerp(cameraLookTarget, new Vector3((game.Boss.transform.position.x + game.transform.position.x) / 2f, game.Boss.transform.position.y, (game.Boss.transform.position.z + game.transform.position.z) / 2f), Time.deltaTime * 2f);
+						game.CameraLookAt(cameraLookTarget);
 						return YieldDefault(5);
 					}
-					zv.StartCoroutine_Auto(Menu.FadeAudio(zv.BossMusic, 0f, 1f));
-					zv.BossRoar.clip = zv.BossClips[UnityEngine.Random.Range(0, zv.BossClips.Length)];
-					zv.BossRoar.Play();
+					game.StartCoroutine_Auto(Menu.FadeAudio(game.BossMusic, 0f, 1f));
+					game.BossRoar.clip = game.BossClips[UnityEngine.Random.Range(0, game.BossClips.Length)];
+					game.BossRoar.Play();
 					Saver.Set("InBossFight", false);
 					Saver.Save();
-					zv.CameraLookFactor = 1f;
-					ze = zv.CameraSwayFactor;
-					zv.CameraLookAngle(new Vector3(90f, 0f, 0f));
-					zv.paneSelect("tap");
-					if (zv.BossHealth > 0)
+					game.CameraLookFactor = 1f;
+					startSwayFactor = game.CameraSwayFactor;
+					game.CameraLookAngle(new Vector3(90f, 0f, 0f));
+					game.paneSelect("tap");
+					if (game.BossHealth > 0)
 					{
-						zv.AudioCrash.Play();
+						game.AudioCrash.Play();
 						return Yield(6, new WaitForSeconds(2f));
 					}
 					startSinking = true;
@@ -202,95 +202,95 @@ public partial class Game : MonoBehaviour
 
 				if (startSinking)
 				{
-					yx = 0f;
-					zf = false;
-					zg = 0.1f;
-					zh = new Vector3(UnityEngine.Random.Range(-1f, 1f), UnityEngine.Random.Range(-1f, 1f), UnityEngine.Random.Range(-1f, 1f));
+					phaseTimer = 0f;
+					menuMusicResumed = false;
+					sinkSpeed = 0.1f;
+					sinkSpinAxis = new Vector3(UnityEngine.Random.Range(-1f, 1f), UnityEngine.Random.Range(-1f, 1f), UnityEngine.Random.Range(-1f, 1f));
 					sinking = true;
 				}
 
 				if (sinking)
 				{
-					if (yx < 5f)
+					if (phaseTimer < 5f)
 					{
-						zv.CameraSwayFactor = Mathf.Lerp(ze, 0f, yx);
-						if (!zf && yx > 2.5f)
+						game.CameraSwayFactor = Mathf.Lerp(startSwayFactor, 0f, phaseTimer);
+						if (!menuMusicResumed && phaseTimer > 2.5f)
 						{
-							zf = true;
+							menuMusicResumed = true;
 							if (!Saver.GetBoolean("MuteIt"))
 							{
-								zv.StartCoroutine_Auto(Menu.FadeAudio(zv.MenuMusic, 1f, 1f));
+								game.StartCoroutine_Auto(Menu.FadeAudio(game.MenuMusic, 1f, 1f));
 							}
 						}
-						zg += Time.deltaTime * 1.5f;
-						yx += Time.deltaTime;
-						zt = zv.Boss.transform.position.y - zg * Time.deltaTime * 10f;
-						zu = zv.Boss.transform.position;
-						zu.y = zt;
-						zv.Boss.transform.position = zu;
-						zv.Boss.transform.Rotate(zh * Time.deltaTime * 50f);
+						sinkSpeed += Time.deltaTime * 1.5f;
+						phaseTimer += Time.deltaTime;
+						sinkY = game.Boss.transform.position.y - sinkSpeed * Time.deltaTime * 10f;
+						sinkPos = game.Boss.transform.position;
+						sinkPos.y = sinkY;
+						game.Boss.transform.position = sinkPos;
+						game.Boss.transform.Rotate(sinkSpinAxis * Time.deltaTime * 50f);
 						return YieldDefault(7);
 					}
-					zv.Boss.SetActive(false);
+					game.Boss.SetActive(false);
 					YieldDefault(1);
 					return false;
 				}
 
-				while (yn < Mathf.Ceil(zv.transform.position.y) - (Game.MinimumDistanceFromBarrier - 1))
+				while (clearLayerY < Mathf.Ceil(game.transform.position.y) - (Game.MinimumDistanceFromBarrier - 1))
 				{
-					yo = false;
-					for (yp = Game.ReqXStart - 1; yp <= Game.ReqXEnd + 1; yp++)
+					layerHadBlocks = false;
+					for (layerBlockX = Game.ReqXStart - 1; layerBlockX <= Game.ReqXEnd + 1; layerBlockX++)
 					{
-						for (yq = Game.ReqZStart - 1; yq <= Game.ReqZEnd + 1; yq++)
+						for (layerBlockZ = Game.ReqZStart - 1; layerBlockZ <= Game.ReqZEnd + 1; layerBlockZ++)
 						{
-							if (Game.TargetDictionary.ContainsKey(new VoxPos((float)yp, (float)yn, (float)yq)))
+							if (Game.TargetDictionary.ContainsKey(new VoxPos((float)layerBlockX, (float)clearLayerY, (float)layerBlockZ)))
 							{
-								yo = true;
-								yr = new Vector3(yp, yn, yq);
-								Blocks.SetLighting(yr, true);
-								zv.StartCoroutine_Auto(zv.DropBlock(Game.TargetDictionary[new VoxPos(yr)].Obj.transform));
-								Game.TargetDictionary.Remove(new VoxPos(yr));
-								zi = 0;
-								zj = Blocks.dir;
-								zk = zj.Length;
-								for (; zi < zk; zi++)
+								layerHadBlocks = true;
+								blockPos = new Vector3(layerBlockX, clearLayerY, layerBlockZ);
+								Blocks.SetLighting(blockPos, true);
+								game.StartCoroutine_Auto(game.DropBlock(Game.TargetDictionary[new VoxPos(blockPos)].Obj.transform));
+								Game.TargetDictionary.Remove(new VoxPos(blockPos));
+								dirIndex = 0;
+								neighborDirs = Blocks.dir;
+								neighborDirCount = neighborDirs.Length;
+								for (; dirIndex < neighborDirCount; dirIndex++)
 								{
-									Blocks.SetLighting(yr + zj[zi]);
+									Blocks.SetLighting(blockPos + neighborDirs[dirIndex]);
 								}
-								zv.DestroyedBlockList.Add(yr);
+								game.DestroyedBlockList.Add(blockPos);
 							}
 						}
 					}
-					if (yo)
+					if (layerHadBlocks)
 					{
 						return Yield(2, new WaitForSeconds(0.25f));
 					}
-					yn++;
+					clearLayerY++;
 				}
 
-				zv.StartCoroutine_Auto(Menu.FadeAudio(zv.AudioCaveIn, 0f, 1f));
-				zv.BossRoar.clip = zv.BossClips[UnityEngine.Random.Range(0, zv.BossClips.Length)];
-				zv.BossRoar.Play();
-				yt = string.Empty;
-				for (Game.i = 0; Game.i < zv.DestroyedBlockList.Count; Game.i++)
+				game.StartCoroutine_Auto(Menu.FadeAudio(game.AudioCaveIn, 0f, 1f));
+				game.BossRoar.clip = game.BossClips[UnityEngine.Random.Range(0, game.BossClips.Length)];
+				game.BossRoar.Play();
+				destroyedBlocksText = string.Empty;
+				for (Game.i = 0; Game.i < game.DestroyedBlockList.Count; Game.i++)
 				{
-					if (yt != string.Empty)
+					if (destroyedBlocksText != string.Empty)
 					{
-						yt = RuntimeServices.op_Addition(yt, ";");
+						destroyedBlocksText = RuntimeServices.op_Addition(destroyedBlocksText, ";");
 					}
-					yt = RuntimeServices.op_Addition(yt, RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(zv.DestroyedBlockList[Game.i].x.ToString(), ","), zv.DestroyedBlockList[Game.i].y.ToString()), ","), zv.DestroyedBlockList[Game.i].z.ToString()));
+					destroyedBlocksText = RuntimeServices.op_Addition(destroyedBlocksText, RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(game.DestroyedBlockList[Game.i].x.ToString(), ","), game.DestroyedBlockList[Game.i].y.ToString()), ","), game.DestroyedBlockList[Game.i].z.ToString()));
 				}
-				Saver.Set("DestroyedBlockList", yt);
-				zv.Boss.transform.position = zv.transform.position;
-				zl = zv.transform.position.y - 21f;
-				zm = zv.Boss.transform.position;
-				zm.y = zl;
-				zv.Boss.transform.position = zm;
-				zv.Boss.SetActive(true);
-				zv.Boss.transform.LookAt(zv.transform.position);
-				zv.CameraSwaySpeed = 15f;
-				zv.CameraLookFactor = 1f;
-				zv.CameraSwayFactor = 1.5f;
+				Saver.Set("DestroyedBlockList", destroyedBlocksText);
+				game.Boss.transform.position = game.transform.position;
+				bossStartY = game.transform.position.y - 21f;
+				bossStartPos = game.Boss.transform.position;
+				bossStartPos.y = bossStartY;
+				game.Boss.transform.position = bossStartPos;
+				game.Boss.SetActive(true);
+				game.Boss.transform.LookAt(game.transform.position);
+				game.CameraSwaySpeed = 15f;
+				game.CameraLookFactor = 1f;
+				game.CameraSwayFactor = 1.5f;
 				return Yield(3, new WaitForSeconds(2f));
 			}
 		}

@@ -8,35 +8,35 @@ using UnityScript.Lang;
 
 public partial class Game : MonoBehaviour
 {
-    public IEnumerator CrewSendMessage() { return new fb(this).GetEnumerator(); }
-    public IEnumerator CrewBoards(int List) { return new fd(List, this).GetEnumerator(); }
+    public IEnumerator CrewSendMessage() { return new CrewSendMessageGenerator(this).GetEnumerator(); }
+    public IEnumerator CrewBoards(int List) { return new CrewBoardsGenerator(List, this).GetEnumerator(); }
 
-    internal sealed partial class fb : Boo.Lang.GenericGenerator<WWW>
+    internal sealed partial class CrewSendMessageGenerator : Boo.Lang.GenericGenerator<WWW>
     {
         internal Game self;
 
-        public fb(Game self_)
+        public CrewSendMessageGenerator(Game self_)
         {
             self = self_;
         }
 
         public override IEnumerator<WWW> GetEnumerator()
         {
-            return new fc(self);
+            return new CrewSendMessageEnumerator(self);
         }
 
-        internal sealed partial class fc : Boo.Lang.GenericGeneratorEnumerator<WWW>, IEnumerator
+        internal sealed partial class CrewSendMessageEnumerator : Boo.Lang.GenericGeneratorEnumerator<WWW>, IEnumerator
         {
-            internal WWWForm agc;
-            internal string agd;
-            internal WWW age;
-            internal string[] agf;
-            internal int agg;
-            internal Game agh;
+            internal WWWForm messageForm;
+            internal string messageChecksum;
+            internal WWW sendRequest;
+            internal string[] replyParts;
+            internal int lastMessageId;
+            internal Game game;
 
-            public fc(Game self_)
+            public CrewSendMessageEnumerator(Game self_)
             {
-                agh = self_;
+                game = self_;
             }
 
             /// <summary>
@@ -50,30 +50,30 @@ public partial class Game : MonoBehaviour
                     case 1:
                         return false;
                     case 2:
-                        if (string.IsNullOrEmpty(age.error))
+                        if (string.IsNullOrEmpty(sendRequest.error))
                         {
                             // A success reply has four colon-separated parts: "1", the last
                             // message ID, the chat text to show, and a new secret. Any other part
                             // count fails the first check.
-                            agf = Regex.Split(age.text, ":");
-                            agg = default(int);
-                            if (Extensions.get_length(agf) == 4 && agf[0] == "1" && int.TryParse(agf[1], out agg))
+                            replyParts = Regex.Split(sendRequest.text, ":");
+                            lastMessageId = default(int);
+                            if (Extensions.get_length(replyParts) == 4 && replyParts[0] == "1" && int.TryParse(replyParts[1], out lastMessageId))
                             {
-                                agh.CrewChatLastMessageID = agg;
-                                agh.CrewShowMessages(agf[2]);
-                                agh.CrewChatInput.text = string.Empty;
+                                game.CrewChatLastMessageID = lastMessageId;
+                                game.CrewShowMessages(replyParts[2]);
+                                game.CrewChatInput.text = string.Empty;
                                 // The server replies with a new secret, and it is saved at once
                                 // because the next send's checksum and Secret field read it from
                                 // Saver.
-                                Saver.Set("Secret", agf[3]);
+                                Saver.Set("Secret", replyParts[3]);
                                 Saver.Save();
                             }
-                            else if (Extensions.get_length(agf) == 2 && agf[0] == "-1")
+                            else if (Extensions.get_length(replyParts) == 2 && replyParts[0] == "-1")
                             {
                                 Menu.Popup(RuntimeServices.op_Addition(Loc.L("Error"), " 481"));
                                 // A "-1" reply still carries a replacement secret, so it is stored
                                 // even though the send failed.
-                                Saver.Set("Secret", agf[1]);
+                                Saver.Set("Secret", replyParts[1]);
                                 Saver.Save();
                             }
                             else Menu.Popup(RuntimeServices.op_Addition(Loc.L("Error"), " 482"));
@@ -81,32 +81,32 @@ public partial class Game : MonoBehaviour
                         else Menu.Popup(RuntimeServices.op_Addition(Loc.L("Error"), " 483"));
                         // These lines run after every outcome, so the chat menus reappear and the
                         // wheel hides even after an error popup.
-                        agh.CrewChatMenu.SetActive(true);
-                        agh.CrewInMenu.SetActive(true);
-                        agh.CrewLoadingWheel.SetActive(false);
+                        game.CrewChatMenu.SetActive(true);
+                        game.CrewInMenu.SetActive(true);
+                        game.CrewLoadingWheel.SetActive(false);
                         YieldDefault(1);
                         return false;
                 }
-                agh.CrewLoadingWheel.SetActive(true);
-                agh.CrewChatMenu.SetActive(false);
-                agh.CrewInMenu.SetActive(false);
+                game.CrewLoadingWheel.SetActive(true);
+                game.CrewChatMenu.SetActive(false);
+                game.CrewInMenu.SetActive(false);
                 // The ChatRefresh coroutine is stopped by name before the send, since Unity only
                 // stops a coroutine by name if it was started by name.
-                agh.StopCoroutine("ChatRefresh");
-                agc = new WWWForm();
-                agc.AddField("DeviceID", Settings.DeviceID);
-                agc.AddField("CrewID", Saver.GetInt("CrewID").ToString());
-                agc.AddField("PlayerName", Menus.NEscapeURL(Menus.PlayerName));
-                agc.AddField("Message", Menus.NEscapeURL(agh.CrewChatInput.text));
-                agc.AddField("Secret", Saver.Get("Secret"));
+                game.StopCoroutine("ChatRefresh");
+                messageForm = new WWWForm();
+                messageForm.AddField("DeviceID", Settings.DeviceID);
+                messageForm.AddField("CrewID", Saver.GetInt("CrewID").ToString());
+                messageForm.AddField("PlayerName", Menus.NEscapeURL(Menus.PlayerName));
+                messageForm.AddField("Message", Menus.NEscapeURL(game.CrewChatInput.text));
+                messageForm.AddField("Secret", Saver.Get("Secret"));
                 // LastMID tells the server which messages the client already holds, and a
                 // successful reply replaces it.
-                agc.AddField("LastMID", agh.CrewChatLastMessageID.ToString());
+                messageForm.AddField("LastMID", game.CrewChatLastMessageID.ToString());
                 // The checksum is Hash(Hash(DeviceID + SALT_1 + name) + SALT_2 + Hash(Secret +
                 // SALT_3 + message + SALT_4 + CrewID)). It uses the same escaped name and message
                 // as the form fields and the secret from before this reply replaces it, so the
                 // server can rebuild it.
-                agd = Menus.Hash(
+                messageChecksum = Menus.Hash(
                     RuntimeServices.op_Addition(
                         RuntimeServices.op_Addition(
                             Menus.Hash(
@@ -121,22 +121,22 @@ public partial class Game : MonoBehaviour
                                     RuntimeServices.op_Addition(
                                         RuntimeServices.op_Addition(
                                             Saver.Get("Secret"), "SALT_3"),
-                                        Menus.NEscapeURL(agh.CrewChatInput.text)), "SALT_4"),
+                                        Menus.NEscapeURL(game.CrewChatInput.text)), "SALT_4"),
                             (object)Saver.GetInt("CrewID")))));
-                agc.AddField("scra", agd);
-                age = new WWW("https://game-server.example/System/CivMiner/SendMessage.php", agc);
-                return Yield(2, age);
+                messageForm.AddField("scra", messageChecksum);
+                sendRequest = new WWW("https://game-server.example/System/CivMiner/SendMessage.php", messageForm);
+                return Yield(2, sendRequest);
             }
         }
     }
 
     [Serializable]
-    internal sealed class fd : Boo.Lang.GenericGenerator<WWW>
+    internal sealed class CrewBoardsGenerator : Boo.Lang.GenericGenerator<WWW>
     {
         internal int list;
         internal Game self;
 
-        public fd(int List, Game self_)
+        public CrewBoardsGenerator(int List, Game self_)
         {
             list = List;
             self = self_;
@@ -144,11 +144,11 @@ public partial class Game : MonoBehaviour
 
         public override IEnumerator<WWW> GetEnumerator()
         {
-            return new Enumerator(list, self);
+            return new CrewBoardsEnumerator(list, self);
         }
 
         [Serializable]
-        internal sealed class Enumerator : Boo.Lang.GenericGeneratorEnumerator<WWW>, IEnumerator
+        internal sealed class CrewBoardsEnumerator : Boo.Lang.GenericGeneratorEnumerator<WWW>, IEnumerator
         {
             internal WWWForm form;
             internal WWW request;
@@ -158,7 +158,7 @@ public partial class Game : MonoBehaviour
             internal int board;
             internal Game self;
 
-            public Enumerator(int List, Game self_)
+            public CrewBoardsEnumerator(int List, Game self_)
             {
                 board = List;
                 self = self_;
@@ -238,13 +238,13 @@ public partial class Game : MonoBehaviour
         }
     }
     [Serializable]
-    internal sealed class ff : Boo.Lang.GenericGenerator<WWW>
+    internal sealed class CrewMottoSubmitGenerator : Boo.Lang.GenericGenerator<WWW>
     {
         internal Game self;
-        public ff(Game self_) => self = self_;
-        public override IEnumerator<WWW> GetEnumerator() => new Enumerator(self);
+        public CrewMottoSubmitGenerator(Game self_) => self = self_;
+        public override IEnumerator<WWW> GetEnumerator() => new CrewMottoSubmitEnumerator(self);
         [Serializable]
-        internal sealed class Enumerator : Boo.Lang.GenericGeneratorEnumerator<WWW>, IEnumerator
+        internal sealed class CrewMottoSubmitEnumerator : Boo.Lang.GenericGeneratorEnumerator<WWW>, IEnumerator
         {
             internal WWWForm form;
             internal int privacy;
@@ -253,7 +253,7 @@ public partial class Game : MonoBehaviour
             internal string checksum;
             internal WWW request;
             internal Game self;
-            public Enumerator(Game self_) => self = self_;
+            public CrewMottoSubmitEnumerator(Game self_) => self = self_;
             public override bool MoveNext()
             {
                 switch (_state)

@@ -119,7 +119,7 @@ public partial class Game : UnityEngine.MonoBehaviour {
    }
 }
  public virtual   System.Collections.IEnumerator BossSequence() {
-   return new Game.de(this).GetEnumerator();
+   return new Game.BossSequenceGenerator(this).GetEnumerator();
 }
  /// <summary>
  /// This places the player 0.1 below the end depth of the current level, which counts as finishing

@@ -6,125 +6,125 @@ using UnityEngine;
 
 public partial class Game : MonoBehaviour
 {
-	internal sealed partial class bv : Boo.Lang.GenericGenerator<object>
+	internal sealed partial class PickupCreateGenerator : Boo.Lang.GenericGenerator<object>
 	{
-		internal sealed partial class bw : Boo.Lang.GenericGeneratorEnumerator<object>, IEnumerator
+		internal sealed partial class PickupCreateEnumerator : Boo.Lang.GenericGeneratorEnumerator<object>, IEnumerator
 		{
 			public override bool MoveNext()
 			{
 				switch (_state)
 				{
 				case 0:
-					tu = new Vector3(Mathf.Round(tu.x), Mathf.Round(tu.y), Mathf.Round(tu.z));
-					so = tw.ToString();
-					if (tw == -4)
+					originalPosition = new Vector3(Mathf.Round(originalPosition.x), Mathf.Round(originalPosition.y), Mathf.Round(originalPosition.z));
+					poolName = pickupTypeIndex.ToString();
+					if (pickupTypeIndex == -4)
 					{
-						so = so + "," + tv.name;
+						poolName = poolName + "," + pickupPrefab.name;
 					}
-					else if (tw == -8)
+					else if (pickupTypeIndex == -8)
 					{
-						so = so + "," + tv.name;
+						poolName = poolName + "," + pickupPrefab.name;
 					}
-					sp = false;
+					foundInPool = false;
 					if (Game.Pickups == null)
 					{
 						Game.Pickups = new List<GameObject>();
 						Game.PickupsPool = new List<GameObject>();
 					}
-					for (sq = 0; sq < Game.PickupsPool.Count; sq++)
+					for (scanIndex = 0; scanIndex < Game.PickupsPool.Count; scanIndex++)
 					{
-						if (!Game.PickupsPool[sq].activeSelf && Game.PickupsPool[sq].name == so)
+						if (!Game.PickupsPool[scanIndex].activeSelf && Game.PickupsPool[scanIndex].name == poolName)
 						{
-							sr = Game.PickupsPool[sq];
-							sp = true;
+							pickupInstance = Game.PickupsPool[scanIndex];
+							foundInPool = true;
 							break;
 						}
 					}
-					if (!sp)
+					if (!foundInPool)
 					{
-						sr = (GameObject)Instantiate(tv);
-						Game.PickupsPool.Add(sr);
-						sr.SetActive(false);
-						sr.transform.SetParent(tx.PickupsParent.transform);
+						pickupInstance = (GameObject)Instantiate(pickupPrefab);
+						Game.PickupsPool.Add(pickupInstance);
+						pickupInstance.SetActive(false);
+						pickupInstance.transform.SetParent(game.PickupsParent.transform);
 					}
-					sr.SetActive(true);
-					sr.name = tw.ToString();
-					sr.transform.position = tu;
-					sr.transform.localScale = Vector3.one;
-					sr.name = so;
-					sx = sr.transform.GetEnumerator();
-					while (sx.MoveNext())
+					pickupInstance.SetActive(true);
+					pickupInstance.name = pickupTypeIndex.ToString();
+					pickupInstance.transform.position = originalPosition;
+					pickupInstance.transform.localScale = Vector3.one;
+					pickupInstance.name = poolName;
+					pickupChildEnumerator = pickupInstance.transform.GetEnumerator();
+					while (pickupChildEnumerator.MoveNext())
 					{
-						ss = (Transform)sx.Current;
-						if (ss.gameObject.layer == 28)
+						childTransform = (Transform)pickupChildEnumerator.Current;
+						if (childTransform.gameObject.layer == 28)
 						{
-							st = ss.gameObject;
-							st.collider.enabled = true;
-							su = st;
-							if (tw == -4)
+							pickupModel = childTransform.gameObject;
+							pickupModel.collider.enabled = true;
+							renderObject = pickupModel;
+							if (pickupTypeIndex == -4)
 							{
-								sw = st.transform.GetEnumerator();
-								while (sw.MoveNext())
+								modelChildEnumerator = pickupModel.transform.GetEnumerator();
+								while (modelChildEnumerator.MoveNext())
 								{
-									sv = (Transform)sw.Current;
-									su = sv.gameObject;
+									modelChildTransform = (Transform)modelChildEnumerator.Current;
+									renderObject = modelChildTransform.gameObject;
 								}
 							}
-							if (tw >= 0)
+							if (pickupTypeIndex >= 0)
 							{
 								if (Game.PickupStoneDictionary == null)
 								{
 									Game.PickupStoneDictionary = new Dictionary<int, Material>();
 								}
-								if (!Game.PickupStoneDictionary.ContainsKey(tw))
+								if (!Game.PickupStoneDictionary.ContainsKey(pickupTypeIndex))
 								{
-									Game.PickupStoneDictionary[tw] = new Material(tx.PickupShader);
+									Game.PickupStoneDictionary[pickupTypeIndex] = new Material(game.PickupShader);
 								}
-								Game.PickupStoneDictionary[tw].mainTexture = Game.TypeDictionary[tw].Mats[8].mainTexture;
-								ss.gameObject.renderer.material = Game.PickupStoneDictionary[tw];
+								Game.PickupStoneDictionary[pickupTypeIndex].mainTexture = Game.TypeDictionary[pickupTypeIndex].Mats[8].mainTexture;
+								childTransform.gameObject.renderer.material = Game.PickupStoneDictionary[pickupTypeIndex];
 							}
 						}
 						else
 						{
-							ss.gameObject.SetActive(true);
+							childTransform.gameObject.SetActive(true);
 						}
 					}
-					Game.Pickups.Add(sr);
-					st.transform.eulerAngles = new Vector3(90f, 0f, 0f);
-					sy = (int)tu.y;
-					sz = new Vector3(UnityEngine.Random.Range(-1f, 1f), 0f, UnityEngine.Random.Range(-1f, 1f));
-					tm = sr.transform.position.y + 0.001f;
-					tn = sr.transform.position;
-					tn.y = tm;
-					sr.transform.position = tn;
-					ta = 0.2f;
-					tb = 0.2f;
-					tc = new Vector2(tu.x - tx.BlockSize / 2 + tb, tu.x + tx.BlockSize / 2 - tb);
-					td = new Vector2(tu.z - tx.BlockSize / 2 + tb, tu.z + tx.BlockSize / 2 - tb);
-					te = new Vector3(UnityEngine.Random.Range(-1f, 1f), UnityEngine.Random.Range(-1f, 1f), 0f).normalized;
-					if (tw == -6)
+					Game.Pickups.Add(pickupInstance);
+					pickupModel.transform.eulerAngles = new Vector3(90f, 0f, 0f);
+					groundLevel = (int)originalPosition.y;
+					driftVelocity = new Vector3(UnityEngine.Random.Range(-1f, 1f), 0f, UnityEngine.Random.Range(-1f, 1f));
+					raisedY = pickupInstance.transform.position.y + 0.001f;
+					raisedPosition = pickupInstance.transform.position;
+					raisedPosition.y = raisedY;
+					pickupInstance.transform.position = raisedPosition;
+					verticalVelocity = 0.2f;
+					edgeMargin = 0.2f;
+					xBounds = new Vector2(originalPosition.x - game.BlockSize / 2 + edgeMargin, originalPosition.x + game.BlockSize / 2 - edgeMargin);
+					zBounds = new Vector2(originalPosition.z - game.BlockSize / 2 + edgeMargin, originalPosition.z + game.BlockSize / 2 - edgeMargin);
+					spinAxis = new Vector3(UnityEngine.Random.Range(-1f, 1f), UnityEngine.Random.Range(-1f, 1f), 0f).normalized;
+					if (pickupTypeIndex == -6)
 					{
-						te = Vector3.forward;
+						spinAxis = Vector3.forward;
 					}
-					else if (tw == -4)
+					else if (pickupTypeIndex == -4)
 					{
 						if (UnityEngine.Random.value > Menus.Tune("TuneArtifactShinyChance") || !Saver.GetBoolean("DroppedAnArtifactBefore"))
 						{
 							Saver.Set("DroppedAnArtifactBefore", true);
 							Saver.Save();
-							sr.name = sr.name + ",0";
-							su.renderer.sharedMaterial.shader = tx.ArtifactDiffuseShader;
+							pickupInstance.name = pickupInstance.name + ",0";
+							renderObject.renderer.sharedMaterial.shader = game.ArtifactDiffuseShader;
 						}
 						else
 						{
-							sr.name = sr.name + ",1";
-							su.renderer.sharedMaterial.shader = tx.ArtifactShinyShader;
-							su.renderer.sharedMaterial.SetColor("_Color", new Color(1f, 1f, 0.8f));
-							su.renderer.sharedMaterial.SetColor("_SpecColor", new Color(1f, 1f, 0f));
-							su.renderer.sharedMaterial.SetFloat("_Shininess", 0.01f);
+							pickupInstance.name = pickupInstance.name + ",1";
+							renderObject.renderer.sharedMaterial.shader = game.ArtifactShinyShader;
+							renderObject.renderer.sharedMaterial.SetColor("_Color", new Color(1f, 1f, 0.8f));
+							renderObject.renderer.sharedMaterial.SetColor("_SpecColor", new Color(1f, 1f, 0f));
+							renderObject.renderer.sharedMaterial.SetFloat("_Shininess", 0.01f);
 						}
 					}
-					else if (tw == -3 && !Saver.GetBoolean("PickedUpRuby"))
+					else if (pickupTypeIndex == -3 && !Saver.GetBoolean("PickedUpRuby"))
 					{
 						Saver.Set("PickedUpRuby", true);
 						Saver.Save();
@@ -143,68 +143,68 @@ public partial class Game : MonoBehaviour
 				default:
 					return false;
 				}
-				if (!st.collider.enabled)
+				if (!pickupModel.collider.enabled)
 				{
 					YieldDefault(1);
 					return false;
 				}
-				if (sr.transform.position.y >= tx.transform.position.y)
+				if (pickupInstance.transform.position.y >= game.transform.position.y)
 				{
-					sr.SetActive(false);
-					Game.Pickups.Remove(sr);
+					pickupInstance.SetActive(false);
+					Game.Pickups.Remove(pickupInstance);
 					YieldDefault(1);
 					return false;
 				}
-				tf = false;
-				for (sq = (int)Mathf.Ceil(sr.transform.position.y); sq >= tx.Deepest; sq--)
+				foundGround = false;
+				for (scanIndex = (int)Mathf.Ceil(pickupInstance.transform.position.y); scanIndex >= game.Deepest; scanIndex--)
 				{
-					if (Game.TargetDictionary.ContainsKey(new VoxPos(tu.x, sq, tu.z)))
+					if (Game.TargetDictionary.ContainsKey(new VoxPos(originalPosition.x, scanIndex, originalPosition.z)))
 					{
-						sy = sq + 1;
-						tf = true;
-						if (tw != -4)
+						groundLevel = scanIndex + 1;
+						foundGround = true;
+						if (pickupTypeIndex != -4)
 						{
-							tg = ((MeshFilter)st.gameObject.GetComponent(typeof(MeshFilter))).mesh;
-							th = tg.vertices;
-							ti = new Color[th.Length];
-							tj = ((MeshFilter)Game.TargetDictionary[new VoxPos(tu.x, sq, tu.z)].Obj.GetComponent(typeof(MeshFilter))).mesh.colors;
-							tk = (tj[4] + tj[5] + tj[8] + tj[9]) / 4f;
-							tk = Color.Lerp(tk, Color.white, 0.3f);
-							for (tl = 0; tl < ti.Length; tl++)
+							pickupMesh = ((MeshFilter)pickupModel.gameObject.GetComponent(typeof(MeshFilter))).mesh;
+							meshVertices = pickupMesh.vertices;
+							tintColors = new Color[meshVertices.Length];
+							blockColors = ((MeshFilter)Game.TargetDictionary[new VoxPos(originalPosition.x, scanIndex, originalPosition.z)].Obj.GetComponent(typeof(MeshFilter))).mesh.colors;
+							tintColor = (blockColors[4] + blockColors[5] + blockColors[8] + blockColors[9]) / 4f;
+							tintColor = Color.Lerp(tintColor, Color.white, 0.3f);
+							for (colorIndex = 0; colorIndex < tintColors.Length; colorIndex++)
 							{
-								ti[tl] = tk;
+								tintColors[colorIndex] = tintColor;
 							}
-							tg.colors = ti;
+							pickupMesh.colors = tintColors;
 						}
 						break;
 					}
 				}
-				if (!tf)
+				if (!foundGround)
 				{
-					sy = tx.Deepest;
+					groundLevel = game.Deepest;
 				}
-				if (!(sr.transform.position.y <= sy - tx.BlockSize / 4))
+				if (!(pickupInstance.transform.position.y <= groundLevel - game.BlockSize / 4))
 				{
-					ta -= Time.deltaTime * 1f;
-					to = Mathf.Clamp(sr.transform.position.y + ta * Time.deltaTime * 30f, sy - tx.BlockSize / 4 - 0.01f, float.PositiveInfinity);
-					tp = sr.transform.position;
-					tp.y = to;
-					sr.transform.position = tp;
-					tq = Mathf.Clamp(sr.transform.position.x + sz.x * Time.deltaTime, tc.x, tc.y);
-					tr = sr.transform.position;
-					tr.x = tq;
-					sr.transform.position = tr;
-					ts = Mathf.Clamp(sr.transform.position.z + sz.z * Time.deltaTime, td.x, td.y);
-					tt = sr.transform.position;
-					tt.z = ts;
-					sr.transform.position = tt;
+					verticalVelocity -= Time.deltaTime * 1f;
+					fallenY = Mathf.Clamp(pickupInstance.transform.position.y + verticalVelocity * Time.deltaTime * 30f, groundLevel - game.BlockSize / 4 - 0.01f, float.PositiveInfinity);
+					fallenPosition = pickupInstance.transform.position;
+					fallenPosition.y = fallenY;
+					pickupInstance.transform.position = fallenPosition;
+					driftedX = Mathf.Clamp(pickupInstance.transform.position.x + driftVelocity.x * Time.deltaTime, xBounds.x, xBounds.y);
+					driftedXPosition = pickupInstance.transform.position;
+					driftedXPosition.x = driftedX;
+					pickupInstance.transform.position = driftedXPosition;
+					driftedZ = Mathf.Clamp(pickupInstance.transform.position.z + driftVelocity.z * Time.deltaTime, zBounds.x, zBounds.y);
+					driftedZPosition = pickupInstance.transform.position;
+					driftedZPosition.z = driftedZ;
+					pickupInstance.transform.position = driftedZPosition;
 				}
 				else
 				{
-					ta = 0f;
-					sz = Vector3.zero;
+					verticalVelocity = 0f;
+					driftVelocity = Vector3.zero;
 				}
-				st.transform.Rotate(te * Time.deltaTime * 60f);
+				pickupModel.transform.Rotate(spinAxis * Time.deltaTime * 60f);
 				return YieldDefault(2);
 			}
 		}
