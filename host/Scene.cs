@@ -37,7 +37,7 @@ public static class Scene
 		// The camera rests 4 units above the top layer's row (y = -1) and looks straight down on it.
 		root.transform.position = new Vector3(0f, 4f, 0f);
 		root.transform.rotation = Quaternion.Euler(90f, 0f, 0f);
-		// The levels' lengths grow with the fog distance (Game.8.cs DepthForCompletingLevel): 12 is the least that
+		// The levels' lengths grow with the fog distance (Game.LayersAndBoss.cs DepthForCompletingLevel): 12 is the least that
 		// keeps level 2's fixed drops, 24 and 26 rows below level 1's end, inside level 2.
 		RenderSettings.fogEndDistance = 12f;
 		root.AddComponent<Camera>();
@@ -100,13 +100,13 @@ public static class Scene
 		game.Block.layer = 29;
 		game.Block.AddComponent<BoxCollider>().size = Vector3.one * 0.5f;
 		// A prefab is not in the world (its copies are shown by InitializeBlock); its mesh is a cube of 24
-		// white vertices, whose colours the pickups read (Game.boo.cs:170) before the newest layer is lit.
+		// white vertices, whose colours the pickups read (Game.PickupCoroutines.cs:170) before the newest layer is lit.
 		game.Block.SetActive(false);
 		var blockMesh = game.Block.AddComponent<MeshFilter>().mesh;
 		blockMesh.vertices = new Vector3[24];
 		blockMesh.colors = Array.ConvertAll(new Color[24], c => Color.white);
 		// The pickup prefabs are not in the world either. The piece the player taps is a child on layer 28 with
-		// a collider a block wide (Game.4.cs:625, Game.boo.cs:58); a boost is named by its index (Game.boo.cs:329).
+		// a collider a block wide (Game.NamingAndUpdate.cs:625, Game.PickupCoroutines.cs:58); a boost is named by its index (Game.PickupCoroutines.cs:329).
 		var pickups = new List<GameObject> { game.StonePickup, game.GoldPickup, game.RubyPickup, game.FossilPickup, game.OilPickup, game.VideoPickup };
 		for (int i = 0; i < game.BoostPrefabs.Length; i++)
 		{
@@ -122,17 +122,17 @@ public static class Scene
 		}
 		// The popup is hidden until the code shows one (a second launch shows none).
 		game.PopupMenu.SetActive(false);
-		// The labels that rise from a tap, children of PlusesMenu (Game.2.cs:522, Game.12.cs:381).
+		// The labels that rise from a tap, children of PlusesMenu (Game.Start.cs:522, Game.PanesAndButtons.cs:381).
 		for (int i = 0; i < 10; i++)
 			new GameObject("Plus").transform.SetParent(game.PlusesMenu.transform);
 		game.PopupNameEntry.textComponent = game.PopupNameEntryText;
 		game.TapMiner.transform.SetParent(game.TapMinerParent);
-		// The statue's complete button sits in a panel the code shows and hides (Game.3.cs:705).
+		// The statue's complete button sits in a panel the code shows and hides (Game.CivAndStatues.cs:705).
 		game.StoneStatueCompleteButton.transform.SetParent(new GameObject("StoneStatueCompletePanel").transform);
-		// The excavation crate turns inside a panel the code shows and hides (Game.7.cs:256/269).
+		// The excavation crate turns inside a panel the code shows and hides (Game.PickupsAndResources.cs:256/269).
 		game.ExcavateCrate.SetParent(new GameObject("ExcavatePanel").transform);
-		// The excavate button digs (Game.7.cs:241); the crate's panel, hidden until then, opens the crate when
-		// tapped (Game.7.cs:262). The solo view's backdrop, hidden until an artifact is shown, closes when tapped.
+		// The excavate button digs (Game.PickupsAndResources.cs:241); the crate's panel, hidden until then, opens the crate when
+		// tapped (Game.PickupsAndResources.cs:262). The solo view's backdrop, hidden until an artifact is shown, closes when tapped.
 		game.ArtifactExcavateButton.onClick.AddListener(game.ArtifactExcavate);
 		game.ExcavateCrate.parent.gameObject.SetActive(false);
 		game.ExcavateCrate.parent.gameObject.AddComponent<Button>().onClick.AddListener(game.CloseExcavate);
@@ -175,23 +175,23 @@ public static class Scene
 			{ game.CrewPaneButton, "crew" }, { game.ProfilePaneButton, "profile" } };
 		foreach (var pane in panes)
 			pane.Key.onClick.AddListener(game.paneSelect, pane.Value);
-		// The raid's result screen is hidden until a raid ends (Game.5.cs:276); its exit button hides it again.
+		// The raid's result screen is hidden until a raid ends (Game.BoostsAndOil.cs:276); its exit button hides it again.
 		game.PlunderMenu.SetActive(false);
 		game.PlunderCamera.gameObject.SetActive(false);
 		game.PlunderExitButton.onClick.AddListener(() => { game.PlunderMenu.SetActive(false); game.PlunderCamera.gameObject.SetActive(false); });
-		// The boss and its menus are hidden until a boss fight (Game.16.cs, Game.15.cs:142/190). The boss is
-		// tapped on layer 30 (Game.4.cs:692), a body about as wide as the shaft.
+		// The boss and its menus are hidden until a boss fight (Game.BossAndCrewCoroutines.cs, Game.StonesAndBossAppear.cs:142/190). The boss is
+		// tapped on layer 30 (Game.NamingAndUpdate.cs:692), a body about as wide as the shaft.
 		game.Boss.SetActive(false);
 		game.BossMenu.SetActive(false);
 		game.TapBossMenu.SetActive(false);
 		game.Boss.layer = 30;
 		game.Boss.AddComponent<BoxCollider>().size = Vector3.one * 2.5f;
-		// The fight's menu holds the quit button (Game.8.cs:139), shown from the second boss on (Game.16.cs:112).
+		// The fight's menu holds the quit button (Game.LayersAndBoss.cs:139), shown from the second boss on (Game.BossAndCrewCoroutines.cs:112).
 		game.BossQuitButton.transform.SetParent(game.TapBossMenu.transform);
 		game.BossQuitButton.AddComponent<Button>().onClick.AddListener(game.BossQuit);
 		// Artifacts in the scene are found by name, Artifact0 onwards; each panel shows one star. An artifact's
-		// part on layer 28 is named after it and tapped when it is dug up, its mesh under it (Game.2.cs:365,
-		// Game.boo.cs:58). The panel template waits hidden in the artifact grid (Game.2.cs:326, Game.3.cs:63).
+		// part on layer 28 is named after it and tapped when it is dug up, its mesh under it (Game.Start.cs:365,
+		// Game.PickupCoroutines.cs:58). The panel template waits hidden in the artifact grid (Game.Start.cs:326, Game.CivAndStatues.cs:63).
 		for (int i = 0; i < 10; i++)
 		{
 			var part = new GameObject("Relic " + (i + 1)) { layer = 28 };
@@ -203,7 +203,7 @@ public static class Scene
 		game.Artifact3DPanel.SetActive(false);
 		game.Artifact3DPanel.AddComponent<Button>();
 		new GameObject("Star").AddComponent<Image>().transform.SetParent(game.Artifact3DPanel.transform);
-		// The stone buttons sit in the stones' 3D panel, whose view the solo view hides (Game.3.cs:104, Game.6.cs:513).
+		// The stone buttons sit in the stones' 3D panel, whose view the solo view hides (Game.CivAndStatues.cs:104, Game.Tools.cs:513).
 		game.Stone3DPanel.transform.SetParent(new GameObject("StoneView").transform);
 		game.StoneButtonPanel.transform.SetParent(game.Stone3DPanel.transform);
 		// The stone button template holds the stone's 3D icon, its name and its description.
@@ -219,8 +219,8 @@ public static class Scene
 		game.TradeRow.transform.Find("PurchaseCenter/Requirements/Amount0").GetComponent<Text>().text = "-25000";
 		game.TradeRow.transform.Find("PurchaseCenter/Requirements/Image0").GetComponent<Image>().sprite = game.StoneSprite;
 		Buy(game.TradeRow).onClick.AddListener(game.GainedTradeUpgrade);
-		// The video chest waits hidden, 2 units in front of the camera, where its prizes drop (Game.14.cs:44); a tap
-		// hits its collider on layer 26 (Game.4.cs:644).
+		// The video chest waits hidden, 2 units in front of the camera, where its prizes drop (Game.RaidCoroutines.cs:44); a tap
+		// hits its collider on layer 26 (Game.NamingAndUpdate.cs:644).
 		game.VideoChest.gameObject.SetActive(false);
 		game.VideoChest.gameObject.layer = 26;
 		game.VideoChest.gameObject.AddComponent<BoxCollider>();

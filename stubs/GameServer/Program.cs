@@ -171,7 +171,7 @@ namespace GameServer
 			return player.SkullsWeek == ConquestWeek() ? player.Skulls : 0;
 		}
 
-		// Game.9 ParseYourCrew: ID;Name;IndexYou;IndexAdmin;Members;InviteCode;OilStored;Icon;Tag;Motto;Private;FoundingDate;ConquestSecondsLeft,
+		// Game.CurrenciesAndCrew ParseYourCrew: ID;Name;IndexYou;IndexAdmin;Members;InviteCode;OilStored;Icon;Tag;Motto;Private;FoundingDate;ConquestSecondsLeft,
 		// Members "ID,Name,Skulls,Trophies,Arts^...".
 		static string CrewData(Player player)
 		{
@@ -181,7 +181,7 @@ namespace GameServer
 				crew.Members.Sum(Skulls), crew.Icon, crew.Tag, crew.Motto, crew.Private ? 1 : 0, crew.Founded, ConquestSecondsLeft());
 		}
 
-		// Game.9 ParseUnfilled, one crew: AdminName;Name;MemberCount;Icon;Tag;Motto;ID;Private;Skulls,Trophies ("0" stands for no crew).
+		// Game.CurrenciesAndCrew ParseUnfilled, one crew: AdminName;Name;MemberCount;Icon;Tag;Motto;ID;Private;Skulls,Trophies ("0" stands for no crew).
 		static string CrewEntry(Crew crew)
 		{
 			if (crew == null) return "0";
@@ -214,13 +214,13 @@ namespace GameServer
 			return player.Crew != null && player.Crew.Id == Int(form, "CrewID");
 		}
 
-		// Game.13 ae/af: "1:<unix seconds>".
+		// Game.CivCoroutines OnApplicationPauseGenerator: "1:<unix seconds>".
 		static string ServerTime(Dictionary<string, string> form)
 		{
 			return "1:" + Now();
 		}
 
-		// Game.15 SendResource: "1" when stored; "-1:player:name:date" when another device named the stone first.
+		// Game.StonesAndBossAppear SendResource: "1" when stored; "-1:player:name:date" when another device named the stone first.
 		static string SetResource(Dictionary<string, string> form)
 		{
 			Player player = See(form);
@@ -236,7 +236,7 @@ namespace GameServer
 			return "1";
 		}
 
-		// Game.15 GetStoneInfo: "1:<stones named in the world>:id;order;player;name;date:..." for the asked ids that are named.
+		// Game.StonesAndBossAppear GetStoneInfo: "1:<stones named in the world>:id;order;player;name;date:..." for the asked ids that are named.
 		static string GetResources(Dictionary<string, string> form)
 		{
 			StringBuilder reply = new StringBuilder("1:" + Stones.Count);
@@ -259,7 +259,7 @@ namespace GameServer
 			return code;
 		}
 
-		// Game.13 ak/al: "1:CivID:PlayerName:CivName:<stone delivered>:<gold delivered>", "-1" for an unknown friend code.
+		// Game.CivCoroutines CivLinkSubmitGenerator: "1:CivID:PlayerName:CivName:<stone delivered>:<gold delivered>", "-1" for an unknown friend code.
 		static string LinkAccount(Dictionary<string, string> form)
 		{
 			Player player = See(form);
@@ -272,7 +272,7 @@ namespace GameServer
 			return "1:" + civ.Id + ":" + civ.PlayerName + ":" + civ.CivName + ":" + stone + ":" + gold;
 		}
 
-		// Game.13 am/an: adds StuffAmt of StuffID (and StuffAmt2 of StuffID2) to the linked civ: "1:secret", "-1:secret" when no civ is linked.
+		// Game.CivCoroutines AddStuffGenerator: adds StuffAmt of StuffID (and StuffAmt2 of StuffID2) to the linked civ: "1:secret", "-1:secret" when no civ is linked.
 		static string AddStuff(Dictionary<string, string> form)
 		{
 			Player player = See(form);
@@ -286,7 +286,7 @@ namespace GameServer
 			return "1:" + player.Secret;
 		}
 
-		// Game.boo AddArtifactsGenerator: keeps the artifact string; "1:secret".
+		// Game.PickupCoroutines AddArtifactsGenerator: keeps the artifact string; "1:secret".
 		static string AddArtifacts(Dictionary<string, string> form)
 		{
 			Player player = See(form);
@@ -294,7 +294,7 @@ namespace GameServer
 			return "1:" + player.Secret;
 		}
 
-		// Game.16 CrewAdvanceGenerator: adds Progress (skulls, this conquest week) and Progress2 (trophies); "1:secret".
+		// Game.BossAndCrewCoroutines CrewAdvanceGenerator: adds Progress (skulls, this conquest week) and Progress2 (trophies); "1:secret".
 		static string CrewAdvance(Dictionary<string, string> form)
 		{
 			Player player = See(form);
@@ -305,7 +305,7 @@ namespace GameServer
 			return "1:" + player.Secret;
 		}
 
-		// Game.16 CrewCheckGenerator: "1:<crew>:secret", "-1:secret" when in no crew.
+		// Game.BossAndCrewCoroutines CrewCheckGenerator: "1:<crew>:secret", "-1:secret" when in no crew.
 		static string CrewCheck(Dictionary<string, string> form)
 		{
 			Player player = See(form);
@@ -313,20 +313,20 @@ namespace GameServer
 			return "1:" + CrewData(player) + ":" + player.Secret;
 		}
 
-		// Game.9 CrewUnfilled / Game.17 CrewSearch: public crews with room, "~"-joined; "" when none.
+		// Game.CurrenciesAndCrew CrewUnfilled / Game.CrewServer CrewSearch: public crews with room, "~"-joined; "" when none.
 		static string CrewUnfilled(Dictionary<string, string> form)
 		{
 			return string.Join("~", Crews.Where(c => !c.Private && c.Members.Count < CrewSize).Select(CrewEntry));
 		}
 
-		// Game.9 SearchCrew / Game.17 CrewSearch2: the crew with that invite code, "0" when none.
+		// Game.CurrenciesAndCrew SearchCrew / Game.CrewServer CrewSearch2: the crew with that invite code, "0" when none.
 		static string CrewSearch(Dictionary<string, string> form)
 		{
 			Crew crew = Crews.Find(c => string.Equals(c.InviteCode, Get(form, "InviteCode"), StringComparison.OrdinalIgnoreCase));
 			return crew == null ? "0" : CrewEntry(crew);
 		}
 
-		// Game.9 JoinCrew / Game.17 JoinCrew2: "<crew>", "-1" for no such crew (or a private one without its code), "-2" when full.
+		// Game.CurrenciesAndCrew JoinCrew / Game.CrewServer JoinCrew2: "<crew>", "-1" for no such crew (or a private one without its code), "-2" when full.
 		static string CrewJoin(Dictionary<string, string> form)
 		{
 			Player player = See(form);
@@ -337,7 +337,7 @@ namespace GameServer
 			return CrewData(player);
 		}
 
-		// Game.17 CreateCrew posts Crew* fields and reads "1:<crew>"; Game.9 CrewCreate posts Name/Tag/Motto/Icon/FeePrivate and reads "<crew>".
+		// Game.CrewServer CreateCrew posts Crew* fields and reads "1:<crew>"; Game.CurrenciesAndCrew CrewCreate posts Name/Tag/Motto/Icon/FeePrivate and reads "<crew>".
 		static string CrewCreate(Dictionary<string, string> form)
 		{
 			Player player = See(form);
@@ -361,7 +361,7 @@ namespace GameServer
 			return named ? "1:" + CrewData(player) : CrewData(player);
 		}
 
-		// Game.17 LinkCrew: joins the crew whose lord is linked to the same civ of the other game: "1:<crew>", "-1" when there is none.
+		// Game.CrewServer LinkCrew: joins the crew whose lord is linked to the same civ of the other game: "1:<crew>", "-1" when there is none.
 		static string LinkCrew(Dictionary<string, string> form)
 		{
 			Player player = See(form);
@@ -371,21 +371,21 @@ namespace GameServer
 			return "1:" + CrewData(player);
 		}
 
-		// Game.9 CrewCivLink: the reply is not read; answers the crew's invite code, "-1" when in no crew.
+		// Game.CurrenciesAndCrew CrewCivLink: the reply is not read; answers the crew's invite code, "-1" when in no crew.
 		static string CrewCivLink(Dictionary<string, string> form)
 		{
 			Player player = See(form);
 			return player.Crew == null ? "-1" : player.Crew.InviteCode;
 		}
 
-		// Game.9 / Game.17 CrewLeave: the reply is not read.
+		// Game.CurrenciesAndCrew / Game.CrewServer CrewLeave: the reply is not read.
 		static string CrewLeave(Dictionary<string, string> form)
 		{
 			Leave(See(form));
 			return "1";
 		}
 
-		// Game.9 CrewKick / Game.17 KickCrew: "<crew>", "-1" when not the lord of CrewID, "-2" when KickNum is no other member.
+		// Game.CurrenciesAndCrew CrewKick / Game.CrewServer KickCrew: "<crew>", "-1" when not the lord of CrewID, "-2" when KickNum is no other member.
 		static string CrewKick(Dictionary<string, string> form)
 		{
 			Player player = See(form);
@@ -396,7 +396,7 @@ namespace GameServer
 			return CrewData(player);
 		}
 
-		// Game.10 CrewMottoSubmitExecute: the reply is only printed; "1", "-1" when not the lord of CrewID.
+		// Game.CrewChat CrewMottoSubmitExecute: the reply is only printed; "1", "-1" when not the lord of CrewID.
 		static string CrewMottoP(Dictionary<string, string> form)
 		{
 			Player player = See(form);
@@ -406,7 +406,7 @@ namespace GameServer
 			return "1";
 		}
 
-		// Game.17 CheckChat, Game.18 fb/fc: "1:<last message id>:name,message;...:secret" (the messages after LastMID),
+		// Game.CrewServer CheckChat, Game.CrewChatCoroutines CrewSendMessageGenerator: "1:<last message id>:name,message;...:secret" (the messages after LastMID),
 		// "-1:secret" when not in crew CrewID.
 		static string Chat(Player player, Dictionary<string, string> form)
 		{
@@ -430,7 +430,7 @@ namespace GameServer
 			return Chat(player, form);
 		}
 
-		// Game.18 fd: "top ten`you,above,below`your rank`conquest seconds left`crews ranked", crews ranked by
+		// Game.CrewChatCoroutines fd: "top ten`you,above,below`your rank`conquest seconds left`crews ranked", crews ranked by
 		// this week's skulls (IsCareer 0) or trophies; "0" fills empty places.
 		static string CrewBoards(Dictionary<string, string> form)
 		{
@@ -444,9 +444,9 @@ namespace GameServer
 			return string.Join("~", top) + "`" + at(index) + "~" + at(index - 1) + "~" + at(index + 1) + "`" + (index + 1) + "`" + ConquestSecondsLeft() + "`" + ranked.Count;
 		}
 
-		// Game.14 av/aw, Game.16 CheckAsyncRaidGenerator: "id`PlayerName`CivName`Tag`Icon" of another civ that has
+		// Game.RaidCoroutines StartRaidGenerator, Game.BossAndCrewCoroutines CheckAsyncRaidGenerator: "id`PlayerName`CivName`Tag`Icon" of another civ that has
 		// reported in, in another crew (the oil conquest is between crews, Game.ShowOil; the game shows the
-		// opponent's tag and icon); "0" (read as no match) when there is none. A raid of your own (av/aw
+		// opponent's tag and icon); "0" (read as no match) when there is none. A raid of your own (StartRaidGenerator
 		// sends no CrewID) answers "x" until RaidCooldown seconds have passed since your last one.
 		static string Raid(Dictionary<string, string> form)
 		{
