@@ -22,7 +22,7 @@ public partial class Game : MonoBehaviour
     public virtual IEnumerator StoreFacebookPressedExecute()
     {
         yield return (object)null;
-        print((object)"11");
+        print("11");
         ((RowData)Rows["TradeFacebook"]).Row.SetActive(false);
         ((RowData)Rows["TradeTwitter"]).Row.SetActive(true);
     }
@@ -30,7 +30,7 @@ public partial class Game : MonoBehaviour
     public virtual IEnumerator StoreTwitterPressedExecute()
     {
         yield return (object)null;
-        print((object)"22");
+        print("22");
         ((RowData)Rows["TradeTwitter"]).Row.SetActive(false);
     }
 
@@ -403,7 +403,7 @@ public partial class Game : MonoBehaviour
             // The game autosaves, including camera height, every third tick.
             if (this.SaveCounter >= 3)
             {
-                Saver.Set("CameraHeight", ((Component)this).transform.position.y);
+                Saver.Set("CameraHeight", transform.position.y);
                 Saver.Save();
                 this.SaveCounter = 0;
             }

@@ -7,7 +7,7 @@ public partial class Game : UnityEngine.MonoBehaviour {
  /// </summary>
  public virtual   System.Collections.IEnumerator Died() {
     YouDied = true;
-    Saver.Set((Boo.Lang.Runtime.RuntimeServices.op_Addition("PlaysOfLevel", ((object)EffectiveLevel.ToString()))), Saver.GetInt((Boo.Lang.Runtime.RuntimeServices.op_Addition("PlaysOfLevel", ((object)EffectiveLevel.ToString())))) + 1);
+    Saver.Set(Boo.Lang.Runtime.RuntimeServices.op_Addition("PlaysOfLevel", EffectiveLevel.ToString()), Saver.GetInt(Boo.Lang.Runtime.RuntimeServices.op_Addition("PlaysOfLevel", EffectiveLevel.ToString())) + 1);
     LastLevel = -1;
     Saver.Save();
    if( Saver.GetBoolean("PickedUpBoost") ) {
@@ -29,17 +29,17 @@ public partial class Game : UnityEngine.MonoBehaviour {
    {
       // Every block under TargetSet is destroyed with its mesh, because the mesh instance is not
       // freed along with the GameObject.
-      System.Collections.IEnumerator childEnumerator = UnityScript.Lang.UnityRuntimeServices.GetEnumerator(((object)TargetSet));
+      System.Collections.IEnumerator childEnumerator = UnityScript.Lang.UnityRuntimeServices.GetEnumerator(TargetSet);
       while( childEnumerator.MoveNext() ) {
           object current = childEnumerator.Current;
           if( !(current is UnityEngine.Transform) ) {
                 current = Boo.Lang.Runtime.RuntimeServices.Coerce(current, typeof(UnityEngine.Transform));
           }
       UnityEngine.Transform Child = ((UnityEngine.Transform)current);
-      UnityEngine.Object.Destroy(((UnityEngine.Object)((UnityEngine.MeshFilter)((object)((UnityEngine.Component)Child).GetComponent(typeof(UnityEngine.MeshFilter)))).mesh));
-      UnityScript.Lang.UnityRuntimeServices.Update(childEnumerator, ((object)Child));
-      UnityEngine.Object.Destroy(((UnityEngine.Object)((UnityEngine.Component)Child).gameObject));
-      UnityScript.Lang.UnityRuntimeServices.Update(childEnumerator, ((object)Child));
+      UnityEngine.Object.Destroy(((UnityEngine.MeshFilter)Child.GetComponent(typeof(UnityEngine.MeshFilter))).mesh);
+      UnityScript.Lang.UnityRuntimeServices.Update(childEnumerator, Child);
+      UnityEngine.Object.Destroy(Child.gameObject);
+      UnityScript.Lang.UnityRuntimeServices.Update(childEnumerator, Child);
       }
    }
       // The respawn point is 30% of the way through the level above the current one. For example,
@@ -47,9 +47,9 @@ public partial class Game : UnityEngine.MonoBehaviour {
       float PreviousLevelStart = -DepthForCompletingLevel((DepthLevel() - 2));
       float PreviousLevelEnd = -DepthForCompletingLevel((DepthLevel() - 1));
       float respawnDepth = PreviousLevelStart + ((PreviousLevelEnd - PreviousLevelStart) * 0.3f);
-      UnityEngine.Vector3 respawnPosition = ((UnityEngine.Component)this).transform.position;
+      UnityEngine.Vector3 respawnPosition = transform.position;
       respawnPosition.y = respawnDepth;
-      ((UnityEngine.Component)this).transform.position = respawnPosition;
+      transform.position = respawnPosition;
    if( CanAffordNextUpgrade() ) {
       Menu.Popup(Loc.L("ToolUpgradeReady"));
       ShowPopulationNotification();
@@ -61,9 +61,9 @@ public partial class Game : UnityEngine.MonoBehaviour {
    }
     // UsableDepth sits two units below the new position. Deepest, Highest and EndSpot are all
     // reset from the same spot, so BuildLayer regrows the column from here.
-    UsableDepth = (((((UnityEngine.Component)this).transform.position.y)) - 2);
-    EndSpot = ((UnityEngine.Component)this).transform.position.y;
-    Deepest = (((int)(((UnityEngine.Component)this).transform.position.y)));
+    UsableDepth = transform.position.y - 2;
+    EndSpot = transform.position.y;
+    Deepest = (int)transform.position.y;
     Highest = Deepest - 1;
     AtBoss = false;
     // PreviousLevel is recorded at the respawn depth, so the level change caused by moving up is
@@ -127,14 +127,14 @@ public partial class Game : UnityEngine.MonoBehaviour {
  /// </summary>
  public virtual   void  BossSkip() {
       float skipDepth = (-DepthForCompletingLevel(DepthLevel()) - 0.1f);
-      UnityEngine.Vector3 skipPosition = ((UnityEngine.Component)this).transform.position;
+      UnityEngine.Vector3 skipPosition = transform.position;
       skipPosition.y = skipDepth;
-      ((UnityEngine.Component)this).transform.position = skipPosition;
-    UsableDepth = (((((UnityEngine.Component)this).transform.position.y)) - 2);
+      transform.position = skipPosition;
+    UsableDepth = transform.position.y - 2;
     DestroyedBlockList = new System.Collections.Generic.List<UnityEngine.Vector3>();
     Saver.Set("DestroyedBlockList", string.Empty);
     Saver.Save();
-    EndSpot = ((UnityEngine.Component)this).transform.position.y;
+    EndSpot = transform.position.y;
 }
  public virtual   void  BossQuit() {
    if( Settings.Language == "English" ) {
@@ -394,7 +394,7 @@ public partial class Game : UnityEngine.MonoBehaviour {
  public static   int PlaysOfLevel() {
    // The play count is cached per level. Setting LastLevel to -1 forces a fresh read.
    if( LastLevel != EffectiveLevel ) {
-      PlaysOfLevelCached = Saver.GetInt((Boo.Lang.Runtime.RuntimeServices.op_Addition("PlaysOfLevel", ((object)EffectiveLevel.ToString()))));
+      PlaysOfLevelCached = Saver.GetInt(Boo.Lang.Runtime.RuntimeServices.op_Addition("PlaysOfLevel", EffectiveLevel.ToString()));
       LastLevel = EffectiveLevel;
    }
       return PlaysOfLevelCached;
@@ -407,11 +407,11 @@ public partial class Game : UnityEngine.MonoBehaviour {
 }
  public virtual   void  BuildLayer() {
    // Layers are added until the bottom is beyond the fog distance plus 2 below the player.
-   while( ((UnityEngine.Component)this).transform.position.y - UnityEngine.RenderSettings.fogEndDistance - 2 < Deepest ) {
+   while( transform.position.y - UnityEngine.RenderSettings.fogEndDistance - 2 < Deepest ) {
    Deepest--;
       bool SwapCompleted = false;
    {
-      System.Collections.IEnumerator childEnumerator = UnityScript.Lang.UnityRuntimeServices.GetEnumerator(((object)TargetSet));
+      System.Collections.IEnumerator childEnumerator = UnityScript.Lang.UnityRuntimeServices.GetEnumerator(TargetSet);
       while( childEnumerator.MoveNext() ) {
           object current = childEnumerator.Current;
           if( !(current is UnityEngine.Transform) ) {
@@ -422,17 +422,17 @@ public partial class Game : UnityEngine.MonoBehaviour {
    // the player move down to the new Deepest. New blocks are created only when none could be
    // moved.
    if( Child.position.y == Highest ) {
-   if( !(Child.position.y - BlockSize / 2 <= ((UnityEngine.Component)this).transform.position.y) ) {
+   if( !(Child.position.y - BlockSize / 2 <= transform.position.y) ) {
       SwapCompleted = true;
       // The key is removed before the move, since VoxPos is built from the old position.
       TargetDictionary.Remove(new VoxPos(Child.position));
-      UnityScript.Lang.UnityRuntimeServices.Update(childEnumerator, ((object)Child));
+      UnityScript.Lang.UnityRuntimeServices.Update(childEnumerator, Child);
       UnityEngine.Vector3 swappedPosition = Child.position;
       swappedPosition.y = ((float)Deepest);
       Child.position = swappedPosition;
-      UnityScript.Lang.UnityRuntimeServices.Update(childEnumerator, ((object)Child));
+      UnityScript.Lang.UnityRuntimeServices.Update(childEnumerator, Child);
       InitializeBlock(((UnityEngine.Component)Child).gameObject);
-      UnityScript.Lang.UnityRuntimeServices.Update(childEnumerator, ((object)Child));
+      UnityScript.Lang.UnityRuntimeServices.Update(childEnumerator, Child);
    }
    }
       }
@@ -442,7 +442,7 @@ public partial class Game : UnityEngine.MonoBehaviour {
    } else {
       for( int x = BuildXStart; x <= BuildXEnd; x++ ) {
       for( int z = BuildZStart; z <= BuildZEnd; z++ ) {
-      UnityEngine.GameObject NewBlock = (UnityEngine.GameObject)((object)UnityEngine.Object.Instantiate(((UnityEngine.Object)this.Block)));
+      UnityEngine.GameObject NewBlock = (UnityEngine.GameObject)UnityEngine.Object.Instantiate(this.Block);
       NewBlock.transform.SetParent(TargetSet);
    NewBlock.transform.localScale = UnityEngine.Vector3.one * BlockSize;
       NewBlock.transform.position = new UnityEngine.Vector3(((float)x), ((float)Deepest), ((float)z));
@@ -495,8 +495,8 @@ public partial class Game : UnityEngine.MonoBehaviour {
       ResourceSetup(TypeIndex);
    // A saved name is applied only once, only when it exists, and only in the three-part
    // "name;resource;date" form. Any other shape is ignored.
-   if( TypeDictionary[TypeIndex].PlayerName == string.Empty && Saver.Get((Boo.Lang.Runtime.RuntimeServices.op_Addition("Res", ((object)TypeIndex.ToString())))) != string.Empty ) {
-      string[] elements = System.Text.RegularExpressions.Regex.Split(Saver.Get((Boo.Lang.Runtime.RuntimeServices.op_Addition("Res", ((object)TypeIndex.ToString())))), ";");
+   if( TypeDictionary[TypeIndex].PlayerName == string.Empty && Saver.Get(Boo.Lang.Runtime.RuntimeServices.op_Addition("Res", TypeIndex.ToString())) != string.Empty ) {
+      string[] elements = System.Text.RegularExpressions.Regex.Split(Saver.Get(Boo.Lang.Runtime.RuntimeServices.op_Addition("Res", TypeIndex.ToString())), ";");
    if( UnityScript.Lang.Extensions.get_length(((System.Array)elements)) == 3 ) {
       TypeDictionary[TypeIndex].PlayerName = elements[0];
       TypeDictionary[TypeIndex].ResourceName = Loc.L("StoneSuffix", elements[1]);
@@ -625,7 +625,7 @@ public partial class Game : UnityEngine.MonoBehaviour {
       // The next session raid comes after 60 to 1200 ticks, scaled by TuneAsyncRaidSession.
       AsyncSessionRaidTrigger = (((int)(UnityEngine.Random.Range(60, 1200) * Menus.Tune("TuneAsyncRaidSession"))));
    AsyncSessionRaidCounter = 0;
-      print((((((Boo.Lang.Runtime.RuntimeServices.op_Addition("esssiontriggertimer: ", ((object)AsyncSessionRaidTrigger))))) as string)));
+      print(Boo.Lang.Runtime.RuntimeServices.op_Addition("esssiontriggertimer: ", AsyncSessionRaidTrigger));
 }
  public virtual   void  GatherAsyncRaidData() {
       // The data is split on backticks. Fields 1 to 4 must be present, and field 4 must parse as
@@ -741,7 +741,7 @@ public partial class Game : UnityEngine.MonoBehaviour {
       int seconds = totalSeconds % 60;
       string secondsText = seconds.ToString();
    if( seconds < 10 ) {
-      secondsText = Boo.Lang.Runtime.RuntimeServices.op_Addition("0", ((object)seconds.ToString()));
+      secondsText = Boo.Lang.Runtime.RuntimeServices.op_Addition("0", seconds.ToString());
    }
       TradeTraderTimer.text = Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(minutes.ToString(), ":"), secondsText);
    // The countdown pauses while a purchase is in progress, so the bonus cannot run out before the
@@ -754,13 +754,13 @@ public partial class Game : UnityEngine.MonoBehaviour {
       TradeNotification.SetActive(false);
    }
     for( int i = 0; i < IAPRows.Count; i++  ){
-      IAPRows[i].Name.text = Boo.Lang.Runtime.RuntimeServices.op_Addition("+", (Mathf.Ceil(Menus.Tune(Boo.Lang.Runtime.RuntimeServices.op_Addition("TuneIAPAmount", ((object)i.ToString())))) * (1 + TraderBonus * 0.01f)).ToString());
+      IAPRows[i].Name.text = Boo.Lang.Runtime.RuntimeServices.op_Addition("+", (Mathf.Ceil(Menus.Tune(Boo.Lang.Runtime.RuntimeServices.op_Addition("TuneIAPAmount", i.ToString()))) * (1 + TraderBonus * 0.01f)).ToString());
     }
-      TradeTraderBonusValue.text = Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition("+", ((object)TraderBonus.ToString())), "%");
+      TradeTraderBonusValue.text = Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition("+", TraderBonus.ToString()), "%");
    } else {
       TradeTrader.SetActive(false);
     for( int i = 0; i < IAPRows.Count; i++  ){
-      IAPRows[i].Name.text = Boo.Lang.Runtime.RuntimeServices.op_Addition("+", ((object)((int)(Mathf.Ceil(Menus.Tune(Boo.Lang.Runtime.RuntimeServices.op_Addition("TuneIAPAmount", ((object)i.ToString())))))).ToString()));
+      IAPRows[i].Name.text = Boo.Lang.Runtime.RuntimeServices.op_Addition("+", ((int)Mathf.Ceil(Menus.Tune(Boo.Lang.Runtime.RuntimeServices.op_Addition("TuneIAPAmount", i.ToString())))).ToString());
     }
    }
       Rows["TradeBoosts"].Top.text = Loc.ReplaceValue(App.IAPProducts[5].DescriptionLocalized.Invoke(), ((string)(Mathf.Round(Menus.Tune("TuneBoostsInPack")).ToString("F0")))).ToUpper();

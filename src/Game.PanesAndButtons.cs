@@ -32,7 +32,7 @@ StopCoroutine("Hide3D");
 StopCoroutine("BoostResetButtonCheck");
 // The tool model is rebuilt from the saved tool, upgrade and condition keys, so any preview left
 // by the population pane is undone.
-this.ShowTool(Saver.GetInt("ActiveTool"), Saver.GetInt((("ActiveToolUpgrade" + Saver.GetInt("ActiveTool")) as string)), Saver.GetInt((("ActiveToolCondition" + Saver.GetInt("ActiveTool")) as string) + Saver.GetInt((("ActiveToolUpgrade" + Saver.GetInt("ActiveTool")) as string))));
+this.ShowTool(Saver.GetInt("ActiveTool"), Saver.GetInt("ActiveToolUpgrade" + Saver.GetInt("ActiveTool")), Saver.GetInt("ActiveToolCondition" + Saver.GetInt("ActiveTool") + Saver.GetInt("ActiveToolUpgrade" + Saver.GetInt("ActiveTool"))));
 if (name == "tap") {
 CanvasWood.enabled = false;
 } else {
@@ -85,7 +85,7 @@ SetupStoneButton(i);
 if (i < a) {
 StoneIcons[i].renderer.material.shader = ArtifactDiffuseShader as Shader;
 StoneIcons[i].renderer.material.mainTexture = TypeDictionary[i].Mats[0].GetTexture("_MainTex") as Texture;
-StoneNames[i].text = (TypeDictionary[i].ResourceName as string).ToUpper();
+StoneNames[i].text = TypeDictionary[i].ResourceName.ToUpper();
 if (TypeDictionary[i].PlayerName != string.Empty) if (Settings.Language == "English") StoneDescriptions[i].text = "Discovered " + TypeDictionary[i].DiscoveryDate.ToString("M/d/yyyy") + " by " + TypeDictionary[i].PlayerName;
 else StoneDescriptions[i].text = TypeDictionary[i].PlayerName + " - " + TypeDictionary[i].DiscoveryDate.ToString("M/d/yyyy");
 else StoneDescriptions[i].text = string.Empty;
@@ -236,14 +236,14 @@ if (ClanArtifactCache == null) {
 // The cache is filled once from "CrewArtifacts", which holds members separated by "~", each as
 // "name,id,id,...". For example "Ann,3,105~Bo,7" gives Ann [3,105] and Bo [7]. An empty string
 // gives an empty cache, not one blank member. Any id that is not a number makes int.Parse throw.
-var a = System.Text.RegularExpressions.Regex.Split(Saver.Get("CrewArtifacts") as string, "~");
+var a = System.Text.RegularExpressions.Regex.Split(Saver.Get("CrewArtifacts"), "~");
 if (a[0] == null || a[0] == string.Empty) ClanArtifactCache = new ClanArtifact[0];
 else {
 ClanArtifactCache = new ClanArtifact[a.Length];
 for (var i = 0; i < a.Length; i++) {
-var c = System.Text.RegularExpressions.Regex.Split(a[i] as string, ",");
+var c = System.Text.RegularExpressions.Regex.Split(a[i], ",");
 ClanArtifactCache[i] = new ClanArtifact();
-ClanArtifactCache[i].Name = c[0] as string;
+ClanArtifactCache[i].Name = c[0];
 ClanArtifactCache[i].Artifacts = new int[c.Length - 1];
 for (var j = 1; j < c.Length; j++) ClanArtifactCache[i].Artifacts[j - 1] = int.Parse(c[j]);
 }

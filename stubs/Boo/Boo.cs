@@ -1,4 +1,4 @@
-// Stand-in for the Boo / UnityScript runtime that the decompiled scripts call: the generator base
+// Stand-in for the Boo / UnityScript runtime that the game's scripts call: the generator base
 // classes behind their coroutines (Boo.Lang), Boo's dynamic operators (Boo.Lang.Runtime) and
 // UnityScript's helpers for `for (x in y)` loops and `.length` (UnityScript.Lang).
 using System;

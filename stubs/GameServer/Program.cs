@@ -1,4 +1,4 @@
-// Stand-in of the game's server (see ../shared/DESIGN.md "Services"). It answers each PHP path that the
+// Stand-in of the game's server. It answers each PHP path that the
 // running game code calls, matched on the path's last segment, in the reply format that code parses, from
 // what it was sent and keeps in memory. The `scra` signature fields are ignored.
 // Start: dotnet run --project stubs/GameServer -- 8085   then run the game with GAME_SERVER=http://127.0.0.1:8085
