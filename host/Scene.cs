@@ -14,10 +14,10 @@ public static class Scene
 		{"PowerupButtons", 5}, {"PowerupButtonImages", 5}, {"PowerupButtonBases", 5}, {"PowerupButtonTimers", 5},
 		{"StoneStatueSprites", 5}, {"StoneCategoryTabs", 2}, {"ArtifactCategoryTabs", 3}, {"Tools", 4},
 		{"ToolButtons", 4}, {"ToolTexts", 4}, {"ToolConditionButtons", 3}, {"ToolConditionTexts", 3},
-		{"ToolUpgradeButtons", 6}, {"ToolUpgradeTexts", 6}, {"ToolUpgradeTools", 6}, {"CrewOutCategoryTabs", 3},
-		{"CrewInCategoryTabs", 4}, {"ConquestRaidImages", 3}, {"CrewIcons", 8}, {"TradeTraderImages", 3},
-		{"TradeIAPImages", 6}, {"Songs", 3}, {"CreateSources", 3}, {"CreateClips", 3}, {"BuildingClips", 3},
-		{"TrumpetClips", 3}, {"TrumpetSources", 3}, {"BossSongs", 2}, {"BossClips", 2}, {"BossHitClips", 2},
+		{"ToolUpgradeButtons", 6}, {"ToolUpgradeTexts", 6}, {"CrewOutCategoryTabs", 3},
+		{"CrewInCategoryTabs", 4}, {"CrewIcons", 8},
+		{"TradeIAPImages", 6}, {"Songs", 3}, {"CreateSources", 3}, {"CreateClips", 3},
+		{"BossSongs", 2}, {"BossClips", 2}, {"BossHitClips", 2},
 		{"PickupClips", 3}, {"ToolTextures", 6},
 	};
 
@@ -143,16 +143,14 @@ public static class Scene
 		kick.AddComponent<Button>();
 		kick.transform.SetParent(game.CrewKickMenu.transform);
 		new GameObject("Label").AddComponent<Text>().transform.SetParent(kick.transform);
-		// The crew menus' buttons and the handlers they call: create, search by code, the kick list and the motto.
-		game.CrewCreateButton.onClick.AddListener(game.CrewCreateButtonEvent);
-		game.CrewSearchButton.onClick.AddListener(game.SearchCrewButton);
-		game.MyCrewKickButton.onClick.AddListener(game.ShowKickCrew);
-		game.MyCrewMottoButton.onClick.AddListener(game.CrewShowMotto);
-		// The other buttons whose state the code sets, each joined to the handler the code gives it.
+		// The buttons whose state the code sets, and the crew menus' create, search, kick list and motto buttons,
+		// each joined to the handler the code gives it.
 		var buttons = new Dictionary<Button, UnityAction> {
+			{ game.CrewCreateButton, game.CrewCreateButtonEvent }, { game.CrewSearchButton, game.SearchCrewButton },
+			{ game.MyCrewKickButton, game.ShowKickCrew }, { game.MyCrewMottoButton, game.CrewShowMotto },
 			{ game.ToolResetButton, game.BoostReset }, { game.ToolHarden, game.ToolHardenPressed },
 			{ Buy(game.StatueRow), game.GainedStatueUpgrade }, { Buy(game.OilRow), game.GainedOilUpgrade },
-			{ Buy(game.CrewRow), game.GainedCrewUpgrade }, { Buy(game.StoneSculptorRow), game.AddSculptor },
+			{ Buy(game.CrewRow), game.GainedCrewUpgrade }, { Buy(game.TradeRow), game.GainedTradeUpgrade }, { Buy(game.StoneSculptorRow), game.AddSculptor },
 			{ game.StoneStatueCompleteButton, game.StatueCompleteWasPressed }, { game.StoneSculptorPauseButton, game.SculptorTogglePause },
 			{ game.OilRaidButton, game.RaidButtonEvent }, { game.CivLinkButton, game.CivLinkSubmit },
 			{ game.CrewCivSubmit, game.CrewCivLinkWasPressed }, { game.ProfileCivDeliverButton, game.ProfileCivDeliver },
@@ -215,10 +213,6 @@ public static class Scene
 		foreach (var notification in new[] { game.PopulationNotification, game.BuildingsNotification, game.UpgradesNotification,
 			game.ConquestNotification, game.TradeNotification, game.CrewNotification })
 			notification.SetActive(false);
-		// The trade row's requirement shows its stone cost, which GainedTradeUpgrade reads back (as its sibling rows cost, 25000).
-		game.TradeRow.transform.Find("PurchaseCenter/Requirements/Amount0").GetComponent<Text>().text = "-25000";
-		game.TradeRow.transform.Find("PurchaseCenter/Requirements/Image0").GetComponent<Image>().sprite = game.StoneSprite;
-		Buy(game.TradeRow).onClick.AddListener(game.GainedTradeUpgrade);
 		// The video chest waits hidden, 2 units in front of the camera, where its prizes drop (Game.RaidCoroutines.cs:44); a tap
 		// hits its collider on layer 26 (Game.NamingAndUpdate.cs:644).
 		game.VideoChest.gameObject.SetActive(false);
@@ -226,9 +220,10 @@ public static class Scene
 		game.VideoChest.gameObject.AddComponent<BoxCollider>();
 		game.VideoChest.SetParent(game.transform, false);
 		game.VideoChest.localPosition = new Vector3(0f, 0f, 2f);
-		// The statue, oil and crew rows each show their stone cost (StatueReq, OilReq, CrewReq: 25000) beside
-		// the stone icon; the sculptor row's cost is in rubies. UpdatePurchaseRow checks a cost by its icon.
-		foreach (var row in new[] { game.StatueRow, game.OilRow, game.CrewRow })
+		// The statue, oil, crew and trade rows each show their stone cost (StatueReq, OilReq, CrewReq: 25000; the
+		// trade row's, which GainedTradeUpgrade reads back, the same) beside the stone icon; the sculptor row's cost
+		// is in rubies. UpdatePurchaseRow checks a cost by its icon.
+		foreach (var row in new[] { game.StatueRow, game.OilRow, game.CrewRow, game.TradeRow })
 		{
 			row.transform.Find("PurchaseCenter/Requirements/Amount0").GetComponent<Text>().text = "-25000";
 			row.transform.Find("PurchaseCenter/Requirements/Image0").GetComponent<Image>().sprite = game.StoneSprite;

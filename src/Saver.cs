@@ -5,7 +5,7 @@ using UnityEngine;
 /// <summary>
 /// The game's save ("Prefs"), kept in the engine's PlayerPrefs. Every value is held as its
 /// invariant-culture text, so a value written as one type can be read back as another: "Currency"
-/// written as an int is read with GetDouble, "Stone" with GetString, "delayMult" written as a float
+/// written as an int is read with GetDouble, "delayMult" written as a float
 /// is read with GetInt. A key never set reads as "", 0 or false. Save writes the values to disk.
 /// </summary>
 public static class Saver
@@ -26,11 +26,6 @@ public static class Saver
 	public static string Get(string Key)
 	{
 		return PlayerPrefs.GetString(Key, string.Empty);
-	}
-
-	public static string GetString(string Key)
-	{
-		return Get(Key);
 	}
 
 	/// <summary>

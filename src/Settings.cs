@@ -1,5 +1,4 @@
 using System;
-using UnityEngine;
 
 /// <summary>
 /// The player's device settings. "English" uses the game's own English texts; any other language
@@ -20,21 +19,19 @@ public static class Settings
 	/// </summary>
 	public static float DPI = 160f;
 
-	public static bool Premium = false;
-
 	/// <summary>
-	/// Made once for this install and kept in PlayerPrefs; hex digits only, so it is safe in a URL.
+	/// Made once for this install and kept in the save; hex digits only, so it is safe in a URL.
 	/// </summary>
 	public static string DeviceID
 	{
 		get
 		{
-			if (!PlayerPrefs.HasKey("DeviceID"))
+			if (Saver.Get("DeviceID") == string.Empty)
 			{
-				PlayerPrefs.SetString("DeviceID", Guid.NewGuid().ToString("N"));
-				PlayerPrefs.Save();
+				Saver.Set("DeviceID", Guid.NewGuid().ToString("N"));
+				Saver.Save();
 			}
-			return PlayerPrefs.GetString("DeviceID");
+			return Saver.Get("DeviceID");
 		}
 	}
 }

@@ -25,9 +25,6 @@ namespace ChartboostSDK
 
 	public static class Chartboost
 	{
-		// What a finished rewarded video pays; a test may set it.
-		public static int rewardedVideoReward = 1;
-
 		internal static HashSet<CBLocation> cachedRewardedVideos = new HashSet<CBLocation>();
 
 		public static event Action<CBLocation, int> didCompleteRewardedVideo;
@@ -48,7 +45,7 @@ namespace ChartboostSDK
 		internal static void completeRewardedVideo(CBLocation location)
 		{
 			if (didCompleteRewardedVideo != null)
-				didCompleteRewardedVideo(location, rewardedVideoReward);
+				didCompleteRewardedVideo(location, 1); // one reward a video
 		}
 	}
 

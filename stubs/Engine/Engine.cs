@@ -45,7 +45,6 @@ namespace UnityEngine
 	{
 		internal static readonly List<GameObject> all = new List<GameObject>();
 		static readonly List<Coroutine> coroutines = new List<Coroutine>();
-		static readonly List<KeyValuePair<double, Object>> delayedDestroys = new List<KeyValuePair<double, Object>>();
 		static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
 		internal static int frame;
 		static bool inFrame;
@@ -64,14 +63,12 @@ namespace UnityEngine
 			}
 			all.Clear();
 			coroutines.Clear();
-			delayedDestroys.Clear();
 			frame = 0;
 			inFrame = false;
 			Input.Reset();
 			Random.Reset();
 			Resources.Reset();
 			RenderSettings.fogEndDistance = 300f;
-			Social.Calls.Clear();
 			// A new launch starts with no ad cached and no purchase set to pay.
 			global::ChartboostSDK.Chartboost.cachedRewardedVideos.Clear();
 			global::Store.Billing.PayNextPurchase = false;
@@ -79,7 +76,7 @@ namespace UnityEngine
 		}
 
 		// One frame: Awake where still due, Start before the first Update, Update, then coroutines; then
-		// delayed destroys that are due, the time moves on by Time.deltaTime and this frame's input is cleared.
+		// the time moves on by Time.deltaTime and this frame's input is cleared.
 		public static void Frame()
 		{
 			inFrame = true;
@@ -106,14 +103,6 @@ namespace UnityEngine
 				Step(c);
 			}
 			coroutines.RemoveAll(c => c.done);
-			foreach (KeyValuePair<double, Object> d in delayedDestroys.ToArray())
-			{
-				if (d.Key <= Time.time + 1e-4)
-				{
-					delayedDestroys.Remove(d);
-					DestroyNow(d.Value);
-				}
-			}
 			all.RemoveAll(o => o.destroyed);
 			frame++;
 			inFrame = false;
@@ -232,12 +221,12 @@ namespace UnityEngine
 			Debug.LogError(e.GetType().Name + ": " + e.Message + where);
 		}
 
-		internal static void SendMessage(GameObject o, string name, object value, bool hasValue)
+		internal static void SendMessage(GameObject o, string name, object value)
 		{
 			foreach (MonoBehaviour b in Behaviours(o))
 			{
 				if (b.destroyed) continue;
-				if (hasValue && Send(b, name, value)) continue;
+				if (Send(b, name, value)) continue;
 				Send(b, name);
 			}
 		}
@@ -393,14 +382,7 @@ namespace UnityEngine
 		internal static Object Clone(Object original, Vector3? position, Quaternion? rotation)
 		{
 			Dictionary<object, object> map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
-			GameObject source = original is GameObject ? (GameObject)original : original is Component ? ((Component)original).owner : null;
-			if (source == null)
-			{
-				Object copy = (Object)Create(original.GetType());
-				CopyFields(original, copy, original.GetType(), null, map);
-				copy.name = original.name + "(Clone)";
-				return copy;
-			}
+			GameObject source = (GameObject)original;
 			GameObject root = CloneTree(source, null, map);
 			foreach (KeyValuePair<object, object> pair in new List<KeyValuePair<object, object>>(map))
 			{
@@ -409,17 +391,8 @@ namespace UnityEngine
 			root.transform.localPosition = position ?? source.transform.position;
 			root.transform.localRotation = rotation ?? source.transform.rotation;
 			root.name = source.name + "(Clone)";
-			if (root.activeInHierarchy)
-			{
-				List<GameObject> tree = new List<GameObject>();
-				Collect(root, tree);
-				foreach (GameObject g in tree)
-				{
-					if (!g.activeInHierarchy) continue;
-					foreach (MonoBehaviour b in Behaviours(g)) Awaken(b);
-				}
-			}
-			return (Object)map[original];
+			ActiveChanged(root, false);
+			return root;
 		}
 
 		static GameObject CloneTree(GameObject source, GameObject parent, Dictionary<object, object> map)
@@ -515,14 +488,7 @@ namespace UnityEngine
 
 		// Destroy
 
-		internal static void Destroy(Object o, float delay)
-		{
-			if (o == null) return;
-			if (delay > 0f) delayedDestroys.Add(new KeyValuePair<double, Object>(frame * (double)Time.Step + delay, o));
-			else DestroyNow(o);
-		}
-
-		static void DestroyNow(Object o)
+		internal static void Destroy(Object o)
 		{
 			if (o == null || o is Transform) return;
 			if (o is GameObject)

@@ -23,7 +23,7 @@ namespace UnityEngine
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Engine.Clone(original, position, rotation); }
 
 		// Removes the object at once (or after t seconds of game time); from then on it equals null.
-		public static void Destroy(Object obj, float t = 0f) { Engine.Destroy(obj, t); }
+		public static void Destroy(Object obj) { Engine.Destroy(obj); }
 
 		public static bool operator ==(Object a, Object b)
 		{
@@ -172,11 +172,9 @@ namespace UnityEngine
 
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 
-		public void SendMessage(string methodName) { Engine.SendMessage(this, methodName, null, false); }
+		public void SendMessage(string methodName, object value) { Engine.SendMessage(this, methodName, value); }
 
-		public void SendMessage(string methodName, object value) { Engine.SendMessage(this, methodName, value, true); }
-
-		public void SendMessage(string methodName, object value, SendMessageOptions options) { Engine.SendMessage(this, methodName, value, true); }
+		public void SendMessage(string methodName, object value, SendMessageOptions options) { Engine.SendMessage(this, methodName, value); }
 	}
 
 	public class Component : Object
@@ -229,12 +227,8 @@ namespace UnityEngine
 
 		public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutines(this, c => c.routine == routine); }
 
-		public void StopCoroutine(Coroutine routine) { Engine.StopCoroutines(this, c => c == routine); }
-
 		// Stops every coroutine of this behaviour started by that name.
 		public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, c => c.methodName == methodName); }
-
-		public void StopAllCoroutines() { Engine.StopCoroutines(this, c => true); }
 	}
 
 	public class Transform : Component, IEnumerable

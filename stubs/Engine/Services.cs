@@ -11,14 +11,14 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-	// Values live in memory; Save writes them to the file, one "kind<TAB>key<TAB>value" line each, with
-	// backslash, tab and line breaks escaped. The file is GAME_PREFS (default "game.prefs" here).
+	// Values live in memory; Save writes them to the file, one "key<TAB>value" line each, with backslash,
+	// tab and line breaks escaped. The file is GAME_PREFS (default "game.prefs" here).
 	public static class PlayerPrefs
 	{
-		static Dictionary<string, object> values;
+		static Dictionary<string, string> values;
 		static string path;
 
-		static Dictionary<string, object> Values
+		static Dictionary<string, string> Values
 		{
 			get
 			{
@@ -27,38 +27,25 @@ namespace UnityEngine
 			}
 		}
 
+		// Reads the values from the file; Save writes there.
 		internal static void Reopen()
 		{
 			string setting = Environment.GetEnvironmentVariable("GAME_PREFS");
-			Open(string.IsNullOrEmpty(setting) ? "game.prefs" : setting);
-		}
-
-		// Reads the values from another file; Save writes there from now on.
-		public static void Open(string path)
-		{
-			PlayerPrefs.path = path;
-			values = new Dictionary<string, object>();
+			path = string.IsNullOrEmpty(setting) ? "game.prefs" : setting;
+			values = new Dictionary<string, string>();
 			if (!File.Exists(path)) return;
 			foreach (string line in File.ReadAllLines(path, Encoding.UTF8))
 			{
 				string[] parts = line.Split('\t');
-				if (parts.Length != 3) continue;
-				string key = Unescape(parts[1]), value = Unescape(parts[2]);
-				if (parts[0] == "i") values[key] = int.Parse(value, CultureInfo.InvariantCulture);
-				else if (parts[0] == "f") values[key] = float.Parse(value, CultureInfo.InvariantCulture);
-				else values[key] = value;
+				if (parts.Length == 2) values[Unescape(parts[0])] = Unescape(parts[1]);
 			}
 		}
 
 		public static void Save()
 		{
 			StringBuilder text = new StringBuilder();
-			foreach (KeyValuePair<string, object> pair in Values)
-			{
-				string kind = pair.Value is int ? "i" : pair.Value is float ? "f" : "s";
-				string value = pair.Value is float ? ((float)pair.Value).ToString("R", CultureInfo.InvariantCulture) : Convert.ToString(pair.Value, CultureInfo.InvariantCulture);
-				text.Append(kind).Append('\t').Append(Escape(pair.Key)).Append('\t').Append(Escape(value)).Append('\n');
-			}
+			foreach (KeyValuePair<string, string> pair in Values)
+				text.Append(Escape(pair.Key)).Append('\t').Append(Escape(pair.Value)).Append('\n');
 			string folder = Path.GetDirectoryName(Path.GetFullPath(path));
 			Directory.CreateDirectory(folder);
 			File.WriteAllText(path, text.ToString(), new UTF8Encoding(false));
@@ -85,36 +72,13 @@ namespace UnityEngine
 			return b.ToString();
 		}
 
-		public static void SetInt(string key, int value) { Values[key] = value; }
-
-		public static void SetFloat(string key, float value) { Values[key] = value; }
-
 		public static void SetString(string key, string value) { Values[key] = value; }
-
-		// A key holding another kind of value reads as the default, as in the engine.
-		public static int GetInt(string key, int defaultValue = 0)
-		{
-			object value;
-			return Values.TryGetValue(key, out value) && value is int ? (int)value : defaultValue;
-		}
-
-		public static float GetFloat(string key, float defaultValue = 0f)
-		{
-			object value;
-			return Values.TryGetValue(key, out value) && value is float ? (float)value : defaultValue;
-		}
 
 		public static string GetString(string key, string defaultValue = "")
 		{
-			object value;
-			return Values.TryGetValue(key, out value) && value is string ? (string)value : defaultValue;
+			string value;
+			return Values.TryGetValue(key, out value) ? value : defaultValue;
 		}
-
-		public static bool HasKey(string key) { return Values.ContainsKey(key); }
-
-		public static void DeleteKey(string key) { Values.Remove(key); }
-
-		public static void DeleteAll() { Values.Clear(); }
 	}
 
 	public class WWWForm
@@ -183,16 +147,7 @@ namespace UnityEngine
 		internal void Wait()
 		{
 			if (reply != null) return;
-			reply = request.Wait(TimeSpan.FromSeconds(10)) ? request.Result : new Reply { error = "timeout" };
-		}
-
-		public bool isDone
-		{
-			get
-			{
-				Wait();
-				return true;
-			}
+			reply = request.Result;
 		}
 
 		public string text
@@ -201,15 +156,6 @@ namespace UnityEngine
 			{
 				Wait();
 				return Encoding.UTF8.GetString(reply.bytes);
-			}
-		}
-
-		public byte[] bytes
-		{
-			get
-			{
-				Wait();
-				return reply.bytes;
 			}
 		}
 
@@ -272,17 +218,12 @@ namespace UnityEngine
 		}
 	}
 
-	// Leaderboards and achievements: no service is reached. Each call is recorded in Calls, written as a
-	// line, and its callback told it succeeded.
+	// Leaderboards and achievements: no service is reached. Each call is written as a line, and its
+	// callback told it succeeded.
 	public static class Social
 	{
-		public static readonly List<string> Calls = new List<string>();
-
-		public static SocialPlatforms.ILocalUser localUser { get; } = new LocalUser();
-
 		internal static void Record(string call)
 		{
-			Calls.Add(call);
 			Console.WriteLine("Social: " + call);
 		}
 
@@ -301,23 +242,6 @@ namespace UnityEngine
 		public static void ShowLeaderboardUI() { Record("ShowLeaderboardUI"); }
 
 		public static void ShowAchievementsUI() { Record("ShowAchievementsUI"); }
-
-		class LocalUser : SocialPlatforms.ILocalUser
-		{
-			public void Authenticate(Action<bool> callback)
-			{
-				Record("Authenticate");
-				if (callback != null) callback(true);
-			}
-		}
-	}
-}
-
-namespace UnityEngine.SocialPlatforms
-{
-	public interface ILocalUser
-	{
-		void Authenticate(Action<bool> callback);
 	}
 }
 

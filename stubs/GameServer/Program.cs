@@ -106,17 +106,6 @@ namespace GameServer
 			return value;
 		}
 
-		// The names arrive escaped by the game (Menus.NEscapeURL); the separators the replies use are escaped too,
-		// so a reply always splits as its parser expects and the game's NUnEscapeURL gives the name back.
-		static string Safe(string text)
-		{
-			StringBuilder safe = new StringBuilder();
-			foreach (char c in text)
-				if (":;,`^~".IndexOf(c) >= 0) safe.Append('%').Append(((int)c).ToString("X2"));
-				else safe.Append(c);
-			return safe.ToString();
-		}
-
 		// Shown by the game as it comes (raid opponents): unescaped, without the reply's separator.
 		static string Plain(string text)
 		{
@@ -161,8 +150,8 @@ namespace GameServer
 				player = new Player { Id = Players.Count + 1, DeviceID = deviceId, Secret = NewCode(16) };
 				Players[deviceId] = player;
 			}
-			if (Get(form, "PlayerName") != "") player.PlayerName = Safe(Get(form, "PlayerName"));
-			if (Get(form, "CivName") != "") player.CivName = Safe(Get(form, "CivName"));
+			if (Get(form, "PlayerName") != "") player.PlayerName = Get(form, "PlayerName");
+			if (Get(form, "CivName") != "") player.CivName = Get(form, "CivName");
 			return player;
 		}
 
@@ -231,7 +220,7 @@ namespace GameServer
 			if (stone == null) Stones[id] = stone = new Stone { Order = Stones.Count + 1 };
 			stone.DeviceID = player.DeviceID;
 			stone.PlayerName = player.PlayerName;
-			stone.Name = Safe(Get(form, "ResourceName"));
+			stone.Name = Get(form, "ResourceName");
 			stone.Date = Today();
 			return "1";
 		}
@@ -323,7 +312,7 @@ namespace GameServer
 		static string CrewSearch(Dictionary<string, string> form)
 		{
 			Crew crew = Crews.Find(c => string.Equals(c.InviteCode, Get(form, "InviteCode"), StringComparison.OrdinalIgnoreCase));
-			return crew == null ? "0" : CrewEntry(crew);
+			return CrewEntry(crew);
 		}
 
 		// Game.CurrenciesAndCrew JoinCrew / Game.CrewServer JoinCrew2: "<crew>", "-1" for no such crew (or a private one without its code), "-2" when full.
@@ -337,28 +326,27 @@ namespace GameServer
 			return CrewData(player);
 		}
 
-		// Game.CrewServer CreateCrew posts Crew* fields and reads "1:<crew>"; Game.CurrenciesAndCrew CrewCreate posts Name/Tag/Motto/Icon/FeePrivate and reads "<crew>".
+		// Game.CrewServer CreateCrew: "1:<crew>".
 		static string CrewCreate(Dictionary<string, string> form)
 		{
 			Player player = See(form);
-			bool named = form.ContainsKey("CrewName");
 			string code;
 			do code = NewCode(8); while (Crews.Any(c => c.InviteCode == code));
 			Crew crew = new Crew
 			{
 				Id = ++lastCrewId,
-				Name = Safe(Get(form, named ? "CrewName" : "Name")),
-				Tag = Safe(Get(form, named ? "CrewTag" : "Tag")),
-				Motto = Safe(Get(form, named ? "CrewMotto" : "Motto")),
-				Icon = Int(form, named ? "CrewIcon" : "Icon"),
-				Private = Get(form, named ? "CrewPrivacy" : "FeePrivate") == "1",
+				Name = Get(form, "CrewName"),
+				Tag = Get(form, "CrewTag"),
+				Motto = Get(form, "CrewMotto"),
+				Icon = Int(form, "CrewIcon"),
+				Private = Get(form, "CrewPrivacy") == "1",
 				InviteCode = code,
 				Founded = Today(),
 				Admin = player,
 			};
 			Crews.Add(crew);
 			Join(player, crew);
-			return named ? "1:" + CrewData(player) : CrewData(player);
+			return "1:" + CrewData(player);
 		}
 
 		// Game.CrewServer LinkCrew: joins the crew whose lord is linked to the same civ of the other game: "1:<crew>", "-1" when there is none.
@@ -401,7 +389,7 @@ namespace GameServer
 		{
 			Player player = See(form);
 			if (!InCrew(player, form) || player.Crew.Admin != player) return "-1";
-			player.Crew.Motto = Safe(Get(form, "CrewMotto"));
+			player.Crew.Motto = Get(form, "CrewMotto");
 			player.Crew.Private = Get(form, "CrewPrivacy") == "1";
 			return "1";
 		}
@@ -426,7 +414,7 @@ namespace GameServer
 		{
 			Player player = See(form);
 			if (!InCrew(player, form)) return "-1:" + player.Secret;
-			if (Get(form, "Message") != "") player.Crew.Chat.Add(new Message { Id = ++lastMessageId, Name = player.PlayerName, Text = Safe(Get(form, "Message")) });
+			if (Get(form, "Message") != "") player.Crew.Chat.Add(new Message { Id = ++lastMessageId, Name = player.PlayerName, Text = Get(form, "Message") });
 			return Chat(player, form);
 		}
 

@@ -2,7 +2,6 @@
 // (excavating, viewing, their power) and the stones found.
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -31,11 +30,6 @@ public class BossTests
 		return Returning(("CameraHeight", height), ("DestroyedBlockList", string.Join(";", dug)));
 	}
 
-	static bool AtBoss(Play play)
-	{
-		return (bool)typeof(Game).GetField("AtBoss", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(play.Game);
-	}
-
 	[Fact]
 	public void DiggingToTheLevelsEndStartsABossThatTapsDefeat()
 	{
@@ -59,7 +53,7 @@ public class BossTests
 		Assert.True(Saver.GetInt("Currency") > 0);
 		play.Do("wait 3");
 		Assert.DoesNotContain("Exception", play.Output.ToString());
-		Assert.False(AtBoss(play));
+		Assert.False((bool)play.Field("AtBoss"));
 		Assert.True(play.Game.TapDigMenu.activeSelf);
 		Assert.Equal("2", play.Game.TapLevel.text);
 	}
@@ -71,7 +65,7 @@ public class BossTests
 		var shown = play.Do("wait 40");
 		Assert.Contains("PopupText: You were defeated! Collect some more rubies to upgrade your tool and take that boss down!", shown);
 		Assert.False(play.Game.TapBossMenu.activeSelf);
-		Assert.False(AtBoss(play));
+		Assert.False((bool)play.Field("AtBoss"));
 		Assert.Equal(1, Saver.GetInt("PlaysOfLevel1"));
 		// Respawned 30% of the way down the level above (from 6 to -5: 2.7), the rows regrown below.
 		Assert.Equal(1, play.Game.DepthLevel());
@@ -89,9 +83,9 @@ public class BossTests
 		shown = play.Do("press BossQuit", "wait 1.5");
 		Assert.Contains("PopupText: Are you sure you want to give up on this boss?", shown);
 		play.Do("press PopupNo", "wait 1");
-		Assert.True(AtBoss(play));
+		Assert.True((bool)play.Field("AtBoss"));
 		play.Do("press BossQuit", "wait 1.5", "press PopupYes", "wait 2");
-		Assert.False(AtBoss(play));
+		Assert.False((bool)play.Field("AtBoss"));
 		Assert.Equal(1, Saver.GetInt("PlaysOfLevel2"));
 	}
 
@@ -101,7 +95,7 @@ public class BossTests
 		var play = Play.Fresh();
 		play.Named("Ada", "Rome");
 		var shown = play.Do("press PopupYes", "press BossSkip", "wait 5");
-		Assert.True(AtBoss(play));
+		Assert.True((bool)play.Field("AtBoss"));
 		Assert.Contains("TapBossHP: 50 hp", shown);
 	}
 
@@ -111,7 +105,7 @@ public class BossTests
 		var play = Returning(("CameraHeight", -10f));
 		play.Do("wait 3");
 		Assert.Equal(2, play.Game.DepthLevel());
-		Assert.False(AtBoss(play));
+		Assert.False((bool)play.Field("AtBoss"));
 	}
 
 	[Fact]
@@ -126,7 +120,7 @@ public class BossTests
 		Assert.False(Saver.GetBoolean("InBossFight"));
 		Assert.Equal("", Saver.Get("DestroyedBlockList"));
 		Assert.Equal(-5f, play.Game.transform.position.y, 0);
-		Assert.False(AtBoss(play));
+		Assert.False((bool)play.Field("AtBoss"));
 	}
 
 	[Fact]

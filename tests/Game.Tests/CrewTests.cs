@@ -7,11 +7,10 @@ using System.Net.Http;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static ServerFixture;
 
 public class CrewTests : IClassFixture<ServerFixture>
 {
-	static string Post(string path, params string[] fields) { return ServerFixture.Post(path, fields); }
-
 	// A crew made on the server by a device, its lord: "ID;Name;IndexYou;IndexAdmin;Members;InviteCode;...".
 	static string[] Crew(string device, string lord, string name)
 	{
@@ -178,7 +177,7 @@ public class CrewTests : IClassFixture<ServerFixture>
 		CrewPane(play);
 		var row = ((GameObject[])play.Field("JoinCrewRows"))[5];
 		var crew = ((List<Crew>)play.Field("ListedCrews"))[5];
-		row.transform.Find("PurchaseButtonPositive").GetComponent<Button>().onClick.Invoke();
+		Scene.Buy(row).onClick.Invoke();
 		play.Do("wait 1");
 		Assert.Equal(crew.ID, Saver.GetInt("CrewID"));
 	}

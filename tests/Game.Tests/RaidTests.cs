@@ -6,11 +6,10 @@ using System.Linq;
 using System.Net.Http;
 using UnityEngine;
 using Xunit;
+using static ServerFixture;
 
 public class RaidTests : IClassFixture<ServerFixture>
 {
-	static string Post(string path, params string[] fields) { return ServerFixture.Post(path, fields); }
-
 	// Another device, with its names, that has made a crew: an opponent to raid.
 	static void Opponent()
 	{
@@ -33,7 +32,7 @@ public class RaidTests : IClassFixture<ServerFixture>
 	static Play OilField()
 	{
 		var play = Play.Fresh();
-		Post("/CrewCreate.php", "DeviceID", Settings.DeviceID, "Name", "Diggers", "Tag", "DIG");
+		Post("/CrewCreate.php", "DeviceID", Settings.DeviceID, "CrewName", "Diggers", "CrewTag", "DIG");
 		play.Do("press AddStone 50000", "wait 1", "press GainedCrewUpgrade", "wait 61", "press paneSelect crew", "wait 1", "press GainedOilUpgrade");
 		Assert.True(Saver.GetBoolean("UnlockedOil"));
 		return play;
@@ -147,7 +146,7 @@ public class RaidTests : IClassFixture<ServerFixture>
 	public void ExcavatedArtifactIsReported()
 	{
 		var play = Play.Fresh();
-		Post("/CrewCreate.php", "DeviceID", Settings.DeviceID, "Name", "Diggers", "Tag", "DIG");
+		Post("/CrewCreate.php", "DeviceID", Settings.DeviceID, "CrewName", "Diggers", "CrewTag", "DIG");
 		Saver.Set("Currency", 100);
 		play.Do("wait 2", "press ArtifactExcavate", "wait 3", "press CloseExcavate", "wait 3");
 		Assert.Contains("addArt", play.Output.ToString());
@@ -161,7 +160,7 @@ public class RaidTests : IClassFixture<ServerFixture>
 	public void PickupSendsCrewProgress()
 	{
 		var play = Play.Fresh();
-		Post("/CrewCreate.php", "DeviceID", Settings.DeviceID, "Name", "Diggers", "Tag", "DIG");
+		Post("/CrewCreate.php", "DeviceID", Settings.DeviceID, "CrewName", "Diggers", "CrewTag", "DIG");
 		play.Do("press AddFossil 2", "wait 1");
 		Assert.Equal("2", Member()[3]);
 	}

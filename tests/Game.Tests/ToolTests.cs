@@ -268,9 +268,5 @@ public class ToolTests
 	}
 
 	// The blocks under the camera, in the rectangle the player must clear.
-	static bool InShaft(Voxel v)
-	{
-		var p = v.Obj.transform.position;
-		return p.x >= Game.ReqXStart && p.x <= Game.ReqXEnd && p.z >= Game.ReqZStart && p.z <= Game.ReqZEnd;
-	}
+	static bool InShaft(Voxel v) => Game.WithinRequiredArea(v.Obj.transform.position);
 }
